@@ -1,0 +1,28 @@
+/*
+ * Holds one avatar mission for a user: its code, text, target count, progress, reward state and
+ * reward details, and takes part in saving and loading through ISaveLoad.
+ */
+using BR;
+using BR.LibServer;
+using BR.PlayerPrefsManagement;
+using KgtAPIStaticVal;
+
+public class TUserAvatarMissionVEntity : BaseVEntity<TUserAvatarMissionVEntity>, ISaveLoad
+{
+	public string	mission_cd;			// ミッションコード
+	public string	mission_title;		// ミッションタイトル
+	public	string	mission_text;		// ミッション内容
+	public int		mission_num;		// ノルマ
+	public int		user_num;			// 達成済みカウント
+	public string	receipt_flg;		// 報酬受取状態
+	public	string	incentive_cd;		// 報酬コード
+	public string	incentive_name;		// 報酬名
+	public string	incentive_description;	// 報酬説明
+	public int		incentive_num;		// 報酬数
+
+	/// <summary>
+	/// The explicit interface members forward to the entity's own load and save.
+	/// </summary>
+	void		ISaveLoad.load(SaveData iSaveData) { this.load(iSaveData);}
+	void		ISaveLoad.save(SaveData iSaveData) { this.save(iSaveData);}
+}
