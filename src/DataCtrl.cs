@@ -14,6 +14,7 @@ using BR;
 using BR.MiniJSON;
 using System;
 using BR.Security;
+using BR.PlayerPrefsManagement;
 
 public class DataCtrl {
 	/// <summary>
