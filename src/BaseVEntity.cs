@@ -6,8 +6,6 @@ using BR.PlayerPrefsManagement;
 using UnityEngine;
 
 public class BaseVEntity<T> : EntityBase<T> where T : BaseVEntity<T>, ISaveLoad {
-    /// <summary>The key of this entity's list in SaveData and in the server's replies.</summary>
-    public new static string s_SaveKey { get { return typeof(T).Name; } }
 }
 
 public partial class EntityBase<T> {
@@ -20,7 +18,7 @@ public partial class EntityBase<T> {
         int dataCount = saveData.get(string.Empty, s_SaveKey + "_count", 0);
         s_DataList = new System.Collections.Generic.List<T>();
         for (int i = 0; i < dataCount; ++i) {
-            T entity = ScriptableObject.CreateInstance<T>();
+            T entity = (T)(Object)ScriptableObject.CreateInstance(typeof(T));
             JsonUtility.FromJsonOverwrite(saveData.get(i.ToString(), s_SaveKey, "{}"), entity);
             s_DataList.Add(entity);
         }

@@ -4,7 +4,7 @@ using BR.PlayerPrefsManagement;
 using UnityEngine;
 
 public partial class EntityBase<T> : ScriptableObject where T : UnityEngine.Object, ISaveLoad{
-    private static string s_SaveKey {get {return typeof(T).Name;}}
+    public static string s_SaveKey {get {return typeof(T).Name;}}
 
     public static List<T> s_DataList = null;
 

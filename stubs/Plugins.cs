@@ -114,30 +114,28 @@ public class AdfurikunUtility : MonoBehaviour
 	public void showBannerAd() { bannerShown = true; }
 	public void hideBannerAd() { bannerShown = false; }
 }
-/// <summary>Rewarded movie ads: playing reports the movie was watched to the source object.</summary>
-public class AdfurikunMovieRewardUtility : MonoBehaviour
+/// <summary>Movie ads: playing reports start, finish and close to the source object's callback.</summary>
+public class AdfurikunMovieUtility : MonoBehaviour
 {
 	public enum ADF_MovieStatus { NOT_PREPARED, PREPARE_SUCCESS, START_PLAYING, FINISHED_PLAYING, FAILED_PLAYING, AD_CLOSE }
-	GameObject m_Source;
-	public void setMovieRewardSrcObject(GameObject g) { m_Source = g; }
-	public bool isPreparedMovieReward() { return true; }
-	public void playMovieReward()
+	protected GameObject m_Source;
+	protected void play(string callback)
 	{
 		foreach (var s in new[] { ADF_MovieStatus.START_PLAYING, ADF_MovieStatus.FINISHED_PLAYING, ADF_MovieStatus.AD_CLOSE })
-			m_Source?.SendMessage("MovieRewardCallback", new ArrayList { (int)s, "", "" });
+			m_Source?.SendMessage(callback, new ArrayList { (int)s, "", "" });
 	}
 }
-public class AdfurikunMovieInterstitialUtility : MonoBehaviour
+public class AdfurikunMovieRewardUtility : AdfurikunMovieUtility
 {
-	public enum ADF_MovieStatus { NOT_PREPARED, PREPARE_SUCCESS, START_PLAYING, FINISHED_PLAYING, FAILED_PLAYING, AD_CLOSE }
-	GameObject m_Source;
+	public void setMovieRewardSrcObject(GameObject g) { m_Source = g; }
+	public bool isPreparedMovieReward() { return true; }
+	public void playMovieReward() { play("MovieRewardCallback"); }
+}
+public class AdfurikunMovieInterstitialUtility : AdfurikunMovieUtility
+{
 	public void setMovieInterstitialSrcObject(GameObject g) { m_Source = g; }
 	public bool isPreparedMovieInterstitial() { return true; }
-	public void playMovieInterstitial()
-	{
-		foreach (var s in new[] { ADF_MovieStatus.START_PLAYING, ADF_MovieStatus.FINISHED_PLAYING, ADF_MovieStatus.AD_CLOSE })
-			m_Source?.SendMessage("MovieInterstitialCallback", new ArrayList { (int)s, "", "" });
-	}
+	public void playMovieInterstitial() { play("MovieInterstitialCallback"); }
 }
 /// <summary>Unity Ads: an ad shown reports it finished.</summary>
 public class UnityAdsUtility : MonoBehaviour

@@ -264,6 +264,7 @@ namespace UnityEngine
 	public class ScriptableObject : Object
 	{
 		public static T CreateInstance<T>() where T : ScriptableObject { return Activator.CreateInstance<T>(); }
+		public static ScriptableObject CreateInstance(Type t) { return (ScriptableObject)Activator.CreateInstance(t, true); }
 	}
 
 	public class TextAsset : Object
