@@ -91,7 +91,7 @@ public class CommonDGPopupCtrl : PopupBase
 		get { return _btnReject.onClick; }
 	}
 
-	public void setOKButtonText(string iText,bool ibool)
+	public void setOKButtonText(string iText,bool ibool = false)
 	{
 		if (ibool) {
 			// With ibool true, text longer than six characters is split after the sixth character,
@@ -107,7 +107,7 @@ public class CommonDGPopupCtrl : PopupBase
 
 	}
 
-	public void setAcceptButtonText(string iText,bool ibool)
+	public void setAcceptButtonText(string iText,bool ibool = false)
 	{
 		if (ibool) {
 			// Uses the same six-character split as setOKButtonText.
@@ -121,7 +121,7 @@ public class CommonDGPopupCtrl : PopupBase
 		}
 	}
 
-	public void setRejectButtonText(string iText,bool ibool)
+	public void setRejectButtonText(string iText,bool ibool = false)
 	{
 		if (ibool) {
 			if (iText.Length > 6) {

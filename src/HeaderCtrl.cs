@@ -390,7 +390,7 @@ public class HeaderCtrl : TimeCtrl
         else
         {
             //RecoveryTime呼び出し
-            this.returnMinutes(iAP, iSeverTime, out minute, out timeFlag);
+            this.returnMinutes(iAP, iSeverTime, ref minute, ref timeFlag);
 
             this.m_ImgButtonAPs.color = Color.white;
             this.m_BtnBuyAP.interactable = true;

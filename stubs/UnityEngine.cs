@@ -250,6 +250,7 @@ namespace UnityEngine
 		public bool useGUILayout { get; set; }
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.startCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string method) { return StartCoroutine((IEnumerator)Engine.findMethod(GetType(), method).Invoke(this, null)); }
+		public Coroutine StartCoroutine(string method, object value) { return StartCoroutine((IEnumerator)Engine.findMethod(GetType(), method).Invoke(this, new[] { value })); }
 		public void StopCoroutine(Coroutine c) { if (c != null) c.m_Done = true; }
 		public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.s_Coroutines) if (c.m_Owner == this && c.m_Stack.Contains(routine)) c.m_Done = true; }
 		public void StopCoroutine(string method) { StopAllCoroutines(); }

@@ -1,0 +1,265 @@
+// Stand-in for the Unity host: a console player. Scenes and prefabs are not written, so the
+// player makes them: a scene or prefab path names the component it holds, and each new component's
+// serialized reference fields get blank objects of their declared types (the stand-in for scene
+// deserialization). It starts the game-server stand-in unless GAME_SERVER points elsewhere, loads
+// the first scene with the app's singletons, runs frames and reads commands from standard input.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Player
+{
+	/// <summary>Elements given to a serialized array or list of objects.</summary>
+	const int ListLength = 8;
+	/// <summary>How deep blank objects are made inside blank objects.</summary>
+	const int FillDepth = 4;
+	static int s_Depth;
+	static readonly Dictionary<string, Type> s_Types = typeof(Player).Assembly.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
+
+	public static void Main(string[] args)
+	{
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER")))
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER", GameServer.start());
+		}
+		boot();
+		settle();
+		Console.WriteLine("Commands: show | tap <handler or button> [args] | type <input field> <text> | frames <n> | quit");
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line == "quit" || line == "exit") break;
+			if (line.Length > 0) Console.WriteLine(command(line));
+		}
+		GameServer.stop();
+	}
+
+	/// <summary>Loads the first scene: the app's singletons, then the scene controller, which opens Sc01Splash.</summary>
+	public static void boot()
+	{
+		Engine.filler = fill;
+		Resources.provider = load;
+		UnityEngine.SceneManagement.SceneManager.SetActiveSceneName(ConstScene.Sc01Splash);
+		new GameObject("AppCtrl", typeof(AppCtrl));
+		new GameObject("AppSceneManager", typeof(AppSceneManager));
+		new GameObject("SceneCtrl", typeof(SceneCtrl));
+	}
+
+	/// <summary>Runs frames until the scene has stayed the same for five seconds, at most five minutes.</summary>
+	public static void settle()
+	{
+		int scene = -2, still = 0;
+		for (int i = 0; i < 9000 && still < 150; i++)
+		{
+			Engine.runFrame();
+			int now = AppSceneManager.GetInstance().getCurrentScene();
+			still = now == scene ? still + 1 : 0;
+			scene = now;
+		}
+	}
+
+	/// <summary>Runs one typed command and answers with what it did or why it couldn't.</summary>
+	public static string command(string iLine)
+	{
+		string[] words = iLine.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		try
+		{
+			switch (words[0])
+			{
+			case "show": return show();
+			case "frames":
+				int n;
+				if (words.Length < 2 || !int.TryParse(words[1], out n)) return "usage: frames <n>";
+				for (int i = 0; i < n; i++) Engine.runFrame();
+				return "ran " + n + " frames";
+			case "tap":
+				if (words.Length < 2) return "usage: tap <handler or button> [args]";
+				string tapped = tap(words[1], words.Skip(2).ToArray());
+				settle();
+				return tapped;
+			case "type":
+				if (words.Length < 2) return "usage: type <input field> <text>";
+				string typed = type(words[1], string.Join(" ", words.Skip(2)));
+				settle();
+				return typed;
+			default: return "unknown command '" + words[0] + "'; commands: show, tap, type, frames, quit";
+			}
+		}
+		catch (TargetInvocationException e)
+		{
+			return "error: " + e.InnerException;
+		}
+	}
+
+	static IEnumerable<GameObject> visible()
+	{
+		return Engine.roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).Where(g => g.activeInHierarchy);
+	}
+
+	/// <summary>The current scene, then each visible text, input field and button.</summary>
+	public static string show()
+	{
+		var scene = AppSceneManager.GetInstance().getCurrentSceneBase();
+		var lines = new List<string> { "scene: " + (scene == null ? "(none)" : scene.GetType().Name) };
+		foreach (var g in visible())
+		{
+			foreach (var c in g.GetComponents<Component>())
+			{
+				if (c is InputField f) lines.Add("  input " + g.name + ": " + f.text);
+				else if (c is Button b) lines.Add("  button " + g.name + (b.interactable ? "" : " (disabled)"));
+				else if (c is Text t && !string.IsNullOrEmpty(t.text) && g.GetComponentInParent<InputField>() == null) lines.Add("  text " + g.name + ": " + t.text);
+				else if (c is PopupBase p) lines.Add("  popup " + p.GetType().Name);
+			}
+		}
+		return string.Join(Environment.NewLine, lines);
+	}
+
+	/// <summary>Presses a visible button of that name, or calls the handler of that name on the topmost popup, the scene or another visible behaviour.</summary>
+	public static string tap(string iName, string[] iArgs)
+	{
+		var button = visible().Reverse().Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && b.name == iName);
+		if (button != null && iArgs.Length == 0)
+		{
+			if (!button.interactable) return "button " + iName + " is disabled";
+			button.onClick.Invoke();
+			return "pressed " + iName;
+		}
+		var scene = AppSceneManager.GetInstance().getCurrentSceneBase();
+		var owners = visible().Reverse().SelectMany(g => g.GetComponents<MonoBehaviour>()).OrderBy(m => m is PopupBase ? 0 : m == scene ? 1 : 2);
+		foreach (var owner in owners)
+		{
+			for (Type t = owner.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					var ps = m.GetParameters();
+					if (m.Name != iName || ps.Length != iArgs.Length) continue;
+					object[] values;
+					if (!convert(ps, iArgs, owner.gameObject, out values)) continue;
+					object r = m.Invoke(owner, values);
+					if (r is IEnumerator e) owner.StartCoroutine(e);
+					return "called " + owner.GetType().Name + "." + iName;
+				}
+			}
+		}
+		return "nothing visible answers to '" + iName + "'";
+	}
+
+	static bool convert(ParameterInfo[] iParams, string[] iArgs, GameObject iOwner, out object[] oValues)
+	{
+		oValues = new object[iParams.Length];
+		for (int i = 0; i < iParams.Length; i++)
+		{
+			Type t = iParams[i].ParameterType;
+			try
+			{
+				if (typeof(Component).IsAssignableFrom(t)) oValues[i] = iOwner.GetComponentsInChildren<Component>(true).FirstOrDefault(c => t.IsInstanceOfType(c) && c.name == iArgs[i]);
+				else if (t.IsEnum) oValues[i] = Enum.Parse(t, iArgs[i]);
+				else oValues[i] = Convert.ChangeType(iArgs[i], t);
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+			if (oValues[i] == null) return false;
+		}
+		return true;
+	}
+
+	/// <summary>Types into the visible input field of that name, as a player would: the field's change and end events run.</summary>
+	public static string type(string iName, string iText)
+	{
+		var field = visible().Reverse().Select(g => g.GetComponent<InputField>()).FirstOrDefault(f => f != null && f.name == iName);
+		if (field == null) return "no visible input field '" + iName + "'";
+		field.text = iText;
+		field.onEndEdit.Invoke(iText);
+		return "typed into " + iName;
+	}
+
+	/// <summary>An asset by path: a prefab holding the component its path names, a blank sprite, clip or texture, or a text file from the player's folder.</summary>
+	static UnityEngine.Object load(string iPath, Type iType)
+	{
+		string name = Path.GetFileName(iPath);
+		if (iType == typeof(GameObject) || iType == typeof(UnityEngine.Object))
+		{
+			Type component;
+			return s_Types.TryGetValue(name, out component) ? Engine.createAsset(name, component) : Engine.createAsset(name);
+		}
+		if (iType == typeof(TextAsset))
+		{
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", iPath + ".json");
+			return File.Exists(file) ? new TextAsset(File.ReadAllText(file)) { name = name } : null;
+		}
+		if (iType == typeof(Sprite)) return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+		var blank = (UnityEngine.Object)Activator.CreateInstance(iType, true);
+		blank.name = name;
+		return blank;
+	}
+
+	/// <summary>Fills a new component's empty serialized references with blank objects of their declared types, as a scene would.</summary>
+	static void fill(Component iComponent)
+	{
+		if (s_Depth >= FillDepth) return;
+		s_Depth++;
+		try
+		{
+			for (Type t = iComponent.GetType(); t != null && t != typeof(MonoBehaviour) && !(t.Namespace ?? "").StartsWith("UnityEngine"); t = t.BaseType)
+			{
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(iComponent) != null) continue;
+					object value = blank(f.FieldType, f.Name, iComponent.gameObject);
+					if (value != null) f.SetValue(iComponent, value);
+				}
+			}
+		}
+		finally
+		{
+			s_Depth--;
+		}
+	}
+
+	static object blank(Type iType, string iName, GameObject iParent)
+	{
+		if (iType == typeof(GameObject) || typeof(Component).IsAssignableFrom(iType))
+		{
+			if (iType.IsAbstract || iType.IsGenericType) return null;
+			var g = new GameObject(iName);
+			g.transform.SetParent(iParent.transform, false);
+			if (iType == typeof(GameObject)) return g;
+			if (iType == typeof(Transform) || iType == typeof(RectTransform)) return g.transform;
+			return g.AddComponent(iType);
+		}
+		if (iType == typeof(LocalizedString)) return new LocalizedString { mTerm = iName };
+		if (iType.IsArray && iType.GetArrayRank() == 1 && isObject(iType.GetElementType()))
+		{
+			var a = Array.CreateInstance(iType.GetElementType(), ListLength);
+			for (int i = 0; i < ListLength; i++) a.SetValue(blank(iType.GetElementType(), iName + i, iParent), i);
+			return a;
+		}
+		if (iType.IsGenericType && iType.GetGenericTypeDefinition() == typeof(List<>) && isObject(iType.GetGenericArguments()[0]))
+		{
+			var l = (IList)Activator.CreateInstance(iType);
+			for (int i = 0; i < ListLength; i++) l.Add(blank(iType.GetGenericArguments()[0], iName + i, iParent));
+			return l;
+		}
+		if (typeof(UnityEngine.Object).IsAssignableFrom(iType) && !iType.IsAbstract && iType.GetConstructor(Type.EmptyTypes) != null)
+		{
+			var o = (UnityEngine.Object)Activator.CreateInstance(iType);
+			o.name = iName;
+			return o;
+		}
+		return null;
+	}
+
+	static bool isObject(Type iType)
+	{
+		return iType == typeof(GameObject) || typeof(Component).IsAssignableFrom(iType);
+	}
+}
