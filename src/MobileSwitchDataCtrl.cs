@@ -11,6 +11,7 @@ using UnityEngine.Events;
 using System.Collections;
 using System.Collections.Generic;
 using BR;
+using MiniJSON = BR.MiniJSON;
 
 /// <summary>
 /// Mobile switch data control class.

@@ -9,6 +9,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using BR;
+using MiniJSON = BR.MiniJSON;
 
 /// <summary>
 /// Result data ctrl.

@@ -314,7 +314,7 @@ public class Sc11Stage : SceneBase
     private void forceWinPostOpening()
     {
         int[] aScores = getScoreArray();
-        m_Score = aScores[Mathf.Clamp(StageInfo._forceWinLevel, 0, aScores.Length)];
+        m_Score = aScores[Mathf.Clamp(StageInfo._forceWinLevel, 0, aScores.Length - 1)];
         onGoal();
     }
 

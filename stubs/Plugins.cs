@@ -145,7 +145,7 @@ public class UnityAdsUtility : MonoBehaviour
 }
 
 /// <summary>Frame-rate display for debugging: nothing to draw here.</summary>
-public class GUIDebugFpsViewer : MonoBehaviour { }
+public class GUIDebugFpsViewer : MonoBehaviour { public bool showFps; }
 
 namespace Firebase.Analytics
 {

@@ -30,6 +30,7 @@ namespace UnityEngine
 		public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
 		public Vector3 WorldToViewportPoint(Vector3 p) { return p; }
+		public Vector3 ViewportToWorldPoint(Vector3 p) { return p; }
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(p, Vector3.forward); }
 	}
 	public struct Ray { public Vector3 origin, direction; public Ray(Vector3 o, Vector3 d) { origin = o; direction = d; } }
@@ -40,6 +41,7 @@ namespace UnityEngine
 	public class Canvas : Behaviour
 	{
 		public RenderMode renderMode { get; set; }
+		public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
 		public Camera worldCamera { get; set; }
 		public int sortingOrder { get; set; }
 		public bool overrideSorting { get; set; }
