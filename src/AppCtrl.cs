@@ -161,7 +161,7 @@ public class AppCtrl : SingletonMonoBehaviour<AppCtrl>
 	/// ENV_PRODUCTION. Argument expressions at those call sites are then not evaluated either.
 	/// </summary>
 	[Conditional("ENV_PRODUCTION")]
-	public static void sendAnalyticsLog(string iName, string iParameterName, string iParameterValue)
+	public static void sendAnalyticsLog(string iName, string iParameterName, string iParameterValue = "")
 	{
 		UnityEngine.Debug.Log ("Send Firebase Log");
 		try{

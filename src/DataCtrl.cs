@@ -76,7 +76,7 @@ public class DataCtrl {
 	/// </summary>
 	/// <returns>非同期的実施用COrutineオブジェクト.</returns>
 	/// <seealso cref="UnityEngine.WWW"/>
-	public IEnumerator POSTAsync (string iURL, Dictionary<string, object> iArgs) {
+	public IEnumerator POSTAsync (string iURL, Dictionary<string, object> iArgs = null) {
 		string url = string.Empty;
 		// Only a URL with an explicit scheme skips the apiURL prefix.
 		if (iURL.Contains ("http://") || iURL.Contains ("https://")) {
@@ -217,7 +217,7 @@ public class DataCtrl {
 	/// <summary>
 	/// Saving defaults to on.
 	/// </summary>
-	protected IEnumerator POSTEntityAsync<T> (string iURL, Dictionary<string, object> iArgs) where T : BaseVEntity<T>, ISaveLoad {
+	protected IEnumerator POSTEntityAsync<T> (string iURL, Dictionary<string, object> iArgs = null) where T : BaseVEntity<T>, ISaveLoad {
 		return POSTEntityAsync<T> (iURL, iArgs, true);
 	}
 

@@ -11,6 +11,7 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using BR;
+using MiniJSON = BR.MiniJSON;
 
 /// <summary>
 /// Present data ctrl.

@@ -15,6 +15,11 @@ using Firebase;
 public class ShopItemDataCtrl : DataCtrl
 {
     /// <summary>
+    /// 購入結果: the codes of StorePopupCtrl's result dialog; BUY is return_cd 0.
+    /// </summary>
+    public enum RESULT { BUY, OVER, PRICEOVER, ERRORKOUNYUU, NETWORK, STOREERROR, AGEOVER, INQUIRY }
+
+    /// <summary>
     /// GET
     /// </summary>
     private static readonly string SGURL = "s/gpl"; // 商品一覧を取得するurl

@@ -12,6 +12,8 @@ public class TUserAvatarListVEntity : BaseVEntity<TUserAvatarListVEntity>, ISave
     /// older JSON text is read.
     /// </summary>
     public string avatar_cd;
+    /// <summary>Position in the shown list, set on the client.</summary>
+    public int id;
     public string avatar_no;
     public string avatar_name;
     public string vehicle_cd;

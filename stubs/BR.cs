@@ -128,6 +128,19 @@ namespace BR.Inputs
 		public void SetActive(bool active) { m_Active = active; }
 		public bool isActive { get { return m_Active; } }
 		public int touchCount { get { return 0; } }
+		/// <summary>Fingers down now (none while inactive).</summary>
+		public int TouchCount() { return m_Active ? Input.touchCount : 0; }
+		/// <summary>Screen position of finger i; zero when it isn't down.</summary>
+		public Vector2 TouchPosition(int i = 0) { return i < TouchCount() ? Input.GetTouch(i).position : Vector2.zero; }
+		/// <summary>How far the first finger moved this frame; zero when none is down.</summary>
+		public Vector2 DeltaMovement() { return TouchCount() > 0 ? Input.GetTouch(0).deltaPosition : Vector2.zero; }
+		/// <summary>Whether the first finger's ray from the camera hits the target or one of its children.</summary>
+		public bool IsTouched(Transform target, Camera cam)
+		{
+			if (TouchCount() == 0 || target == null || cam == null) return false;
+			RaycastHit hit;
+			return Physics.Raycast(cam.ScreenPointToRay(TouchPosition()), out hit) && hit.transform != null && hit.transform.IsChildOf(target);
+		}
 	}
 }
 

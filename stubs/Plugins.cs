@@ -147,6 +147,18 @@ public class UnityAdsUtility : MonoBehaviour
 /// <summary>Frame-rate display for debugging: nothing to draw here.</summary>
 public class GUIDebugFpsViewer : MonoBehaviour { public bool showFps; }
 
+namespace cakeslice
+{
+	/// <summary>The outline plug-in's camera effect: keeps the outlines (cakeslice.Outline, in src/) registered
+	/// with it; nothing is drawn here.</summary>
+	public class OutlineEffect : MonoBehaviour
+	{
+		public readonly List<MonoBehaviour> outlines = new List<MonoBehaviour>();
+		public void AddOutline(MonoBehaviour outline) { if (!outlines.Contains(outline)) outlines.Add(outline); }
+		public void RemoveOutline(MonoBehaviour outline) { outlines.Remove(outline); }
+	}
+}
+
 namespace Firebase.Analytics
 {
 	/// <summary>Analytics events: written to the log.</summary>

@@ -30,6 +30,8 @@ namespace UnityEngine
 		public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
 		public Vector3 WorldToViewportPoint(Vector3 p) { return p; }
+		/// <summary>The enabled cameras in the scene.</summary>
+		public static Camera[] allCameras { get { return Object.FindObjectsOfType<Camera>().Where(c => c.isActiveAndEnabled).ToArray(); } }
 		public Vector3 ViewportToWorldPoint(Vector3 p) { return p; }
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(p, Vector3.forward); }
 	}
@@ -81,7 +83,7 @@ namespace UnityEngine
 
 	public class Collider : Component { public bool enabled { get; set; } = true; public bool isTrigger { get; set; } }
 	public class BoxCollider : Collider { public Vector3 size { get; set; } public Vector3 center { get; set; } }
-	public class SphereCollider : Collider { public float radius { get; set; } }
+	public class SphereCollider : Collider { public float radius { get; set; } public Vector3 center { get; set; } }
 	public class CapsuleCollider : Collider { }
 	public class MeshCollider : Collider { }
 	public class Collider2D : Component { public bool enabled { get; set; } = true; }

@@ -375,7 +375,25 @@ namespace UnityEngine
 	}
 	public class Mesh : Object { }
 	public class AudioClip : Object { public float length { get; set; } }
-	public class AnimationClip : Object { public float length { get; set; } = 1f; public bool legacy { get; set; } }
+	public class AnimationClip : Object
+	{
+		public float length { get; set; } = 1f;
+		public bool legacy { get; set; }
+		readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
+		public AnimationEvent[] events { get { return m_Events.ToArray(); } }
+		public void AddEvent(AnimationEvent evt) { m_Events.Add(evt); }
+	}
+	public class AnimationEvent
+	{
+		public string functionName = "", stringParameter = "";
+		public float time, floatParameter;
+		public int intParameter;
+		public Object objectReferenceParameter;
+	}
+	/// <summary>The cache of downloaded asset bundles: nothing is cached here.</summary>
+	public static class Caching { public static bool CleanCache() { return true; } }
+	/// <summary>The system clipboard, kept in memory.</summary>
+	public class GUIUtility { public static string systemCopyBuffer { get; set; } = ""; }
 	public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips { get; set; } = new AnimationClip[0]; }
 	public class AnimatorOverrideController : RuntimeAnimatorController { }
 	public class Avatar : Object { }
@@ -403,4 +421,19 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 	}
+
+	/// <summary>Android's Java objects: there is no Android here, so calls do nothing and return
+	/// defaults (an object-typed result is a new empty object, so chained calls go on).</summary>
+	public class AndroidJavaObject : IDisposable
+	{
+		public AndroidJavaObject(string className, params object[] args) { }
+		static T result<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(null) : default(T); }
+		public void Call(string method, params object[] args) { }
+		public T Call<T>(string method, params object[] args) { return result<T>(); }
+		public void CallStatic(string method, params object[] args) { }
+		public T CallStatic<T>(string method, params object[] args) { return result<T>(); }
+		public T GetStatic<T>(string field) { return result<T>(); }
+		public void Dispose() { }
+	}
+	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
 }

@@ -51,6 +51,8 @@ namespace UnityEngine.Purchasing
 		PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
 		void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
 	}
+	public class AppleAppStore { public const string Name = "AppleAppStore"; }
+	public class GooglePlay { public const string Name = "GooglePlay"; }
 	public class StandardPurchasingModule { public static StandardPurchasingModule Instance() { return new StandardPurchasingModule(); } }
 	public class ConfigurationBuilder
 	{

@@ -54,6 +54,7 @@ namespace UnityEngine
 		public void Rotate(Vector3 euler) { localRotation = Quaternion.Euler(localEulerAngles + euler); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 axis, float angle) { Rotate(axis * angle); }
+		public void Rotate(Vector3 axis, float angle, Space relativeTo) { Rotate(axis * angle); }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle) { Rotate(axis * angle); }
 		public void Translate(Vector3 v) { localPosition += v; }
 		public void Translate(float x, float y, float z) { localPosition += new Vector3(x, y, z); }
@@ -97,6 +98,8 @@ namespace UnityEngine
 			Vector2 size = r != null ? r.sizeDelta : Vector2.zero;
 			return new Bounds(child.position - root.position, size);
 		}
+		/// <summary>Bounds of the transform (with its own rect) in its own space.</summary>
+		public static Bounds CalculateRelativeRectTransformBounds(Transform trans) { return CalculateRelativeRectTransformBounds(trans, trans); }
 		public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 local) { local = screenPoint - (Vector2)rect.position; return true; }
 		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) { return rect.rect.Contains(screenPoint - (Vector2)rect.position); }
 		public static Vector2 WorldToScreenPoint(Camera cam, Vector3 world) { return world; }
@@ -189,6 +192,16 @@ namespace UnityEngine
 		public float x, y, z, w;
 		Vector3 m_Euler;
 		public static Quaternion identity { get { return new Quaternion { w = 1 }; } }
+		/// <summary>From components; the Euler angles (degrees, Z then X then Y) are worked out from them.</summary>
+		public Quaternion(float x, float y, float z, float w)
+		{
+			this.x = x; this.y = y; this.z = z; this.w = w;
+			const double Deg = 180.0 / Math.PI;
+			double ex = Math.Asin(Math.Max(-1.0, Math.Min(1.0, 2.0 * (w * x - y * z)))) * Deg;
+			double ey = Math.Atan2(2.0 * (w * y + x * z), 1.0 - 2.0 * (x * x + y * y)) * Deg;
+			double ez = Math.Atan2(2.0 * (w * z + x * y), 1.0 - 2.0 * (x * x + z * z)) * Deg;
+			m_Euler = new Vector3((float)((ex + 360) % 360), (float)((ey + 360) % 360), (float)((ez + 360) % 360));
+		}
 		public Vector3 eulerAngles { get { return m_Euler; } set { m_Euler = value; } }
 		public static Quaternion Euler(Vector3 e) { return new Quaternion { w = 1, m_Euler = e }; }
 		public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
