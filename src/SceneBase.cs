@@ -3,12 +3,22 @@
  * onInitialize coroutine before the change finishes and its onTerminate coroutine before the scene
  * is destroyed. The inspector values tell SceneCtrl whether the scene shows the footer banner and
  * a scene label on the back button, and which scene back returns to ("Default": the history).
+ * getState tells whether the scene is still initializing, active or terminating.
  */
 using System.Collections;
 using UnityEngine;
 
+public enum SceneState
+{
+	Initializing,
+	Active,
+	Terminating
+}
+
 public class SceneBase : MonoBehaviour
 {
+	private SceneState m_State = SceneState.Initializing;
+
 	public bool _useFooter = true;
 	public bool _useSceneLabel = true;
 	public LocalizedString _localizedSceneLabel = new LocalizedString();
@@ -46,13 +56,21 @@ public class SceneBase : MonoBehaviour
 	{
 	}
 
+	/// <summary>Initializing until onInitialize ends, Active until onTerminate begins.</summary>
+	public SceneState getState()
+	{
+		return m_State;
+	}
+
 	public IEnumerator initializeAsync()
 	{
-		return onInitialize();
+		yield return onInitialize();
+		m_State = SceneState.Active;
 	}
 
 	public IEnumerator terminateAsync()
 	{
-		return onTerminate();
+		m_State = SceneState.Terminating;
+		yield return onTerminate();
 	}
 }

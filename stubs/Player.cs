@@ -1,8 +1,9 @@
 // Stand-in for the Unity host: a console player. Scenes and prefabs are not written, so the
 // player makes them: a scene or prefab path names the component it holds, and each new component's
 // serialized reference fields get blank objects of their declared types (the stand-in for scene
-// deserialization). It starts the game-server stand-in unless GAME_SERVER points elsewhere, loads
-// the first scene with the app's singletons, runs frames and reads commands from standard input.
+// deserialization); a GameObject field named as a prefab (Res…, …Prefab) gets an asset. It starts
+// the game-server stand-in unless GAME_SERVER points elsewhere, loads the first scene with the
+// app's singletons, runs frames and reads commands from standard input.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,6 +20,28 @@ public static class Player
 	/// <summary>How deep blank objects are made inside blank objects.</summary>
 	const int FillDepth = 4;
 	static int s_Depth;
+	/// <summary>Components a scene object carries beside the one its field declares, as the callers find them with GetComponent.</summary>
+	static readonly Dictionary<Type, Type[]> s_Siblings = new Dictionary<Type, Type[]>
+	{
+		{ typeof(HeaderCtrl), new[] { typeof(ApAutoRefreshCtrl), typeof(CanvasGroup) } },
+		{ typeof(FooterCtrl), new[] { typeof(CanvasGroup) } },
+		{ typeof(ScreenShotCtrl), new[] { typeof(CanvasGroup) } },
+		{ typeof(SharedUICtrl), new[] { typeof(Canvas) } },
+		{ typeof(LoadImageAsyncCtrl), new[] { typeof(Image) } },
+		{ typeof(LocalizedText), new[] { typeof(Text) } },
+		{ typeof(ShopBoostButtonCtrl), new[] { typeof(Button) } },
+		{ typeof(ShopRoomButtonCtrl), new[] { typeof(Button) } },
+		{ typeof(FinishAnimationCtrl), new[] { typeof(ParticleSystem) } },
+		{ typeof(Button), new[] { typeof(PlaySoundEffectEvent) } },
+		{ typeof(Toggle), new[] { typeof(PlaySoundEffectEvent) } },
+	};
+	/// <summary>Object fields whose objects carry a component, by "Class.field".</summary>
+	static readonly Dictionary<string, Type> s_FieldComponents = new Dictionary<string, Type>
+	{
+		{ "Sc03Title.m_IndicateObjects", typeof(PrologueCtrl) },
+		{ "LoginBonusCtrl._objectContentList", typeof(NormalLoginBonusContentCtrl) },
+		{ "LoginBonusCtrl._objectEventContentList", typeof(NormalLoginBonusContentCtrl) },
+	};
 	static readonly Dictionary<string, Type> s_Types = typeof(Player).Assembly.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
 
 	public static void Main(string[] args)
@@ -189,7 +212,7 @@ public static class Player
 		if (iType == typeof(GameObject) || iType == typeof(UnityEngine.Object))
 		{
 			Type component;
-			return s_Types.TryGetValue(name, out component) ? Engine.createAsset(name, component) : Engine.createAsset(name);
+			return s_Types.TryGetValue(name, out component) || s_Types.TryGetValue(name + "Ctrl", out component) ? Engine.createAsset(name, component) : Engine.createAsset(name);
 		}
 		if (iType == typeof(TextAsset))
 		{
@@ -205,6 +228,9 @@ public static class Player
 	/// <summary>Fills a new component's empty serialized references with blank objects of their declared types, as a scene would.</summary>
 	static void fill(Component iComponent)
 	{
+		Type[] siblings;
+		if (s_Siblings.TryGetValue(iComponent.GetType(), out siblings))
+			foreach (var sibling in siblings) if (iComponent.GetComponent(sibling) == null) iComponent.gameObject.AddComponent(sibling);
 		if (s_Depth >= FillDepth) return;
 		s_Depth++;
 		try
@@ -216,8 +242,12 @@ public static class Player
 					if (f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(iComponent) != null) continue;
 					object value = blank(f.FieldType, f.Name, iComponent.gameObject);
 					if (value != null) f.SetValue(iComponent, value);
+					Type carried;
+					if (value != null && s_FieldComponents.TryGetValue(t.Name + "." + f.Name, out carried))
+						foreach (var o in value is IEnumerable e ? e.Cast<object>() : new[] { value }) ((GameObject)o).AddComponent(carried);
 				}
 			}
+
 		}
 		finally
 		{
@@ -227,6 +257,7 @@ public static class Player
 
 	static object blank(Type iType, string iName, GameObject iParent)
 	{
+		if (iType == typeof(GameObject) && System.Text.RegularExpressions.Regex.IsMatch(iName, "Res[A-Z_]|[Pp]refab")) return Engine.createAsset(iName);
 		if (iType == typeof(GameObject) || typeof(Component).IsAssignableFrom(iType))
 		{
 			if (iType.IsAbstract || iType.IsGenericType) return null;
@@ -234,6 +265,8 @@ public static class Player
 			g.transform.SetParent(iParent.transform, false);
 			if (iType == typeof(GameObject)) return g;
 			if (iType == typeof(Transform) || iType == typeof(RectTransform)) return g.transform;
+			// A popup in a scene stays closed until it is opened.
+			if (typeof(PopupBase).IsAssignableFrom(iType)) g.SetActive(false);
 			return g.AddComponent(iType);
 		}
 		if (iType == typeof(LocalizedString)) return new LocalizedString { mTerm = iName };

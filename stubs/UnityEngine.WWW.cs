@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's WWW and WWWForm: real HTTP (GET, and POST of form fields),
-// done when the object is made. An address on the code's server host (dev.example) goes to the
-// base address in the GAME_SERVER setting instead, so no fixed address is ever called.
+// done when the object is made. An address on the code's server hosts (dev.example and
+// api.app-server.example) goes to the base address in the GAME_SERVER setting instead, so no fixed
+// address is ever called.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,7 +22,8 @@ namespace UnityEngine
 
 	public class WWW : IDisposable
 	{
-		public const string ServerHost = "dev.example";
+		/// <summary>The game server's hosts named in the code: the development server and the production URL-list server.</summary>
+		public static readonly string[] ServerHosts = { "dev.example", "api.app-server.example" };
 		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 		byte[] m_Bytes;
 
@@ -29,7 +31,7 @@ namespace UnityEngine
 		public static string redirect(string url)
 		{
 			string server = Environment.GetEnvironmentVariable("GAME_SERVER");
-			if (string.IsNullOrEmpty(server) || !Uri.TryCreate(url, UriKind.Absolute, out Uri u) || u.Host != ServerHost) return url;
+			if (string.IsNullOrEmpty(server) || !Uri.TryCreate(url, UriKind.Absolute, out Uri u) || Array.IndexOf(ServerHosts, u.Host) < 0) return url;
 			return server.TrimEnd('/') + u.PathAndQuery;
 		}
 

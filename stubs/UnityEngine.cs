@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): the members src/ calls. Objects really hold
 // components, children and active flags; Engine runs frames (Awake/OnEnable/Start/Update,
-// coroutines, Invoke) on a simulated clock. Not Unity's code: written from the callers.
+// coroutines, Invoke) on a simulated clock; as in Unity, an exception in one of them is logged
+// and the frame goes on. Not Unity's code: written from the callers.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -147,7 +148,7 @@ namespace UnityEngine
 		internal GameObject clone(Transform parent)
 		{
 			var map = new Dictionary<object, object>();
-			GameObject copy = cloneTree(map);
+			GameObject copy = cloneTree(map, name + "(Clone)");
 			foreach (var g in map.Values.OfType<GameObject>())
 				foreach (var c in g.m_Components) Engine.remapFields(c, map);
 			copy.transform.SetParent(parent, false);
@@ -155,9 +156,9 @@ namespace UnityEngine
 				foreach (var c in g.m_Components) if (!(c is Transform) && g.activeInHierarchy) Engine.awake(c);
 			return copy;
 		}
-		GameObject cloneTree(Dictionary<object, object> map)
+		GameObject cloneTree(Dictionary<object, object> map, string copyName)
 		{
-			var g = new GameObject(name + "(Clone)");
+			var g = new GameObject(copyName);
 			map[this] = g;
 			g.m_Active = m_Active; g.tag = tag; g.layer = layer;
 			map[transform] = g.transform;
@@ -173,7 +174,7 @@ namespace UnityEngine
 			}
 			foreach (Transform child in transform.m_Children)
 			{
-				var cc = child.gameObject.cloneTree(map);
+				var cc = child.gameObject.cloneTree(map, child.gameObject.name);
 				Engine.s_Roots.Remove(cc);
 				cc.transform.m_Parent = g.transform;
 				g.transform.m_Children.Add(cc.transform);
@@ -345,7 +346,9 @@ namespace UnityEngine
 			var m = findMethod(c.GetType(), name);
 			if (m == null) return;
 			var ps = m.GetParameters();
-			object r = m.Invoke(c, ps.Length == 0 ? null : new object[] { arg });
+			object r;
+			try { r = m.Invoke(c, ps.Length == 0 ? null : new object[] { arg }); }
+			catch (TargetInvocationException x) { Debug.LogException(x.InnerException); return; }
 			if (r is IEnumerator e) ((MonoBehaviour)c).StartCoroutine(e);
 		}
 		internal static void awake(Component c)
@@ -395,7 +398,8 @@ namespace UnityEngine
 				if (co.m_Owner.m_Destroyed || co.m_Owner.gameObject == null || !co.m_Owner.gameObject.activeInHierarchy) { co.m_Done = true; return; }
 				var top = co.m_Stack.Peek();
 				bool more;
-				more = top.MoveNext();
+				try { more = top.MoveNext(); }
+				catch (Exception x) { Debug.LogException(x); co.m_Done = true; return; }
 				if (!more)
 				{
 					co.m_Stack.Pop();
@@ -431,7 +435,8 @@ namespace UnityEngine
 				if (Time.time < inv.at) continue;
 				if (inv.owner.m_Destroyed || !inv.owner.gameObject.activeInHierarchy) { s_Invokes.Remove(inv); continue; }
 				if (inv.repeat < 0) s_Invokes.Remove(inv); else inv.at += Math.Max(inv.repeat, FrameTime);
-				findMethod(inv.owner.GetType(), inv.method)?.Invoke(inv.owner, null);
+				try { findMethod(inv.owner.GetType(), inv.method)?.Invoke(inv.owner, null); }
+				catch (TargetInvocationException x) { Debug.LogException(x.InnerException); }
 			}
 			foreach (var mb in behaviours)
 				if (mb.m_Started && mb.enabled && !mb.m_Destroyed && mb.gameObject.activeInHierarchy) callMessage(mb, "LateUpdate");
