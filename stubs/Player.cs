@@ -32,9 +32,12 @@ public static class Player
 		{ typeof(ShopBoostButtonCtrl), new[] { typeof(Button) } },
 		{ typeof(ShopRoomButtonCtrl), new[] { typeof(Button) } },
 		{ typeof(FinishAnimationCtrl), new[] { typeof(ParticleSystem) } },
+		{ typeof(WebViewCtrl), new[] { typeof(SpriteRenderer) } },
 		{ typeof(Button), new[] { typeof(PlaySoundEffectEvent) } },
 		{ typeof(Toggle), new[] { typeof(PlaySoundEffectEvent) } },
 	};
+	/// <summary>Values a scene gives its components' fields, by "Class.field": Scenes.json beside the program.</summary>
+	static Dictionary<string, object> s_SceneValues;
 	/// <summary>Object fields whose objects carry a component, by "Class.field".</summary>
 	static readonly Dictionary<string, Type> s_FieldComponents = new Dictionary<string, Type>
 	{
@@ -66,6 +69,7 @@ public static class Player
 	/// <summary>Loads the first scene: the app's singletons, then the scene controller, which opens Sc01Splash.</summary>
 	public static void boot()
 	{
+		s_SceneValues = (Dictionary<string, object>)BR.MiniJSON.Json.Deserialize(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Scenes.json")));
 		Engine.filler = fill;
 		Resources.provider = load;
 		UnityEngine.SceneManagement.SceneManager.SetActiveSceneName(ConstScene.Sc01Splash);
@@ -230,7 +234,12 @@ public static class Player
 	{
 		Type[] siblings;
 		if (s_Siblings.TryGetValue(iComponent.GetType(), out siblings))
-			foreach (var sibling in siblings) if (iComponent.GetComponent(sibling) == null) iComponent.gameObject.AddComponent(sibling);
+			foreach (var sibling in siblings)
+			{
+				if (iComponent.GetComponent(sibling) != null) continue;
+				var added = iComponent.gameObject.AddComponent(sibling);
+				if (added is SpriteRenderer renderer) renderer.sprite = (Sprite)load("blank", typeof(Sprite));
+			}
 		if (s_Depth >= FillDepth) return;
 		s_Depth++;
 		try
@@ -239,7 +248,14 @@ public static class Player
 			{
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(iComponent) != null) continue;
+					if (f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+					object given;
+					if (s_SceneValues.TryGetValue(t.Name + "." + f.Name, out given))
+					{
+						JsonUtility.FromJsonOverwrite(BR.MiniJSON.Json.Serialize(new Dictionary<string, object> { { f.Name, given } }), iComponent);
+						continue;
+					}
+					if (f.GetValue(iComponent) != null) continue;
 					object value = blank(f.FieldType, f.Name, iComponent.gameObject);
 					if (value != null) f.SetValue(iComponent, value);
 					Type carried;

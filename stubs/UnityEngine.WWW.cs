@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's WWW and WWWForm: real HTTP (GET, and POST of form fields),
 // done when the object is made. An address on the code's server hosts (dev.example and
 // api.app-server.example) goes to the base address in the GAME_SERVER setting instead, so no fixed
-// address is ever called.
+// address is ever called; a hit for the analytics service is taken as received (its stand-in).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +24,8 @@ namespace UnityEngine
 	{
 		/// <summary>The game server's hosts named in the code: the development server and the production URL-list server.</summary>
 		public static readonly string[] ServerHosts = { "dev.example", "api.app-server.example" };
+		/// <summary>The analytics service: a hit sent there is taken as received, nothing leaves the machine.</summary>
+		public const string AnalyticsHost = "www.google-analytics.com";
 		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 		byte[] m_Bytes;
 
@@ -44,6 +46,10 @@ namespace UnityEngine
 				if (url.StartsWith("file://") || File.Exists(url))
 				{
 					m_Bytes = File.ReadAllBytes(url.StartsWith("file://") ? url.Substring(7) : url);
+				}
+				else if (url.Contains("://" + AnalyticsHost + "/"))
+				{
+					m_Bytes = new byte[0];
 				}
 				else
 				{

@@ -1,0 +1,170 @@
+// Stand-in for the game server, which can't be had: a small HTTP server on loopback with the
+// same exchange as DataCtrl.POSTAsync (form fields "i" and "d": the IV and the AES-encrypted JSON
+// of the arguments; the reply carries return_cd and, encrypted the same way, the whole answer).
+// Each endpoint that is handled computes its answer from what it is sent and what it stored; the
+// users are kept in a JSON file in the GAME_SERVER_DATA folder (default: the temp folder), the
+// master tables come from GameServer.data.json beside the program. An endpoint not handled here
+// answers return_cd 1, which the callers treat as an error.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using BR.MiniJSON;
+using BR.Security;
+
+public static class GameServer
+{
+	/// <summary>The key DataCtrl encrypts with.</summary>
+	const string Key = "REPLACE_WITH_32_CHAR_SECRET_KEY!";
+	static HttpListener s_Listener;
+	static Dictionary<string, object> s_Master;
+	static Dictionary<string, object> s_State;
+	static readonly object s_Lock = new object();
+	/// <summary>When set, every reply carries this return_cd (900/901: the server refuses the app).</summary>
+	public static int? forceReturnCd;
+
+	static readonly Dictionary<string, Func<Dictionary<string, object>, Dictionary<string, object>>> s_Handlers = new Dictionary<string, Func<Dictionary<string, object>, Dictionary<string, object>>>
+	{
+		{ "ss/gul", a => ok("MBaseUrlListVEntity", master("MBaseUrlListVEntity")) },
+		{ "ss/chk", a => ok() },
+		{ "ss/gst", a => ok("SvCurrentTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")) },
+		{ "log/sl", a => ok() },
+		{ "ss/guwc", a => ok("Url", ((Dictionary<string, object>)((List<object>)master("MBaseUrlListVEntity"))[0])["web_path"] + a["url_key"].ToString()) },
+		{ "u/scu", createUser },
+		{ "u/gui", a => userReply(user(a)) },
+		{ "u/sl", login },
+		{ "u/sun", a => setUser(a, "user_name") },
+		{ "u/suc", a => setUser(a, "comment") },
+		{ "u/suav", a => setUser(a, "avatar_cd") },
+	};
+
+	/// <summary>Starts listening on a free loopback port and returns the base address for GAME_SERVER.</summary>
+	public static string start()
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		string baseUrl = "http://127.0.0.1:" + port + "/";
+		s_Master = (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServer.data.json")));
+		s_State = File.Exists(stateFile) ? (Dictionary<string, object>)Json.Deserialize(File.ReadAllText(stateFile)) : new Dictionary<string, object> { { "users", new List<object>() } };
+		s_Listener = new HttpListener();
+		s_Listener.Prefixes.Add(baseUrl);
+		s_Listener.Start();
+		new Thread(serve) { IsBackground = true }.Start();
+		return baseUrl.TrimEnd('/');
+	}
+
+	public static void stop()
+	{
+		if (s_Listener != null) s_Listener.Close();
+		s_Listener = null;
+	}
+
+	static string stateFile
+	{
+		get
+		{
+			string dir = Environment.GetEnvironmentVariable("GAME_SERVER_DATA");
+			if (string.IsNullOrEmpty(dir)) dir = Path.GetTempPath();
+			Directory.CreateDirectory(dir);
+			return Path.Combine(dir, "game-server.json");
+		}
+	}
+
+	static void serve()
+	{
+		while (s_Listener != null && s_Listener.IsListening)
+		{
+			HttpListenerContext context;
+			try { context = s_Listener.GetContext(); }
+			catch (Exception) { return; }
+			string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+			var form = body.Split('&').Select(p => p.Split('=')).Where(p => p.Length == 2).ToDictionary(p => WebUtility.UrlDecode(p[0]), p => WebUtility.UrlDecode(p[1]));
+			string endpoint = context.Request.Url.AbsolutePath.Substring(context.Request.Url.AbsolutePath.IndexOf("/api/") + 5);
+			string reply = answer(endpoint, form);
+			byte[] bytes = Encoding.UTF8.GetBytes(reply);
+			context.Response.ContentType = "application/json";
+			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			context.Response.Close();
+		}
+	}
+
+	/// <summary>Decrypts the arguments, runs the endpoint's handler and encrypts its answer.</summary>
+	public static string answer(string iEndpoint, Dictionary<string, string> iForm)
+	{
+		Dictionary<string, object> result;
+		lock (s_Lock)
+		{
+			var args = iForm.ContainsKey("d") ? (Dictionary<string, object>)Json.Deserialize(AESCryptWeb.DecryptRJ256(Key, iForm["i"], iForm["d"])) : new Dictionary<string, object>();
+			Func<Dictionary<string, object>, Dictionary<string, object>> handler;
+			result = s_Handlers.TryGetValue(iEndpoint, out handler) ? handler(args) : new Dictionary<string, object> { { "return_cd", 1 }, { "message", "not handled: " + iEndpoint } };
+			if (forceReturnCd.HasValue) result["return_cd"] = forceReturnCd.Value;
+			File.WriteAllText(stateFile, Json.Serialize(s_State));
+		}
+		string iv = AESCryptWeb.generateIV(32);
+		return Json.Serialize(new Dictionary<string, object> { { "return_cd", result["return_cd"] }, { "i", iv }, { "d", AESCryptWeb.EncryptRJ256(Key, iv, Json.Serialize(result)) } });
+	}
+
+	static Dictionary<string, object> ok(params object[] iPairs)
+	{
+		var r = new Dictionary<string, object> { { "return_cd", 0 } };
+		for (int i = 0; i + 1 < iPairs.Length; i += 2) r[(string)iPairs[i]] = iPairs[i + 1];
+		return r;
+	}
+
+	static object master(string iTable)
+	{
+		object rows;
+		return s_Master.TryGetValue(iTable, out rows) ? rows : new List<object>();
+	}
+
+	static List<object> users { get { return (List<object>)s_State["users"]; } }
+
+	static Dictionary<string, object> user(Dictionary<string, object> iArgs)
+	{
+		object id;
+		if (!iArgs.TryGetValue("user_id", out id)) return null;
+		return users.Cast<Dictionary<string, object>>().FirstOrDefault(u => u["user_id"].ToString() == id.ToString());
+	}
+
+	static Dictionary<string, object> userReply(Dictionary<string, object> iUser)
+	{
+		return iUser == null ? new Dictionary<string, object> { { "return_cd", 1 } } : ok("TUserVEntity", iUser);
+	}
+
+	/// <summary>A new user from the master's new-user row, with the next id and a new inquiry id.</summary>
+	static Dictionary<string, object> createUser(Dictionary<string, object> iArgs)
+	{
+		var row = new Dictionary<string, object>((Dictionary<string, object>)master("NewUser"));
+		int id = users.Count == 0 ? 1 : users.Cast<Dictionary<string, object>>().Max(u => Convert.ToInt32(u["user_id"])) + 1;
+		row["user_id"] = id;
+		row["inquiry_id"] = Guid.NewGuid().ToString("N").Substring(0, 10).ToUpperInvariant();
+		row["user_name"] = "";
+		users.Add(row);
+		return userReply(row);
+	}
+
+	/// <summary>The user whose inquiry id is sent, with the ads table.</summary>
+	static Dictionary<string, object> login(Dictionary<string, object> iArgs)
+	{
+		var u = users.Cast<Dictionary<string, object>>().FirstOrDefault(x => x["inquiry_id"].ToString() == iArgs["inquiry_id"].ToString());
+		if (u == null) return new Dictionary<string, object> { { "return_cd", 1 } };
+		var r = userReply(u);
+		r["MAdsVEntity"] = master("MAdsVEntity");
+		return r;
+	}
+
+	/// <summary>Changes one of the user's values; an empty name or comment is refused.</summary>
+	static Dictionary<string, object> setUser(Dictionary<string, object> iArgs, string iKey)
+	{
+		var u = user(iArgs);
+		if (u == null || !iArgs.ContainsKey(iKey) || string.IsNullOrWhiteSpace(iArgs[iKey].ToString())) return new Dictionary<string, object> { { "return_cd", 1 } };
+		u[iKey] = iArgs[iKey];
+		return userReply(u);
+	}
+}
