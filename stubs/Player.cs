@@ -33,6 +33,7 @@ public static class Player
 		{ typeof(ShopRoomButtonCtrl), new[] { typeof(Button) } },
 		{ typeof(FinishAnimationCtrl), new[] { typeof(ParticleSystem) } },
 		{ typeof(WebViewCtrl), new[] { typeof(SpriteRenderer) } },
+		{ typeof(CommonSubTitleDGPopupCtrl), new[] { typeof(CommonDGPopupCtrl) } },
 		{ typeof(Button), new[] { typeof(PlaySoundEffectEvent) } },
 		{ typeof(Toggle), new[] { typeof(PlaySoundEffectEvent) } },
 	};
@@ -258,6 +259,8 @@ public static class Player
 					if (f.GetValue(iComponent) != null) continue;
 					object value = blank(f.FieldType, f.Name, iComponent.gameObject);
 					if (value != null) f.SetValue(iComponent, value);
+					foreach (string e in new[] { "onClick", "onValueChanged", "onEndEdit" })
+						if (value != null && s_SceneValues.TryGetValue(t.Name + "." + f.Name + "." + e, out given)) listen(value, e, iComponent, (string)given);
 					Type carried;
 					if (value != null && s_FieldComponents.TryGetValue(t.Name + "." + f.Name, out carried))
 						foreach (var o in value is IEnumerable e ? e.Cast<object>() : new[] { value }) ((GameObject)o).AddComponent(carried);
@@ -269,6 +272,12 @@ public static class Player
 		{
 			s_Depth--;
 		}
+	}
+
+	/// <summary>A listener the scene sets on an event of a field's object: it calls the owner's method, with the event's value if the method takes one.</summary>
+	static void listen(object iTarget, string iEvent, Component iOwner, string iMethod)
+	{
+		((UnityEngine.Events.UnityEventBase)iTarget.GetType().GetProperty(iEvent).GetValue(iTarget)).AddPersistentListener(iOwner, iMethod);
 	}
 
 	static object blank(Type iType, string iName, GameObject iParent)

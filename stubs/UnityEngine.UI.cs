@@ -13,7 +13,26 @@ namespace UnityEngine.Events
 	public delegate void UnityAction<T0, T1, T2>(T0 a, T1 b, T2 c);
 	public delegate void UnityAction<T0, T1, T2, T3>(T0 a, T1 b, T2 c, T3 d);
 
-	public abstract class UnityEventBase { }
+	public abstract class UnityEventBase
+	{
+		/// <summary>Listeners set in a scene or prefab (target and method); a copy of the object calls the target's copy.</summary>
+		internal List<KeyValuePair<UnityEngine.Object, string>> m_Persistent = new List<KeyValuePair<UnityEngine.Object, string>>();
+		public void AddPersistentListener(UnityEngine.Object target, string method) { m_Persistent.Add(new KeyValuePair<UnityEngine.Object, string>(target, method)); }
+		protected void invokePersistent(object arg)
+		{
+			foreach (var p in m_Persistent.ToArray())
+			{
+				var m = Engine.findMethod(p.Key.GetType(), p.Value);
+				if (m != null) m.Invoke(p.Key, m.GetParameters().Length == 0 ? null : new[] { arg });
+			}
+		}
+		internal UnityEventBase copyFor(Dictionary<object, object> map)
+		{
+			var e = (UnityEventBase)Activator.CreateInstance(GetType());
+			foreach (var p in m_Persistent) e.m_Persistent.Add(new KeyValuePair<UnityEngine.Object, string>(map.TryGetValue(p.Key, out object n) ? (UnityEngine.Object)n : p.Key, p.Value));
+			return e;
+		}
+	}
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
@@ -23,7 +42,7 @@ namespace UnityEngine.Events
 		public void RemoveAllListeners() { m_Calls.Clear(); }
 		public int GetPersistentEventCount() { return 0; }
 		public int listenerCount { get { return m_Calls.Count; } }
-		public void Invoke() { foreach (var c in m_Calls.ToArray()) c(); }
+		public void Invoke() { foreach (var c in m_Calls.ToArray()) c(); invokePersistent(null); }
 	}
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
@@ -33,7 +52,7 @@ namespace UnityEngine.Events
 		public void RemoveListener(UnityAction<T0> a) { m_Calls.Remove(a); }
 		public void RemoveAllListeners() { m_Calls.Clear(); }
 		public int listenerCount { get { return m_Calls.Count; } }
-		public void Invoke(T0 a) { foreach (var c in m_Calls.ToArray()) c(a); }
+		public void Invoke(T0 a) { foreach (var c in m_Calls.ToArray()) c(a); invokePersistent(a); }
 	}
 	[Serializable]
 	public class UnityEvent<T0, T1> : UnityEventBase

@@ -472,6 +472,7 @@ namespace UnityEngine
 				if (f.IsInitOnly) continue;
 				object v = f.GetValue(c);
 				if (v != null && map.TryGetValue(v, out object n)) f.SetValue(c, n);
+				else if (v is UnityEngine.Events.UnityEventBase ev) f.SetValue(c, ev.copyFor(map));
 				else if (v is Array a && typeof(Object).IsAssignableFrom(a.GetType().GetElementType()))
 				{
 					var copy = (Array)a.Clone();
