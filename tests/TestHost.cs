@@ -11,6 +11,8 @@ public static class TestHost
 
 	public static void freshInstall()
 	{
+		// The running app ends first, so what it saves on the way out stays with its own install.
+		Engine.reset();
 		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
 		restart();
 	}
@@ -26,6 +28,10 @@ public static class TestHost
 		Environment.SetEnvironmentVariable("GAME_SERVER", s_Server);
 		Engine.reset();
 		PlayerPrefs.Reload();
+		// A new process starts with no entity lists in memory.
+		foreach (Type t in typeof(Player).Assembly.GetTypes())
+			if (t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(BaseVEntity<>))
+				typeof(EntityBase<>).MakeGenericType(t).GetField("s_DataList").SetValue(null, null);
 		Player.boot();
 		Player.settle();
 	}
