@@ -3,8 +3,9 @@
 // of the arguments; the reply carries return_cd and, encrypted the same way, the whole answer).
 // Each endpoint that is handled computes its answer from what it is sent and what it stored; the
 // users are kept in a JSON file in the GAME_SERVER_DATA folder (default: the temp folder), the
-// master tables come from GameServer.data.json beside the program. An endpoint not handled here
-// answers return_cd 1, which the callers treat as an error.
+// master tables and the tables each read endpoint answers with ("Reads") come from
+// GameServer.data.json beside the program; a user's T* table starts from the master rows of that
+// name. An endpoint not handled here answers return_cd 1, which the callers treat as an error.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -102,7 +103,10 @@ public static class GameServer
 		{
 			var args = iForm.ContainsKey("d") ? (Dictionary<string, object>)Json.Deserialize(AESCryptWeb.DecryptRJ256(Key, iForm["i"], iForm["d"])) : new Dictionary<string, object>();
 			Func<Dictionary<string, object>, Dictionary<string, object>> handler;
-			result = s_Handlers.TryGetValue(iEndpoint, out handler) ? handler(args) : new Dictionary<string, object> { { "return_cd", 1 }, { "message", "not handled: " + iEndpoint } };
+			object tables;
+			if (s_Handlers.TryGetValue(iEndpoint, out handler)) result = handler(args);
+			else if (((Dictionary<string, object>)s_Master["Reads"]).TryGetValue(iEndpoint, out tables)) result = read(args, (List<object>)tables);
+			else result = new Dictionary<string, object> { { "return_cd", 1 }, { "message", "not handled: " + iEndpoint } };
 			if (forceReturnCd.HasValue) result["return_cd"] = forceReturnCd.Value;
 			File.WriteAllText(stateFile, Json.Serialize(s_State));
 		}
@@ -124,6 +128,34 @@ public static class GameServer
 	}
 
 	static List<object> users { get { return (List<object>)s_State["users"]; } }
+
+	/// <summary>The user's own rows of a T* table (kept per user id), or the master rows of an M* table.</summary>
+	static List<object> table(Dictionary<string, object> iArgs, string iTable)
+	{
+		if (!iTable.StartsWith("T")) return (List<object>)master(iTable);
+		if (!s_State.ContainsKey("tables")) s_State["tables"] = new Dictionary<string, object>();
+		var all = (Dictionary<string, object>)s_State["tables"];
+		string key = (iArgs.ContainsKey("user_id") ? iArgs["user_id"].ToString() : "0") + "/" + iTable;
+		if (!all.ContainsKey(key)) all[key] = new List<object>(((List<object>)master(iTable)).Select(r => new Dictionary<string, object>((Dictionary<string, object>)r)));
+		return (List<object>)all[key];
+	}
+
+	/// <summary>A read endpoint (the data file's Reads): each of its tables under its entity name, master rows
+	/// narrowed to those matching the arguments sent (a map_type sent keeps the maps of that type); the user
+	/// and the server time come with it.</summary>
+	static Dictionary<string, object> read(Dictionary<string, object> iArgs, List<object> iTables)
+	{
+		var r = ok("SvCurrentTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+		var u = user(iArgs);
+		if (u != null) r["TUserVEntity"] = u;
+		foreach (string t in iTables)
+		{
+			var rows = table(iArgs, t);
+			if (!t.StartsWith("T")) rows = rows.Cast<Dictionary<string, object>>().Where(row => iArgs.All(a => a.Key == "user_id" || a.Key == "lang" || !row.ContainsKey(a.Key) || row[a.Key].ToString() == a.Value.ToString())).Cast<object>().ToList();
+			r[t] = rows;
+		}
+		return r;
+	}
 
 	static Dictionary<string, object> user(Dictionary<string, object> iArgs)
 	{
