@@ -141,6 +141,8 @@ public static class Player
 			{
 				if (c is InputField f) lines.Add("  input " + g.name + ": " + f.text);
 				else if (c is Button b) lines.Add("  button " + g.name + (b.interactable ? "" : " (disabled)"));
+				else if (c is Toggle o) lines.Add("  toggle " + g.name + ": " + (o.isOn ? "on" : "off"));
+				else if (c is Slider sl) lines.Add("  slider " + g.name + ": " + sl.value);
 				else if (c is Text t && !string.IsNullOrEmpty(t.text) && g.GetComponentInParent<InputField>() == null) lines.Add("  text " + g.name + ": " + t.text);
 				else if (c is PopupBase p) lines.Add("  popup " + p.GetType().Name);
 			}
@@ -148,7 +150,7 @@ public static class Player
 		return string.Join(Environment.NewLine, lines);
 	}
 
-	/// <summary>Presses a visible button of that name, or calls the handler of that name on the topmost popup, the scene or another visible behaviour.</summary>
+	/// <summary>Presses a visible button or switches a visible toggle of that name, or calls the handler of that name on the topmost popup, the scene or another visible behaviour.</summary>
 	public static string tap(string iName, string[] iArgs)
 	{
 		var button = visible().Reverse().Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && b.name == iName);
@@ -157,6 +159,12 @@ public static class Player
 			if (!button.interactable) return "button " + iName + " is disabled";
 			button.onClick.Invoke();
 			return "pressed " + iName;
+		}
+		var toggle = visible().Reverse().Select(g => g.GetComponent<Toggle>()).FirstOrDefault(o => o != null && o.name == iName);
+		if (toggle != null && iArgs.Length == 0)
+		{
+			toggle.isOn = !toggle.isOn;
+			return "switched " + iName + (toggle.isOn ? " on" : " off");
 		}
 		var scene = AppSceneManager.GetInstance().getCurrentSceneBase();
 		var owners = visible().Reverse().SelectMany(g => g.GetComponents<MonoBehaviour>()).OrderBy(m => m is PopupBase ? 0 : m == scene ? 1 : 2);
@@ -260,7 +268,13 @@ public static class Player
 					object value = blank(f.FieldType, f.Name, iComponent.gameObject);
 					if (value != null) f.SetValue(iComponent, value);
 					foreach (string e in new[] { "onClick", "onValueChanged", "onEndEdit" })
-						if (value != null && s_SceneValues.TryGetValue(t.Name + "." + f.Name + "." + e, out given)) listen(value, e, iComponent, (string)given);
+						if (value != null && s_SceneValues.TryGetValue(t.Name + "." + f.Name + "." + e, out given))
+						{
+							// An array's elements each get the method of the same place in a list of names.
+							var targets = (value is IEnumerable list ? list.Cast<object>() : new[] { value }).ToList();
+							var methods = given as List<object>;
+							for (int i = 0; i < targets.Count && (methods == null || i < methods.Count); i++) listen(targets[i], e, iComponent, (string)(methods == null ? given : methods[i]));
+						}
 					Type carried;
 					if (value != null && s_FieldComponents.TryGetValue(t.Name + "." + f.Name, out carried))
 						foreach (var o in value is IEnumerable e ? e.Cast<object>() : new[] { value }) ((GameObject)o).AddComponent(carried);
@@ -274,10 +288,13 @@ public static class Player
 		}
 	}
 
-	/// <summary>A listener the scene sets on an event of a field's object: it calls the owner's method, with the event's value if the method takes one.</summary>
+	/// <summary>A listener the scene sets on an event of a field's object: it calls the owner's method, given that object
+	/// if the method takes one, else the event's value.</summary>
 	static void listen(object iTarget, string iEvent, Component iOwner, string iMethod)
 	{
-		((UnityEngine.Events.UnityEventBase)iTarget.GetType().GetProperty(iEvent).GetValue(iTarget)).AddPersistentListener(iOwner, iMethod);
+		var m = Engine.findMethod(iOwner.GetType(), iMethod);
+		bool passSource = m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(iTarget);
+		((UnityEngine.Events.UnityEventBase)iTarget.GetType().GetProperty(iEvent).GetValue(iTarget)).AddPersistentListener(iOwner, iMethod, passSource ? (UnityEngine.Object)iTarget : null);
 	}
 
 	static object blank(Type iType, string iName, GameObject iParent)

@@ -15,21 +15,23 @@ namespace UnityEngine.Events
 
 	public abstract class UnityEventBase
 	{
-		/// <summary>Listeners set in a scene or prefab (target and method); a copy of the object calls the target's copy.</summary>
-		internal List<KeyValuePair<UnityEngine.Object, string>> m_Persistent = new List<KeyValuePair<UnityEngine.Object, string>>();
-		public void AddPersistentListener(UnityEngine.Object target, string method) { m_Persistent.Add(new KeyValuePair<UnityEngine.Object, string>(target, method)); }
+		/// <summary>Listeners set in a scene or prefab: target, method and the object it is given (none: the event's value).
+		/// A copy of the object calls the target's copy.</summary>
+		internal List<Tuple<UnityEngine.Object, string, UnityEngine.Object>> m_Persistent = new List<Tuple<UnityEngine.Object, string, UnityEngine.Object>>();
+		public void AddPersistentListener(UnityEngine.Object target, string method, UnityEngine.Object argument = null) { m_Persistent.Add(Tuple.Create(target, method, argument)); }
 		protected void invokePersistent(object arg)
 		{
 			foreach (var p in m_Persistent.ToArray())
 			{
-				var m = Engine.findMethod(p.Key.GetType(), p.Value);
-				if (m != null) m.Invoke(p.Key, m.GetParameters().Length == 0 ? null : new[] { arg });
+				var m = Engine.findMethod(p.Item1.GetType(), p.Item2);
+				if (m != null) m.Invoke(p.Item1, m.GetParameters().Length == 0 ? null : new[] { (object)p.Item3 ?? arg });
 			}
 		}
 		internal UnityEventBase copyFor(Dictionary<object, object> map)
 		{
 			var e = (UnityEventBase)Activator.CreateInstance(GetType());
-			foreach (var p in m_Persistent) e.m_Persistent.Add(new KeyValuePair<UnityEngine.Object, string>(map.TryGetValue(p.Key, out object n) ? (UnityEngine.Object)n : p.Key, p.Value));
+			Func<UnityEngine.Object, UnityEngine.Object> to = o => o != null && map.TryGetValue(o, out object n) ? (UnityEngine.Object)n : o;
+			foreach (var p in m_Persistent) e.m_Persistent.Add(Tuple.Create(to(p.Item1), p.Item2, to(p.Item3)));
 			return e;
 		}
 	}

@@ -35,4 +35,18 @@ public static class TestHost
 		Player.boot();
 		Player.settle();
 	}
+
+	public static string sceneName()
+	{
+		return AppSceneManager.GetInstance().getCurrentSceneBase().GetType().Name;
+	}
+
+	/// <summary>On the title of a fresh install: accept the terms, start and type a name.</summary>
+	public static void register(string iName)
+	{
+		Player.command("tap _btnAccept");
+		Player.command("tap onClickBtnToLoading");
+		Player.command("type _textInput " + iName);
+		Player.command("tap _btnOK");
+	}
 }

@@ -2,34 +2,21 @@ using Xunit;
 
 public class TitleTests
 {
-	static string sceneName()
-	{
-		return AppSceneManager.GetInstance().getCurrentSceneBase().GetType().Name;
-	}
-
-	static void register(string iName)
-	{
-		Player.command("tap _btnAccept");
-		Player.command("tap onClickBtnToLoading");
-		Player.command("type _textInput " + iName);
-		Player.command("tap _btnOK");
-	}
-
 	[Fact]
 	public void NewUserNamesItselfReachesHomeAndIsLoggedInAgainAfterARestart()
 	{
 		TestHost.freshInstall();
-		register("Hanako");
+		TestHost.register("Hanako");
 		Assert.Contains("ユーザ登録が完了いたしました。", Player.show());
 		Player.command("tap _btnOK");
-		Assert.Equal("Sc06Home", sceneName());
+		Assert.Equal("Sc06Home", TestHost.sceneName());
 		TUserVEntity user = new UserDataCtrl().getUser();
 		Assert.Equal("Hanako", user.user_name);
 
 		TestHost.restart();
-		Assert.Equal("Sc03Title", sceneName());
+		Assert.Equal("Sc03Title", TestHost.sceneName());
 		Player.command("tap onClickBtnToLoading");
-		Assert.Equal("Sc06Home", sceneName());
+		Assert.Equal("Sc06Home", TestHost.sceneName());
 		Assert.Equal(user.user_id, new UserDataCtrl().getUser().user_id);
 	}
 
@@ -37,7 +24,7 @@ public class TitleTests
 	public void AnEmptyNameLeavesOKDisabled()
 	{
 		TestHost.freshInstall();
-		register("   ");
+		TestHost.register("   ");
 		Assert.Equal("button _btnOK is disabled", Player.command("tap _btnOK"));
 		Assert.Null(new UserDataCtrl().getUser());
 	}
