@@ -41,6 +41,9 @@ public static class GameServer
 		{ "u/sun", a => setUser(a, "user_name") },
 		{ "u/suc", a => setUser(a, "comment") },
 		{ "u/suav", a => setUser(a, "avatar_cd") },
+		{ "it/guinl", a => ingredients(a, 0) },
+		{ "it/ssi", sellIngredient },
+		{ "it/salb", expandItemBox },
 	};
 
 	/// <summary>Starts listening on a free loopback port and returns the base address for GAME_SERVER.</summary>
@@ -198,5 +201,51 @@ public static class GameServer
 		if (u == null || !iArgs.ContainsKey(iKey) || string.IsNullOrWhiteSpace(iArgs[iKey].ToString())) return new Dictionary<string, object> { { "return_cd", 1 } };
 		u[iKey] = iArgs[iKey];
 		return userReply(u);
+	}
+
+	/// <summary>The item box rule of the data file: coin per ingredient sold, slots per expansion, its price, the top limit.</summary>
+	static int box(string iKey) { return Convert.ToInt32(((Dictionary<string, object>)master("ItemBox"))[iKey]); }
+
+	/// <summary>The user's ingredients (their sum kept as the user's ingredient_num) with the sell rate, the expansions left to the top limit and their price.</summary>
+	static Dictionary<string, object> ingredients(Dictionary<string, object> iArgs, int iReturnCd)
+	{
+		var u = user(iArgs);
+		var rows = table(iArgs, "TUserIngredientsVEntity");
+		foreach (Dictionary<string, object> row in rows) row["user_id"] = iArgs["user_id"];
+		if (u != null) u["ingredient_num"] = rows.Cast<Dictionary<string, object>>().Sum(x => Convert.ToInt32(x["ingredient_num"]));
+		var r = iReturnCd == 0 && u != null ? userReply(u) : new Dictionary<string, object> { { "return_cd", u == null ? 1 : iReturnCd } };
+		r["TUserIngredientsVEntity"] = rows;
+		r["IngredientsToCoin"] = box("ingredients_to_coin");
+		r["ExtBoxUpNum"] = u == null ? 0 : Math.Max(0, (box("limit_max") - Convert.ToInt32(u["item_box_limit_num"])) / box("expand_num"));
+		r["ExtBoxMoney"] = box("expand_money");
+		return r;
+	}
+
+	/// <summary>Sells sell_num of the ingredient_cd held (1 to the number held): the row goes down (away at 0), the coin up.</summary>
+	static Dictionary<string, object> sellIngredient(Dictionary<string, object> iArgs)
+	{
+		var u = user(iArgs);
+		var rows = table(iArgs, "TUserIngredientsVEntity");
+		var row = rows.Cast<Dictionary<string, object>>().FirstOrDefault(x => x["ingredient_cd"].ToString() == (iArgs.ContainsKey("ingredient_cd") ? iArgs["ingredient_cd"].ToString() : ""));
+		int num = iArgs.ContainsKey("sell_num") ? Convert.ToInt32(iArgs["sell_num"]) : 0;
+		if (u == null || row == null || num < 1 || num > Convert.ToInt32(row["ingredient_num"])) return ingredients(iArgs, 1);
+		row["ingredient_num"] = Convert.ToInt32(row["ingredient_num"]) - num;
+		if (Convert.ToInt32(row["ingredient_num"]) == 0) rows.Remove(row);
+		u["coin"] = Convert.ToInt32(u["coin"]) + num * box("ingredients_to_coin");
+		return ingredients(iArgs, 0);
+	}
+
+	/// <summary>Raises item_box_limit_num by one expansion for its price (free gold spent first); 1: too little gold, 2: at the top limit.</summary>
+	static Dictionary<string, object> expandItemBox(Dictionary<string, object> iArgs)
+	{
+		var u = user(iArgs);
+		if (u == null) return ingredients(iArgs, 1);
+		int price = box("expand_money"), free = Convert.ToInt32(u["money_free"]), paid = Convert.ToInt32(u["money"]);
+		if (Convert.ToInt32(u["item_box_limit_num"]) + box("expand_num") > box("limit_max")) return ingredients(iArgs, 2);
+		if (free + paid < price) return ingredients(iArgs, 1);
+		u["money_free"] = Math.Max(0, free - price);
+		u["money"] = paid - Math.Max(0, price - free);
+		u["item_box_limit_num"] = Convert.ToInt32(u["item_box_limit_num"]) + box("expand_num");
+		return ingredients(iArgs, 0);
 	}
 }

@@ -233,6 +233,7 @@ public static class Player
 			return File.Exists(file) ? new TextAsset(File.ReadAllText(file)) { name = name } : null;
 		}
 		if (iType == typeof(Sprite)) return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+		if (iType == typeof(Texture) || iType == typeof(Texture2D)) return new Texture2D(2, 2) { name = name };
 		var blank = (UnityEngine.Object)Activator.CreateInstance(iType, true);
 		blank.name = name;
 		return blank;

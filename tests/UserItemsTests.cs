@@ -1,0 +1,21 @@
+using Xunit;
+
+public class UserItemsTests
+{
+	[Fact]
+	public void ASoldIngredientLeavesTheListAndAddsCoin()
+	{
+		TestHost.freshInstall();
+		TestHost.register("Hanako");
+		Player.command("tap _btnOK");
+		Player.command("tap m_BtnToMenu");
+		Player.command("tap onClickBtnToUserItems");
+		Player.command("tap changeTab 1");
+		Assert.Contains("10/50", Player.show());
+		Player.command("tap _buttonSell");
+		Player.command("tap _buttonPlus");
+		Player.command("tap _btnOK");
+		Assert.Contains("8/50", Player.show());
+		Assert.Equal(20, new UserDataCtrl().getUser().coin);
+	}
+}
