@@ -1,0 +1,22 @@
+using Xunit;
+
+public class UserInfoTests
+{
+	[Fact]
+	public void AChangedNameShowsOnTheNextVisit()
+	{
+		TestHost.freshInstall();
+		TestHost.register("Hanako");
+		Player.command("tap _btnOK");
+		Player.command("tap m_BtnToMenu");
+		Player.command("tap onClickBtnToUserInfo");
+		Assert.Contains("_name: Hanako", Player.show());
+		Player.command("tap onClickBtnToChange 1");
+		Player.command("type _textInput Taro");
+		Player.command("tap _btnOK");
+		Player.command("tap _btnOK");
+		Player.command("tap m_BtnToMenu");
+		Player.command("tap onClickBtnToUserInfo");
+		Assert.Contains("_name: Taro", Player.show());
+	}
+}
