@@ -41,6 +41,9 @@ public static class GameServer
 		{ "u/sun", a => setUser(a, "user_name") },
 		{ "u/suc", a => setUser(a, "comment") },
 		{ "u/suav", a => setUser(a, "avatar_cd") },
+		{ "ms/smsi", issueSwitch },
+		{ "ms/scms", a => userReply(user(a)) },
+		{ "ms/sms", switchUser },
 		{ "it/guinl", a => ingredients(a, 0) },
 		{ "it/ssi", sellIngredient },
 		{ "it/salb", expandItemBox },
@@ -191,6 +194,31 @@ public static class GameServer
 		if (u == null) return new Dictionary<string, object> { { "return_cd", 1 } };
 		var r = userReply(u);
 		r["MAdsVEntity"] = master("MAdsVEntity");
+		return r;
+	}
+
+	static readonly Random s_Random = new Random();
+
+	/// <summary>Gives the user a transfer ID and password, if it has none yet.</summary>
+	static Dictionary<string, object> issueSwitch(Dictionary<string, object> iArgs)
+	{
+		var u = user(iArgs);
+		if (u == null) return userReply(null);
+		if (string.IsNullOrEmpty(u["mobile_switch_id"].ToString()))
+		{
+			u["mobile_switch_id"] = s_Random.Next(10000000, 99999999).ToString() + u["user_id"];
+			u["mobile_switch_pass"] = s_Random.Next(1000, 9999).ToString();
+			u["mobile_switch_at"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+		}
+		return userReply(u);
+	}
+
+	/// <summary>The user whose transfer ID and password are sent; a wrong pair is refused.</summary>
+	static Dictionary<string, object> switchUser(Dictionary<string, object> iArgs)
+	{
+		var u = users.Cast<Dictionary<string, object>>().FirstOrDefault(x => x["mobile_switch_id"].ToString() != "" && x["mobile_switch_id"].ToString() == iArgs["mobile_switch_id"].ToString() && x["mobile_switch_pass"].ToString() == iArgs["mobile_switch_pass"].ToString());
+		var r = userReply(u);
+		r["recovery_ap_remaining_time"] = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
 		return r;
 	}
 
