@@ -34,6 +34,7 @@ public static class Player
 		{ typeof(FinishAnimationCtrl), new[] { typeof(ParticleSystem) } },
 		{ typeof(WebViewCtrl), new[] { typeof(SpriteRenderer) } },
 		{ typeof(CommonSubTitleDGPopupCtrl), new[] { typeof(CommonDGPopupCtrl) } },
+		{ typeof(NormalLoginBonusContentCtrl), new[] { typeof(Animator) } },
 		{ typeof(Button), new[] { typeof(PlaySoundEffectEvent) } },
 		{ typeof(Toggle), new[] { typeof(PlaySoundEffectEvent) } },
 	};
@@ -45,6 +46,7 @@ public static class Player
 		{ "Sc03Title.m_IndicateObjects", typeof(PrologueCtrl) },
 		{ "LoginBonusCtrl._objectContentList", typeof(NormalLoginBonusContentCtrl) },
 		{ "LoginBonusCtrl._objectEventContentList", typeof(NormalLoginBonusContentCtrl) },
+		{ "FooterCtrl.m_advertisingImg", typeof(Button) },
 	};
 	static readonly Dictionary<string, Type> s_Types = typeof(Player).Assembly.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
 
@@ -278,7 +280,7 @@ public static class Player
 						}
 					Type carried;
 					if (value != null && s_FieldComponents.TryGetValue(t.Name + "." + f.Name, out carried))
-						foreach (var o in value is IEnumerable e ? e.Cast<object>() : new[] { value }) ((GameObject)o).AddComponent(carried);
+						foreach (var o in value is IEnumerable e ? e.Cast<object>() : new[] { value }) (o is Component oc ? oc.gameObject : (GameObject)o).AddComponent(carried);
 				}
 			}
 
