@@ -1,21 +1,6 @@
 /*
- * The stage failure banner, shown when the time or lives run out: playAsync plays its SE and
- * animation and waits the animation's length.
+ * The stage failure banner, shown when the time or lives run out.
  */
-using System.Collections;
-using UnityEngine;
-using BR.SoundManagement;
-
-public class UIStageFailCtrl : MonoBehaviour
+public class UIStageFailCtrl : UIStageBannerCtrl
 {
-	[SerializeField] private Animator m_Animator;
-	[SerializeField] private string m_SeName;			// 再生するSE
-	[SerializeField] private float m_Duration = 1.5f;	// 演出時間
-
-	public IEnumerator playAsync()
-	{
-		if (m_Animator != null) m_Animator.Play("Play");
-		if (!string.IsNullOrEmpty(m_SeName)) SoundManager.instance.playSE(m_SeName);
-		yield return new WaitForSeconds(m_Duration);
-	}
 }

@@ -27,8 +27,7 @@ public static class GameServer
 	public static int? forceReturnCd;
 	public static string baseUrl { get; private set; }
 	public static string stateFile { get; private set; }
-	/// <summary>The clock the server uses; tests may move it.</summary>
-	public static Func<DateTime> now = () => DateTime.Now;
+	static DateTime now() { return DateTime.Now; }
 
 	static HttpListener s_Listener;
 	static Thread s_Thread;
@@ -170,17 +169,6 @@ public static class GameServer
 		string tmp = stateFile + ".tmp";
 		File.WriteAllText(tmp, Json.Serialize(s_State));
 		File.Move(tmp, stateFile, true);
-	}
-
-	/// <summary>Forgets every user (memory and state file).</summary>
-	public static void reset()
-	{
-		lock (s_Lock)
-		{
-			if (stateFile == null) loadState();
-			s_State = new Row { { "next_user_id", 1 }, { "users", new Row() } };
-			saveState();
-		}
 	}
 
 	static List<Row> rows(string iTable) { return s_Master.TryGetValue(iTable, out object o) && o is List<object> l ? l.OfType<Row>().ToList() : new List<Row>(); }

@@ -132,6 +132,12 @@ public static class Player
 		return Engine.roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).Where(g => g.activeInHierarchy);
 	}
 
+	/// <summary>The topmost visible component of that type and name.</summary>
+	static T findVisible<T>(string iName) where T : Component
+	{
+		return visible().Reverse().Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null && c.name == iName);
+	}
+
 	/// <summary>The current scene, then each visible text, input field and button.</summary>
 	public static string show()
 	{
@@ -155,14 +161,14 @@ public static class Player
 	/// <summary>Presses a visible button or switches a visible toggle of that name, or calls the handler of that name on the topmost popup, the scene or another visible behaviour.</summary>
 	public static string tap(string iName, string[] iArgs)
 	{
-		var button = visible().Reverse().Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && b.name == iName);
+		var button = findVisible<Button>(iName);
 		if (button != null && iArgs.Length == 0)
 		{
 			if (!button.interactable) return "button " + iName + " is disabled";
 			button.onClick.Invoke();
 			return "pressed " + iName;
 		}
-		var toggle = visible().Reverse().Select(g => g.GetComponent<Toggle>()).FirstOrDefault(o => o != null && o.name == iName);
+		var toggle = findVisible<Toggle>(iName);
 		if (toggle != null && iArgs.Length == 0)
 		{
 			toggle.isOn = !toggle.isOn;
@@ -213,7 +219,7 @@ public static class Player
 	/// <summary>Types into the visible input field of that name, as a player would: the field's change and end events run.</summary>
 	public static string type(string iName, string iText)
 	{
-		var field = visible().Reverse().Select(g => g.GetComponent<InputField>()).FirstOrDefault(f => f != null && f.name == iName);
+		var field = findVisible<InputField>(iName);
 		if (field == null) return "no visible input field '" + iName + "'";
 		field.text = iText;
 		field.onEndEdit.Invoke(iText);
