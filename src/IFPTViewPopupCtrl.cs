@@ -3,8 +3,8 @@
  * is a CommonDGPopupCtrl, so its buttons, texts and sizes are set as for any such popup.
  * m_popupType keeps the page last shown, so that a detail popup opened from a page comes back to
  * it through setPageCtrl. Showing the news page fills its list through the InformationCtrl under
- * this popup. Each toggle carries a "new" mark, and the gift page shows whether gifts are received
- * automatically.
+ * this popup, and the gift page its list through the PresentCtrl. Each toggle carries a "new"
+ * mark, and the gift page shows whether gifts are received automatically.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -54,7 +54,7 @@ public class IFPTViewPopupCtrl : CommonDGPopupCtrl
 		open();
 	}
 
-	/// <summary>Shows one page and hides the other; the news page loads its list once.</summary>
+	/// <summary>Shows one page and hides the other; the news page loads its list once, the gift page each time.</summary>
 	public void setPageCtrl(PopupType iPopupType)
 	{
 		m_popupType = iPopupType;
@@ -69,6 +69,10 @@ public class IFPTViewPopupCtrl : CommonDGPopupCtrl
 			InformationCtrl aInformationCtrl = GetComponentInChildren<InformationCtrl>();
 			aInformationCtrl.SetParent(_informationContent);
 			StartCoroutine(aInformationCtrl.loadNoticeList());
+		}
+		else
+		{
+			StartCoroutine(GetComponentInChildren<PresentCtrl>().loadPresentList());
 		}
 	}
 

@@ -283,7 +283,7 @@ public class LoginBonusCtrl : MonoBehaviour
 
 
 	//iconSpriteを作成する。
-	IEnumerator createSprite(Image iSprite,string iSpriteType)
+	public static IEnumerator createSprite(Image iSprite,string iSpriteType)
 	{
 		string aItem = string.Empty;
 
@@ -316,7 +316,7 @@ public class LoginBonusCtrl : MonoBehaviour
 	}
 
 	//iconSpriteを作成する。
-	IEnumerator GetSpriteAssetBundle(Image iSprite, string iSpriteName, string iIncentiveType)
+	public static IEnumerator GetSpriteAssetBundle(Image iSprite, string iSpriteName, string iIncentiveType)
 	{
 		string aRoot = string.Empty;
 

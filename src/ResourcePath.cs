@@ -110,6 +110,7 @@ public class ResourcePath
 	public class PopupElement
 	{
 		public readonly string _ifButton = "Prefabs/PopupElement/IFButtonCtrl";
+		public readonly string _ptButton = "Prefabs/PopupElement/PTButtonCtrl";
 		public readonly string _mnButton = "Prefabs/PopupElement/MNButtonCtrl";
 		public readonly string _userAvatarButton = "Prefabs/PopupElement/AvatarButtonCtrl";
 		public readonly string _userRecipeButton = "Prefabs/PopupElement/REButtonCtrl";

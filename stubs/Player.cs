@@ -34,8 +34,9 @@ public static class Player
 		{ typeof(FinishAnimationCtrl), new[] { typeof(ParticleSystem) } },
 		{ typeof(WebViewCtrl), new[] { typeof(SpriteRenderer) } },
 		{ typeof(CommonSubTitleDGPopupCtrl), new[] { typeof(CommonDGPopupCtrl) } },
+		{ typeof(IFPTViewPopupCtrl), new[] { typeof(InformationCtrl), typeof(PresentCtrl) } },
 		{ typeof(NormalLoginBonusContentCtrl), new[] { typeof(Animator) } },
-		{ typeof(Button), new[] { typeof(PlaySoundEffectEvent) } },
+		{ typeof(Button), new[] { typeof(Image), typeof(PlaySoundEffectEvent) } },
 		{ typeof(Toggle), new[] { typeof(PlaySoundEffectEvent) } },
 	};
 	/// <summary>Values a scene gives its components' fields, by "Class.field": Scenes.json beside the program.</summary>
@@ -73,6 +74,7 @@ public static class Player
 	public static void boot()
 	{
 		s_SceneValues = (Dictionary<string, object>)BR.MiniJSON.Json.Deserialize(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Scenes.json")));
+		Animator.clipEvents = s_SceneValues.Where(v => v.Key.StartsWith("Animator.")).ToDictionary(v => v.Key.Substring(9), v => (string)v.Value);
 		Engine.filler = fill;
 		Resources.provider = load;
 		UnityEngine.SceneManagement.SceneManager.SetActiveSceneName(ConstScene.Sc01Splash);

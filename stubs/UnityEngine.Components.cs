@@ -157,7 +157,14 @@ namespace UnityEngine
 		public float GetFloat(string n) { return m_Params.TryGetValue(StringToHash(n), out object v) ? (float)v : 0; }
 		public void Play(string n) { Play(n, -1, 0); }
 		public void Play(string n, int layer) { Play(n, layer, 0); }
-		public void Play(string n, int layer, float t) { m_State = StringToHash(n.Substring(n.LastIndexOf('.') + 1)); m_Start = Time.time - t; }
+		/// <summary>Animation events: the method a clip's end calls on its object, by state name (the player sets them).</summary>
+		public static Dictionary<string, string> clipEvents = new Dictionary<string, string>();
+		public void Play(string n, int layer, float t)
+		{
+			n = n.Substring(n.LastIndexOf('.') + 1);
+			m_State = StringToHash(n); m_Start = Time.time - t;
+			if (clipEvents.TryGetValue(n, out string method)) GetComponent<MonoBehaviour>()?.Invoke(method, 1 - t);
+		}
 		public void Play(int hash) { m_State = hash; m_Start = Time.time; }
 		public void Play(int hash, int layer, float t) { m_State = hash; m_Start = Time.time - t; }
 		public void CrossFade(string n, float d) { Play(n); }

@@ -1,0 +1,38 @@
+using Xunit;
+
+public class HomeTests
+{
+	[Fact]
+	public void TheLoginBonusIsGivenOnceADay()
+	{
+		TestHost.freshInstall();
+		TestHost.register("Hanako");
+		Player.command("tap _btnOK");
+		Player.command("tap _btnOK");
+		Assert.Contains("_title: Login bonus", Player.show());
+		Player.command("tap _btnOK");
+		Assert.Equal(100, new UserDataCtrl().getUser().coin);
+		TestHost.restart();
+		Player.command("tap _btnOK");
+		Player.command("tap _btnOK");
+		Assert.DoesNotContain("Login bonus", Player.show());
+		Assert.Equal(100, new UserDataCtrl().getUser().coin);
+	}
+
+	[Fact]
+	public void AGiftLeavesThePresentBoxWhenReceived()
+	{
+		TestHost.freshInstall();
+		TestHost.register("Hanako");
+		for (int i = 0; i < 4; i++) Player.command("tap _btnOK");
+		Player.command("tap onClickBtnToIFPTViewPopup PT");
+		Assert.Contains("Chef ticket × 1", Player.show());
+		Player.command("tap m_Button");
+		Player.command("tap _btnOK");
+		Assert.DoesNotContain("Chef ticket", Player.show());
+		Player.command("tap onClickBtnToBulk");
+		Player.command("tap _btnOK");
+		Assert.DoesNotContain("Gold × 10", Player.show());
+		Assert.Equal(30, new UserDataCtrl().getUser().money_free);
+	}
+}
