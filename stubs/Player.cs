@@ -49,6 +49,11 @@ public static class Player
 		{ "LoginBonusCtrl._objectEventContentList", typeof(NormalLoginBonusContentCtrl) },
 		{ "FooterCtrl.m_advertisingImg", typeof(Button) },
 	};
+	/// <summary>Fields that hold the object an enclosing component holds, by "Class.field": "Owner.field".</summary>
+	static readonly Dictionary<string, string> s_SharedFields = new Dictionary<string, string>
+	{
+		{ "Avatar2DTap._avatarVoiceCtrl", "Sc06Home._avatarVoiceCtrl" },
+	};
 	static readonly Dictionary<string, Type> s_Types = typeof(Player).Assembly.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
 
 	public static void Main(string[] args)
@@ -275,6 +280,12 @@ public static class Player
 						JsonUtility.FromJsonOverwrite(BR.MiniJSON.Json.Serialize(new Dictionary<string, object> { { f.Name, given } }), iComponent);
 						continue;
 					}
+					string shared;
+					if (s_SharedFields.TryGetValue(t.Name + "." + f.Name, out shared))
+					{
+						f.SetValue(iComponent, sharedObject(iComponent, shared.Split('.')));
+						continue;
+					}
 					if (f.GetValue(iComponent) != null) continue;
 					object value = blank(f.FieldType, f.Name, iComponent.gameObject);
 					if (value != null) f.SetValue(iComponent, value);
@@ -297,6 +308,15 @@ public static class Player
 		{
 			s_Depth--;
 		}
+	}
+
+	/// <summary>The object the enclosing component of type iOwner[0] holds in its field iOwner[1], made first if it has none yet.</summary>
+	static object sharedObject(Component iComponent, string[] iOwner)
+	{
+		Component owner = iComponent.GetComponentsInParent<Component>().First(c => c.GetType().Name == iOwner[0]);
+		FieldInfo f = owner.GetType().GetField(iOwner[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		if (f.GetValue(owner) == null) f.SetValue(owner, blank(f.FieldType, f.Name, owner.gameObject));
+		return f.GetValue(owner);
 	}
 
 	/// <summary>A listener the scene sets on an event of a field's object: it calls the owner's method, given that object

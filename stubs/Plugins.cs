@@ -65,11 +65,15 @@ namespace CriWare
 
 namespace AWSSDK.Examples
 {
-	/// <summary>Push registration: there is no push service here, so it reports 0 (done).</summary>
+	/// <summary>Push registration: there is no push service here, so the device's token is made from its
+	/// identifier; it is registered with the game server, whose return code is reported.</summary>
 	public class SNSExample : MonoBehaviour
 	{
 		public event Action<int> onFCMFinish;
-		public void RegisterDevice() { onFCMFinish?.Invoke(0); }
+		public void RegisterDevice()
+		{
+			StartCoroutine(MobilePushDataCtrl.Instance.saveAsync(new UserDataCtrl().getUser().user_id, Application.systemLanguage.ToString(), "push-" + SystemInfo.deviceUniqueIdentifier, cd => onFCMFinish?.Invoke(cd)));
+		}
 	}
 }
 

@@ -35,4 +35,14 @@ public class HomeTests
 		Assert.DoesNotContain("Gold × 10", Player.show());
 		Assert.Equal(30, new UserDataCtrl().getUser().money_free);
 	}
+
+	[Fact]
+	public void TappingTheAvatarSaysOneOfItsLines()
+	{
+		TestHost.freshInstall();
+		TestHost.register("Hanako");
+		for (int i = 0; i < 4; i++) Player.command("tap _btnOK");
+		Player.command("tap OnClickButton");
+		Assert.Contains("_voiceText: ", Player.show());
+	}
 }

@@ -3,7 +3,7 @@ using Xunit;
 public class MenuTests
 {
 	[Fact]
-	public void BGMSwitchedOffInTheOptionsStaysOffAfterARestartAndBackReturnsToTheMenu()
+	public void BGMAndPushSwitchedOffInTheOptionsStayOffAfterARestartAndBackReturnsToTheMenu()
 	{
 		TestHost.freshInstall();
 		TestHost.register("Hanako");
@@ -13,6 +13,7 @@ public class MenuTests
 		Assert.Equal("Sc77OptionSetting", TestHost.sceneName());
 		Player.command("tap _toggleObjects0");
 		Assert.Equal(0f, BR.SoundManagement.SoundManager.GetInstance().bgmVolume);
+		Player.command("tap _toggleObjects2");
 
 		TestHost.restart();
 		Player.command("tap onClickBtnToLoading");
@@ -20,6 +21,7 @@ public class MenuTests
 		Player.command("tap onClickBtnToOptionSetting");
 		Assert.Contains("toggle _toggleObjects0: off", Player.show());
 		Assert.Contains("toggle _toggleObjects1: on", Player.show());
+		Assert.Contains("toggle _toggleObjects2: off", Player.show());
 		Player.command("tap _backButton");
 		Assert.Equal("Sc70Menu", TestHost.sceneName());
 	}
