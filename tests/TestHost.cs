@@ -36,6 +36,20 @@ public static class TestHost
 		Player.settle();
 	}
 
+	/// <summary>The folder of the install now running, to come back to it with reopen.</summary>
+	public static string install()
+	{
+		return Environment.GetEnvironmentVariable("UNITY_DATA_PATH");
+	}
+
+	/// <summary>The app opened again on an earlier install (a folder install gave), on the same server.</summary>
+	public static void reopen(string iInstall)
+	{
+		Engine.reset();
+		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", iInstall);
+		restart();
+	}
+
 	public static string sceneName()
 	{
 		return AppSceneManager.GetInstance().getCurrentSceneBase().GetType().Name;
