@@ -48,6 +48,18 @@ public static class Player
 		{ "LoginBonusCtrl._objectEventContentList", typeof(NormalLoginBonusContentCtrl) },
 		{ "FooterCtrl.m_advertisingImg", typeof(Button) },
 	};
+	/// <summary>Objects a prefab keeps inside another of its objects, by "Class.field": the holder's name (made first).</summary>
+	static readonly Dictionary<string, string> s_FieldHolders = new Dictionary<string, string>
+	{
+		{ "FriendBarCtrl._buttonCancellation", "_buttonObjectList0" },
+		{ "FriendBarCtrl._buttonDifferentiate", "_buttonObjectList0" },
+		{ "FriendBarCtrl._buttonWithdrawal", "_buttonObjectList1" },
+		{ "FriendBarCtrl._buttonRejection", "_buttonObjectList2" },
+		{ "FriendBarCtrl._buttonApproval", "_buttonObjectList2" },
+		{ "FriendBarCtrl._buttonApplication", "_buttonObjectList3" },
+	};
+	/// <summary>Object fields whose objects start hidden until the code shows them, by "Class.field".</summary>
+	static readonly HashSet<string> s_HiddenFields = new HashSet<string> { "FriendBarCtrl._buttonObjectList" };
 	static readonly Dictionary<string, Type> s_Types = typeof(Player).Assembly.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
 
 	public static void Main(string[] args)
@@ -274,8 +286,12 @@ public static class Player
 						continue;
 					}
 					if (f.GetValue(iComponent) != null) continue;
-					object value = blank(f.FieldType, f.Name, iComponent.gameObject);
+					string holder;
+					GameObject parent = s_FieldHolders.TryGetValue(t.Name + "." + f.Name, out holder) ? iComponent.GetComponentsInChildren<Transform>(true).First(c => c.gameObject.name == holder).gameObject : iComponent.gameObject;
+					object value = blank(f.FieldType, f.Name, parent);
 					if (value != null) f.SetValue(iComponent, value);
+					if (value != null && s_HiddenFields.Contains(t.Name + "." + f.Name))
+						foreach (var o in value is IEnumerable h ? h.Cast<object>() : new[] { value }) (o is Component hc ? hc.gameObject : (GameObject)o).SetActive(false);
 					foreach (string e in new[] { "onClick", "onValueChanged", "onEndEdit" })
 						if (value != null && s_SceneValues.TryGetValue(t.Name + "." + f.Name + "." + e, out given))
 						{
