@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class FriendsTests
@@ -8,33 +9,49 @@ public class FriendsTests
 		Player.command("tap onClickBtnToFriends");
 	}
 
+	/// <summary>A fresh install registered under the name, on its home: its folder, and the ID its user info shows.</summary>
+	static string newUser(string iName, out string oId)
+	{
+		TestHost.freshInstall();
+		TestHost.register(iName);
+		Player.command("tap _btnOK");
+		Player.command("tap m_BtnToMenu");
+		Player.command("tap onClickBtnToUserInfo");
+		oId = Regex.Match(Player.show(), "_inquiryId: (\\w+)").Groups[1].Value;
+		Player.command("tap m_BtnToHome");
+		return TestHost.install();
+	}
+
+	/// <summary>On the friends screen: finds the user by ID and sends a request; the result popup stays open.</summary>
+	static void request(string iId)
+	{
+		Player.command("tap changeTab 3");
+		Player.command("type _textInputField " + iId);
+		Player.command("tap _searchButton");
+		Player.command("tap _buttonApplication");
+		Player.command("tap _btnAccept");
+	}
+
+	static void reopenFriends(string iInstall, int iTab)
+	{
+		TestHost.reopen(iInstall);
+		Player.command("tap onClickBtnToLoading");
+		toFriends();
+		Player.command("tap changeTab " + iTab);
+	}
+
 	[Fact]
 	public void ARequestSentByOneUserAndAcceptedByTheOtherListsEachInTheOthersFriends()
 	{
-		TestHost.freshInstall();
-		TestHost.register("Alice");
-		Player.command("tap _btnOK");
-		string alice = TestHost.install();
-		string aliceId = new UserDataCtrl().getUser().inquiry_id;
-
-		TestHost.freshInstall();
-		TestHost.register("Bob");
-		Player.command("tap _btnOK");
-		string bob = TestHost.install();
+		string aliceId, bobId;
+		string alice = newUser("Alice", out aliceId);
+		string bob = newUser("Bob", out bobId);
 		toFriends();
-		Player.command("tap changeTab 3");
-		Player.command("type _textInputField " + aliceId);
-		Player.command("tap _searchButton");
-		Assert.Contains("m_TextName: Alice", Player.show());
-		Player.command("tap _buttonApplication");
-		Player.command("tap _btnAccept");
+		request(aliceId);
 		Assert.Contains("フレンド申請を行いました。", Player.show());
-		Player.command("tap _btnOK");
 
-		TestHost.reopen(alice);
-		Player.command("tap onClickBtnToLoading");
-		toFriends();
-		Player.command("tap changeTab 2");
+		reopenFriends(alice, 2);
+		Assert.Contains("m_TextName: Bob", Player.show());
 		Player.command("tap _buttonApproval");
 		Player.command("tap _btnAccept");
 		Assert.Contains("フレンドを承認しました。", Player.show());
@@ -42,10 +59,32 @@ public class FriendsTests
 		Player.command("tap changeTab 0");
 		Assert.Contains("m_TextName: Bob", Player.show());
 
-		TestHost.reopen(bob);
-		Player.command("tap onClickBtnToLoading");
-		toFriends();
+		reopenFriends(bob, 0);
 		Assert.Contains("m_TextName: Alice", Player.show());
+	}
+
+	[Fact]
+	public void ASecondRequestIsAnsweredAsAlreadySentAndARefusedOneLeavesTheSenderWithNone()
+	{
+		string aliceId, bobId;
+		string alice = newUser("Alice", out aliceId);
+		string bob = newUser("Bob", out bobId);
+		toFriends();
+		request(aliceId);
+		Player.command("tap _btnOK");
+		request(aliceId);
+		Assert.Contains("フレンド申請済みです。", Player.show());
+
+		reopenFriends(alice, 2);
+		Assert.Contains("m_TextName: Bob", Player.show());
+		Player.command("tap _buttonRejection");
+		Player.command("tap _btnAccept");
+		Assert.Contains("フレンド申請を拒否しました。", Player.show());
+		Player.command("tap _btnOK");
+		Assert.DoesNotContain("m_TextName: Bob", Player.show());
+
+		reopenFriends(bob, 1);
+		Assert.DoesNotContain("m_TextName: Alice", Player.show());
 	}
 
 	[Fact]
