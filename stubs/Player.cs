@@ -168,6 +168,15 @@ public static class Player
 			button.onClick.Invoke();
 			return "pressed " + iName;
 		}
+		// Buttons made from one prefab share a name: "tap <name> <n>" presses the n-th of them on screen (from 1).
+		int nth;
+		var buttons = visible().Select(g => g.GetComponent<Button>()).Where(c => c != null && c.name == iName).ToList();
+		if (buttons.Count > 1 && iArgs.Length == 1 && int.TryParse(iArgs[0], out nth) && nth >= 1 && nth <= buttons.Count)
+		{
+			if (!buttons[nth - 1].interactable) return "button " + iName + " " + nth + " is disabled";
+			buttons[nth - 1].onClick.Invoke();
+			return "pressed " + iName + " " + nth;
+		}
 		var toggle = findVisible<Toggle>(iName);
 		if (toggle != null && iArgs.Length == 0)
 		{

@@ -1,0 +1,93 @@
+using System;
+using UnityEngine.Purchasing;
+using Xunit;
+
+public class ShopTests
+{
+	/// <summary>From home to the shop of a new user (20 gold, no coins).</summary>
+	static void toShop()
+	{
+		TestHost.freshInstall();
+		TestHost.register("Hanako");
+		Player.command("tap _btnOK");
+		Player.command("tap onClickBtnToShop");
+	}
+
+	[Fact]
+	public void ABoostBoughtWithGoldIsInTheUsersItems()
+	{
+		toShop();
+		Player.command("tap ShopBoostButtonCtrl(Clone) 2");
+		Assert.Contains("_warnimgText: 購入しますか？", Player.show());
+		Player.command("tap _btnAccept");
+		Assert.Contains("アイテムを購入しました。", Player.show());
+		Player.command("tap _btnOK");
+		Player.command("tap m_BtnToMenu");
+		Player.command("tap onClickBtnToUserItems");
+		Assert.Contains("m_TextName: Magnet boost" + Environment.NewLine + "  text m_TextDescription: Pull nearby items." + Environment.NewLine + "  text m_TextNum: ×3", Player.show());
+		Assert.Equal(10, new UserDataCtrl().getUser().money_free);
+	}
+
+	[Fact]
+	public void NotEnoughCoinsOrGoldIsAnsweredAndNothingIsBought()
+	{
+		toShop();
+		Player.command("tap ShopBoostButtonCtrl(Clone) 1");
+		Assert.Contains("所持ぐでたまコインが", Player.show());
+		Assert.DoesNotContain("_btnAccept", Player.show());
+		Player.command("tap _btnOK");
+		// Two gold buys leave 5 gold, short of the next one: the only button leads to the gold store.
+		Player.command("tap ShopBoostButtonCtrl(Clone) 2");
+		Player.command("tap _btnAccept");
+		Player.command("tap _btnOK");
+		Player.command("tap ShopBoostButtonCtrl(Clone) 2");
+		Player.command("tap _btnAccept");
+		Player.command("tap _btnOK");
+		Player.command("tap ShopBoostButtonCtrl(Clone) 2");
+		Assert.Contains("所持ぐでたまゴールドが", Player.show());
+		Player.command("tap _btnOK");
+		Assert.Contains("popup StorePopupCtrl", Player.show());
+		Assert.Equal(0, new UserDataCtrl().getUser().money_free);
+	}
+
+	/// <summary>A store that takes payment: a test's stand-in for a buyer who pays.</summary>
+	class PaidStore : IStoreController
+	{
+		readonly IStoreController m_Store;
+		readonly IStoreListener m_Listener;
+		public PaidStore(IStoreController iStore, IStoreListener iListener) { m_Store = iStore; m_Listener = iListener; }
+		public ProductCollection products { get { return m_Store.products; } }
+		public void InitiatePurchase(Product iProduct)
+		{
+			iProduct.receipt = "{\"Store\":\"test\",\"TransactionID\":\"T1\",\"Payload\":\"paid\"}";
+			m_Listener.ProcessPurchase(new PurchaseEventArgs(iProduct));
+		}
+		public void ConfirmPendingPurchase(Product iProduct) { }
+	}
+
+	[Fact]
+	public void GoldFromTheStoreComesOnlyWhenPaid()
+	{
+		toShop();
+		Player.command("tap onClickOnStore");
+		Player.command("tap m_Button 1");
+		Player.command("tap checkYearValidation 1990");
+		Player.command("tap checkMonthValidation 5");
+		Player.command("tap _btnOK");
+		Player.command("tap m_Button 1");
+		Assert.Contains("_txtPossessionPassingNum: 20", Player.show());
+		var unpaid = UnityPurchasing.store;
+		try
+		{
+			UnityPurchasing.store = (b, l) => new PaidStore(unpaid(b, l), l);
+			Player.command("tap _btnCansel");
+			Player.command("tap onClickOnStore");
+			Player.command("tap m_Button 1");
+			Assert.Contains("_txtPossessionPassingNum: 30", Player.show());
+		}
+		finally
+		{
+			UnityPurchasing.store = unpaid;
+		}
+	}
+}
