@@ -341,7 +341,7 @@ public static class GameServer
 		if (r.rec == null) return fail(9);
 		if (r.s("inquiry_id") != "" && r.s("inquiry_id") != S(r.u, "inquiry_id")) return fail(1);
 		Row c = D(r.rec, "count");
-		if (S(r.rec, "last_login") != today) { r.rec["last_login"] = today; add(c, "login", 1); }
+		if (S(r.rec, "last_login") != today) { r.rec["last_login"] = today; add(c, "login", 1); r.u["ads_home_cnt"] = cfgN("ads_home_daily"); }
 		return ok("TUserVEntity", userOut(r.rec), "MAdsVEntity", rows("MAdsVEntity"));
 	}
 
@@ -621,9 +621,11 @@ public static class GameServer
 		if (r.rec == null) return fail(9);
 		Row m = byKey("MAdsIncentiveVEntity", "ads_key", r.s("ads_key"));
 		if (m == null) return fail(1);
+		// ads_home_cnt is what is left of today's home movies (set again at the first login of a day).
+		if (r.s("ads_key") == "Home" && N(r.u, "ads_home_cnt") <= 0) return fail(2);
 		grant(r.rec, S(m, "incentive_type"), S(m, "incentive_cd"), N(m, "incentive_num"));
 		add(D(r.rec, "count"), "ads", 1);
-		if (r.s("ads_key") == "Home") add(r.u, "ads_home_cnt", 1);
+		if (r.s("ads_key") == "Home") add(r.u, "ads_home_cnt", -1);
 		return ok("TUserVEntity", userOut(r.rec), "MAdsIncentiveVEntity", m);
 	}
 

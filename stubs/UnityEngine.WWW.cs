@@ -26,6 +26,8 @@ namespace UnityEngine
 		public static readonly string[] ServerHosts = { "dev.example", "api.app-server.example" };
 		/// <summary>The analytics service: a hit sent there is taken as received, nothing leaves the machine.</summary>
 		public const string AnalyticsHost = "www.google-analytics.com";
+		/// <summary>The hits the analytics service has received, oldest first.</summary>
+		public static readonly List<string> analyticsHits = new List<string>();
 		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 		byte[] m_Bytes;
 
@@ -49,6 +51,7 @@ namespace UnityEngine
 				}
 				else if (url.Contains("://" + AnalyticsHost + "/"))
 				{
+					lock (analyticsHits) analyticsHits.Add(url);
 					m_Bytes = new byte[0];
 				}
 				else

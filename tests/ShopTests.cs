@@ -90,4 +90,34 @@ public class ShopTests
 			UnityPurchasing.store = unpaid;
 		}
 	}
+
+	[Fact]
+	public void AWatchedHomeAdGivesItsReward()
+	{
+		TestHost.freshInstall();
+		TestHost.register("Hanako");
+		Player.command("tap _btnOK");
+		Player.command("tap onClickBtnToMovieDetailPopup");
+		Assert.Contains("残り再生回数 : 3回", Player.show());
+		Player.command("tap _btnOK");
+		Assert.Contains("m_CommonRewardCount: Soy sauce × 1", Player.show());
+		Assert.Equal(6, new UserDataCtrl().getUser().ap);
+		Player.command("tap _btnOK");
+		Player.command("tap onClickBtnToMovieDetailPopup");
+		Assert.Contains("残り再生回数 : 2回", Player.show());
+	}
+
+	[Fact]
+	public void EachScreenIsSentToAnalytics()
+	{
+		TestHost.freshInstall();
+		TestHost.register("Hanako");
+		Player.command("tap _btnOK");
+		int before = UnityEngine.WWW.analyticsHits.Count;
+		Player.command("tap onClickBtnToShop");
+		var hits = string.Join(" ", UnityEngine.WWW.analyticsHits.GetRange(before, UnityEngine.WWW.analyticsHits.Count - before));
+		Assert.Contains("&t=pageview", hits);
+		Assert.Contains("&dp=HOME%2FSHOP%2F", hits);
+		Assert.Contains("&dp=SCENE%2FSc50Shop%2F", hits);
+	}
 }
