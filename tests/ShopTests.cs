@@ -120,4 +120,27 @@ public class ShopTests
 		Assert.Contains("&dp=HOME%2FSHOP%2F", hits);
 		Assert.Contains("&dp=SCENE%2FSc50Shop%2F", hits);
 	}
+
+	[Fact]
+	public void ANewUsersFirstVisitHomePlaysTheTutorialToItsEnd()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_TUTORIAL", "1");
+		try
+		{
+			TestHost.freshInstall();
+			TestHost.register("Hanako");
+			Player.command("tap _btnOK");
+			Assert.Contains("_message: TT001", Player.show());
+			Assert.DoesNotContain("_title: Welcome", Player.show());
+			Player.command("tap _btnOK");
+			Assert.Contains("_message: TT999", Player.show());
+			Player.command("tap _btnOK");
+			Assert.Equal("1", new UserDataCtrl().getUser().tutorial_type);
+			Assert.Contains("_title: Welcome", Player.show());
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER_TUTORIAL", null);
+		}
+	}
 }
