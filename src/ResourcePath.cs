@@ -143,7 +143,7 @@ public class ResourcePath
 		public readonly string _saleImagesRoot = "Textures/Sales";
 		public readonly string _shopImagesRoot = "Textures/Shop";
 		public readonly string _ageVerifyDetail = "Prefabs/Shop/AgeVerifyPopupCtrl";
-		public readonly string _barPack = "Prefabs/Shop/PackDetailsCtrl";
+		public readonly string _barPack = "Prefabs/Shop/PackBar";
 		public readonly string _btnBoost = "Prefabs/Shop/ShopBoostButtonCtrl";
 		public readonly string _btnRoom = "Prefabs/Shop/ShopRoomButtonCtrl";
 		public readonly string _buyDetail = "Prefabs/Shop/ShopBuyPopupCtrl";

@@ -48,6 +48,11 @@ public static class Player
 		{ "LoginBonusCtrl._objectEventContentList", typeof(NormalLoginBonusContentCtrl) },
 		{ "FooterCtrl.m_advertisingImg", typeof(Button) },
 	};
+	/// <summary>Named children a prefab with no component of its own holds, by the last part of its path.</summary>
+	static readonly Dictionary<string, (string, Type)[]> s_PrefabChildren = new Dictionary<string, (string, Type)[]>
+	{
+		{ "PackBar", new[] { ("Tescriptiontion", typeof(Text)) } },
+	};
 	static readonly Dictionary<string, Type> s_Types = typeof(Player).Assembly.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
 
 	public static void Main(string[] args)
@@ -124,6 +129,11 @@ public static class Player
 		catch (TargetInvocationException e)
 		{
 			return "error: " + e.InnerException;
+		}
+		catch (Exception e)
+		{
+			// A handler that throws is reported, as the engine logs it, and the player goes on.
+			return "error: " + e;
 		}
 	}
 
@@ -242,7 +252,12 @@ public static class Player
 		if (iType == typeof(GameObject) || iType == typeof(UnityEngine.Object))
 		{
 			Type component;
-			return s_Types.TryGetValue(name, out component) || s_Types.TryGetValue(name + "Ctrl", out component) ? Engine.createAsset(name, component) : Engine.createAsset(name);
+			if (s_Types.TryGetValue(name, out component) || s_Types.TryGetValue(name + "Ctrl", out component)) return Engine.createAsset(name, component);
+			var asset = Engine.createAsset(name);
+			(string, Type)[] children;
+			if (s_PrefabChildren.TryGetValue(name, out children))
+				foreach (var (childName, childType) in children) new GameObject(childName, childType).transform.SetParent(asset.transform, false);
+			return asset;
 		}
 		if (iType == typeof(TextAsset))
 		{
