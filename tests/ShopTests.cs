@@ -36,7 +36,7 @@ public class ShopTests
 		Assert.Contains("所持ぐでたまコインが", Player.show());
 		Assert.DoesNotContain("_btnAccept", Player.show());
 		Player.command("tap _btnOK");
-		// Two gold buys leave 5 gold, short of the next one: the only button leads to the gold store.
+		// Two gold buys spend the 20 gold; the third is short, and its only button leads to the gold store.
 		Player.command("tap ShopBoostButtonCtrl(Clone) 2");
 		Player.command("tap _btnAccept");
 		Player.command("tap _btnOK");
