@@ -323,6 +323,8 @@ public static class GameServer
 		Row firstAvatar = rows("TUserAvatarListVEntity").First();
 		var u = new Row(D(cfg, "new_user"));
 		u["user_id"] = id; u["user_name"] = ""; u["inquiry_id"] = code(10); u["avatar_cd"] = S(firstAvatar, "avatar_cd");
+		// New users skip the first-play tutorial (tutorial_type "1") unless the GAME_SERVER_TUTORIAL setting is "1".
+		if (Environment.GetEnvironmentVariable("GAME_SERVER_TUTORIAL") == "1") u["tutorial_type"] = "0";
 		u["mobile_switch_id"] = u["mobile_switch_pass"] = u["mobile_switch_at"] = "";
 		var rec = new Row { { "u", u }, { "created_at", stamp(now()) }, { "os_type", r.s("os_type") }, { "device_name", r.s("device_name") } };
 		D(rec, "avatars")[S(firstAvatar, "avatar_cd")] = new Row { { "avatar_num", 1 }, { "read_flg", "1" }, { "favorite_flg", "0" } };
@@ -341,7 +343,7 @@ public static class GameServer
 		if (r.rec == null) return fail(9);
 		if (r.s("inquiry_id") != "" && r.s("inquiry_id") != S(r.u, "inquiry_id")) return fail(1);
 		Row c = D(r.rec, "count");
-		if (S(r.rec, "last_login") != today) { r.rec["last_login"] = today; add(c, "login", 1); }
+		if (S(r.rec, "last_login") != today) { r.rec["last_login"] = today; add(c, "login", 1); r.u["ads_home_cnt"] = cfgN("ads_home_daily"); }
 		return ok("TUserVEntity", userOut(r.rec), "MAdsVEntity", rows("MAdsVEntity"));
 	}
 
@@ -621,9 +623,11 @@ public static class GameServer
 		if (r.rec == null) return fail(9);
 		Row m = byKey("MAdsIncentiveVEntity", "ads_key", r.s("ads_key"));
 		if (m == null) return fail(1);
+		// ads_home_cnt is what is left of today's home movies (set again at the first login of a day).
+		if (r.s("ads_key") == "Home" && N(r.u, "ads_home_cnt") <= 0) return fail(2);
 		grant(r.rec, S(m, "incentive_type"), S(m, "incentive_cd"), N(m, "incentive_num"));
 		add(D(r.rec, "count"), "ads", 1);
-		if (r.s("ads_key") == "Home") add(r.u, "ads_home_cnt", 1);
+		if (r.s("ads_key") == "Home") add(r.u, "ads_home_cnt", -1);
 		return ok("TUserVEntity", userOut(r.rec), "MAdsIncentiveVEntity", m);
 	}
 

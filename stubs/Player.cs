@@ -66,6 +66,11 @@ public static class Player
 	};
 	/// <summary>Object fields whose objects start hidden until the code shows them, by "Class.field".</summary>
 	static readonly HashSet<string> s_HiddenFields = new HashSet<string> { "FriendBarCtrl._buttonObjectList" };
+	/// <summary>Named children a prefab with no component of its own holds, by the last part of its path.</summary>
+	static readonly Dictionary<string, (string, Type)[]> s_PrefabChildren = new Dictionary<string, (string, Type)[]>
+	{
+		{ "PackBar", new[] { ("Tescriptiontion", typeof(Text)) } },
+	};
 	static readonly Dictionary<string, Type> s_Types = typeof(Player).Assembly.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
 
 	public static void Main(string[] args)
@@ -144,6 +149,11 @@ public static class Player
 		{
 			return "error: " + e.InnerException;
 		}
+		catch (Exception e)
+		{
+			// A handler that throws is reported, as the engine logs it, and the player goes on.
+			return "error: " + e;
+		}
 	}
 
 	static IEnumerable<GameObject> visible()
@@ -186,6 +196,15 @@ public static class Player
 			if (!button.interactable) return "button " + iName + " is disabled";
 			button.onClick.Invoke();
 			return "pressed " + iName;
+		}
+		// Buttons made from one prefab share a name: "tap <name> <n>" presses the n-th of them on screen (from 1).
+		int nth;
+		var buttons = visible().Select(g => g.GetComponent<Button>()).Where(c => c != null && c.name == iName).ToList();
+		if (buttons.Count > 1 && iArgs.Length == 1 && int.TryParse(iArgs[0], out nth) && nth >= 1 && nth <= buttons.Count)
+		{
+			if (!buttons[nth - 1].interactable) return "button " + iName + " " + nth + " is disabled";
+			buttons[nth - 1].onClick.Invoke();
+			return "pressed " + iName + " " + nth;
 		}
 		var toggle = findVisible<Toggle>(iName);
 		if (toggle != null && iArgs.Length == 0)
@@ -252,7 +271,12 @@ public static class Player
 		if (iType == typeof(GameObject) || iType == typeof(UnityEngine.Object))
 		{
 			Type component;
-			return s_Types.TryGetValue(name, out component) || s_Types.TryGetValue(name + "Ctrl", out component) ? Engine.createAsset(name, component) : Engine.createAsset(name);
+			if (s_Types.TryGetValue(name, out component) || s_Types.TryGetValue(name + "Ctrl", out component)) return Engine.createAsset(name, component);
+			var asset = Engine.createAsset(name);
+			(string, Type)[] children;
+			if (s_PrefabChildren.TryGetValue(name, out children))
+				foreach (var (childName, childType) in children) new GameObject(childName, childType).transform.SetParent(asset.transform, false);
+			return asset;
 		}
 		if (iType == typeof(TextAsset))
 		{
