@@ -37,6 +37,8 @@ public static class Player
 		{ typeof(NormalLoginBonusContentCtrl), new[] { typeof(Animator) } },
 		{ typeof(Button), new[] { typeof(PlaySoundEffectEvent) } },
 		{ typeof(Toggle), new[] { typeof(PlaySoundEffectEvent) } },
+		{ typeof(Sc41PicShot), new[] { typeof(ScreenShotCtrl) } },
+		{ typeof(Sc74MyAlbum), new[] { typeof(ScreenShotCtrl) } },
 	};
 	/// <summary>Values a scene gives its components' fields, by "Class.field": Scenes.json beside the program.</summary>
 	static Dictionary<string, object> s_SceneValues;
@@ -151,6 +153,7 @@ public static class Player
 				else if (c is Button b) lines.Add("  button " + g.name + (b.interactable ? "" : " (disabled)"));
 				else if (c is Toggle o) lines.Add("  toggle " + g.name + ": " + (o.isOn ? "on" : "off"));
 				else if (c is Slider sl) lines.Add("  slider " + g.name + ": " + sl.value);
+				else if (c is RawImage ri && ri.texture != null) lines.Add("  image " + g.name + ": " + ri.texture.width + "x" + ri.texture.height);
 				else if (c is Text t && !string.IsNullOrEmpty(t.text) && g.GetComponentInParent<InputField>() == null) lines.Add("  text " + g.name + ": " + t.text);
 				else if (c is PopupBase p) lines.Add("  popup " + p.GetType().Name);
 			}
@@ -276,6 +279,8 @@ public static class Player
 					if (f.GetValue(iComponent) != null) continue;
 					object value = blank(f.FieldType, f.Name, iComponent.gameObject);
 					if (value != null) f.SetValue(iComponent, value);
+					// The name a scene gives a field's object (one the code finds by name).
+					if (value is GameObject named && s_SceneValues.TryGetValue(t.Name + "." + f.Name + ".name", out given)) named.name = (string)given;
 					foreach (string e in new[] { "onClick", "onValueChanged", "onEndEdit" })
 						if (value != null && s_SceneValues.TryGetValue(t.Name + "." + f.Name + "." + e, out given))
 						{
@@ -301,6 +306,8 @@ public static class Player
 	/// if the method takes one, else the event's value.</summary>
 	static void listen(object iTarget, string iEvent, Component iOwner, string iMethod)
 	{
+		// A GameObject field's click is its button's.
+		if (iTarget is GameObject g) iTarget = g.GetComponent<Button>() ?? g.AddComponent<Button>();
 		var m = Engine.findMethod(iOwner.GetType(), iMethod);
 		bool passSource = m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(iTarget);
 		((UnityEngine.Events.UnityEventBase)iTarget.GetType().GetProperty(iEvent).GetValue(iTarget)).AddPersistentListener(iOwner, iMethod, passSource ? (UnityEngine.Object)iTarget : null);
