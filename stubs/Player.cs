@@ -39,6 +39,7 @@ public static class Player
 		{ typeof(Toggle), new[] { typeof(PlaySoundEffectEvent) } },
 		{ typeof(Sc41PicShot), new[] { typeof(ScreenShotCtrl) } },
 		{ typeof(Sc74MyAlbum), new[] { typeof(ScreenShotCtrl) } },
+		{ typeof(Canvas), new[] { typeof(CanvasScaler) } },
 	};
 	/// <summary>Values a scene gives its components' fields, by "Class.field": Scenes.json beside the program.</summary>
 	static Dictionary<string, object> s_SceneValues;
@@ -49,6 +50,9 @@ public static class Player
 		{ "LoginBonusCtrl._objectContentList", typeof(NormalLoginBonusContentCtrl) },
 		{ "LoginBonusCtrl._objectEventContentList", typeof(NormalLoginBonusContentCtrl) },
 		{ "FooterCtrl.m_advertisingImg", typeof(Button) },
+		{ "Sc22Camera.m_ObjectView", typeof(UnityEngine.EventSystems.EventTrigger) },
+		{ "SceneCtrl._sceneRoot", typeof(Canvas) },
+		{ "CameraTargetAvatar.m_NonObject", typeof(Animator) },
 	};
 	static readonly Dictionary<string, Type> s_Types = typeof(Player).Assembly.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
 
@@ -177,6 +181,13 @@ public static class Player
 			toggle.isOn = !toggle.isOn;
 			return "switched " + iName + (toggle.isOn ? " on" : " off");
 		}
+		// A touch on a visible object that takes touches: a click at the middle of the screen.
+		var trigger = findVisible<UnityEngine.EventSystems.EventTrigger>(iName);
+		if (trigger != null && iArgs.Length == 0)
+		{
+			trigger.Raise(UnityEngine.EventSystems.EventTriggerType.PointerClick, new UnityEngine.EventSystems.PointerEventData { position = new Vector2(Screen.width / 2, Screen.height / 2), pointerPress = trigger.gameObject });
+			return "touched " + iName;
+		}
 		var scene = AppSceneManager.GetInstance().getCurrentSceneBase();
 		var owners = visible().Reverse().SelectMany(g => g.GetComponents<MonoBehaviour>()).OrderBy(m => m is PopupBase ? 0 : m == scene ? 1 : 2);
 		foreach (var owner in owners)
@@ -235,6 +246,8 @@ public static class Player
 		string name = Path.GetFileName(iPath);
 		if (iType == typeof(GameObject) || iType == typeof(UnityEngine.Object))
 		{
+			// An avatar's model carries its animator.
+			if (iPath.StartsWith(ResourcePath.avatar._avatarModelsRoot)) return Engine.createAsset(name, typeof(Animator));
 			Type component;
 			return s_Types.TryGetValue(name, out component) || s_Types.TryGetValue(name + "Ctrl", out component) ? Engine.createAsset(name, component) : Engine.createAsset(name);
 		}
@@ -291,7 +304,7 @@ public static class Player
 						}
 					Type carried;
 					if (value != null && s_FieldComponents.TryGetValue(t.Name + "." + f.Name, out carried))
-						foreach (var o in value is IEnumerable e ? e.Cast<object>() : new[] { value }) (o is Component oc ? oc.gameObject : (GameObject)o).AddComponent(carried);
+						foreach (var o in value is IEnumerable e && !(value is Transform) ? e.Cast<object>() : new[] { value }) (o is Component oc ? oc.gameObject : (GameObject)o).AddComponent(carried);
 				}
 			}
 
@@ -306,8 +319,12 @@ public static class Player
 	/// if the method takes one, else the event's value.</summary>
 	static void listen(object iTarget, string iEvent, Component iOwner, string iMethod)
 	{
-		// A GameObject field's click is its button's.
-		if (iTarget is GameObject g) iTarget = g.GetComponent<Button>() ?? g.AddComponent<Button>();
+		// A click on an object that has no click event (a GameObject, a picture) is its button's.
+		if (iTarget.GetType().GetProperty(iEvent) == null)
+		{
+			var g = iTarget as GameObject ?? ((Component)iTarget).gameObject;
+			iTarget = g.GetComponent<Button>() ?? g.AddComponent<Button>();
+		}
 		var m = Engine.findMethod(iOwner.GetType(), iMethod);
 		bool passSource = m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(iTarget);
 		((UnityEngine.Events.UnityEventBase)iTarget.GetType().GetProperty(iEvent).GetValue(iTarget)).AddPersistentListener(iOwner, iMethod, passSource ? (UnityEngine.Object)iTarget : null);

@@ -409,7 +409,8 @@ namespace UnityEngine
 	public class WebCamTexture : Texture
 	{
 		bool m_Playing;
-		public static WebCamDevice[] devices { get { return new WebCamDevice[0]; } }
+		/// <summary>One camera, on the back: a blank picture of the size asked for.</summary>
+		public static WebCamDevice[] devices { get { return new[] { new WebCamDevice { name = "Back Camera" } }; } }
 		public WebCamTexture() { width = 16; height = 16; }
 		public WebCamTexture(string device, int w, int h) { width = w; height = h; }
 		public WebCamTexture(int w, int h, int fps) { width = w; height = h; }
@@ -505,15 +506,28 @@ namespace UnityEngine
 	}
 
 	/// <summary>Android's Java objects: there is no Android here, so calls do nothing and return
-	/// defaults (an object-typed result is a new empty object, so chained calls go on).</summary>
+	/// defaults (an object-typed result is a new empty object, so chained calls go on). Two answer:
+	/// the external storage folder is a folder in the player's data, and the media scanner lists
+	/// the files it is asked to scan in mediaScanned (the device's gallery).</summary>
 	public class AndroidJavaObject : IDisposable
 	{
-		public AndroidJavaObject(string className, params object[] args) { }
+		public static readonly List<string> mediaScanned = new List<string>();
+		readonly string m_ClassName;
+		string m_Text;
+		public AndroidJavaObject(string className, params object[] args) { m_ClassName = className; }
 		static T result<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(null) : default(T); }
 		public void Call(string method, params object[] args) { }
-		public T Call<T>(string method, params object[] args) { return result<T>(); }
-		public void CallStatic(string method, params object[] args) { }
-		public T CallStatic<T>(string method, params object[] args) { return result<T>(); }
+		public T Call<T>(string method, params object[] args) { return method == "toString" && m_Text != null ? (T)(object)m_Text : result<T>(); }
+		public void CallStatic(string method, params object[] args)
+		{
+			if (m_ClassName == "android.media.MediaScannerConnection" && method == "scanFile") mediaScanned.AddRange((string[])args[1]);
+		}
+		public T CallStatic<T>(string method, params object[] args)
+		{
+			if (m_ClassName == "android.os.Environment" && method == "getExternalStorageDirectory")
+				return (T)(object)new AndroidJavaObject("java.io.File") { m_Text = Path.Combine(Application.persistentDataPath, "external") };
+			return result<T>();
+		}
 		public T GetStatic<T>(string field) { return result<T>(); }
 		public void Dispose() { }
 	}

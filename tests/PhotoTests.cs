@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -22,5 +23,44 @@ public class PhotoTests
 		Player.command("tap m_BtnToMenu");
 		Player.command("tap onClickBtnToMyAlbum");
 		Assert.Contains("image _preview: 750x1334", Player.show());
+	}
+
+	[Fact]
+	public void ACameraShotWithTheAvatarIsSavedToTheGalleryAndShared()
+	{
+		TestHost.freshInstall();
+		TestHost.register("Hanako");
+		Player.command("tap _btnOK");
+		openCamera();
+		Player.command("tap _btnOK");
+		Player.command("tap m_ObjectView");
+		Player.command("tap m_ShutterButton");
+		Player.command("tap m_PhotoPreview");
+		Assert.Contains("popup SharePhotoViewPopup", Player.show());
+
+		Player.command("tap m_SaveButton");
+		string saved = AndroidJavaObject.mediaScanned.Last();
+		Assert.StartsWith(Application.persistentDataPath, saved);
+		Assert.Equal(0x89, File.ReadAllBytes(saved)[0]);
+		Assert.Contains("端末に保存しました。", Player.show());
+		Player.command("tap _btnOK");
+
+		Player.command("tap m_SnsButton");
+		Assert.Equal("I took a photo with Egg! #cooking", SWorker.SocialWorker.lastShared);
+		Assert.Contains("シェアを終了しました。", Player.show());
+	}
+
+	/// <summary>To the collections, then what the collection detail's camera button does (Sc21CollectionDetail.onClickBtnToCamera):
+	/// the shown avatar's icon is kept across scenes and the camera opens. The collection screens are another part's work.</summary>
+	static void openCamera()
+	{
+		Player.command("tap onClickBtnToCollections");
+		var icon = Object.Instantiate(Resources.Load<GameObject>(ResourcePath.popupElement._userAvatarButton));
+		icon.name = "Avatar_ICON(Clone)";
+		icon.GetComponent<AvatarButtonCtrl>().setEntryType("ID");
+		icon.GetComponent<AvatarButtonCtrl>().setAvaterList(0, "000", "Egg", 1, "AVT000", "Just an egg.", true, false, false, true);
+		Object.DontDestroyOnLoad(icon);
+		AppSceneManager.GetInstance().changeScene(BuildScenes.instance.getBuildScene(ConstScene.Sc22Camera)._index);
+		Player.settle();
 	}
 }
