@@ -450,7 +450,8 @@ namespace UnityEngine
 		/// <summary>Ends everything: used between runs in one process.</summary>
 		public static void reset()
 		{
-			foreach (var g in s_Roots.ToArray()) g.destroy();
+			// An OnDestroy that asks for a singleton makes a new one: it goes too (a few rounds at most).
+			for (int i = 0; i < 4 && s_Roots.Count > 0; i++) foreach (var g in s_Roots.ToArray()) g.destroy();
 			s_Roots.Clear(); s_Coroutines.Clear(); s_Invokes.Clear();
 			frameCount = 0; Time.reset();
 		}
