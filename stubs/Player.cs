@@ -292,8 +292,9 @@ public static class Player
 					if (f.GetValue(iComponent) != null) continue;
 					object value = blank(f.FieldType, f.Name, iComponent.gameObject);
 					if (value != null) f.SetValue(iComponent, value);
-					// The name a scene gives a field's object (one the code finds by name).
+					// The name a scene gives a field's object (one the code finds by name), and whether it starts shown.
 					if (value is GameObject named && s_SceneValues.TryGetValue(t.Name + "." + f.Name + ".name", out given)) named.name = (string)given;
+					if (s_SceneValues.TryGetValue(t.Name + "." + f.Name + ".active", out given)) (value as GameObject ?? ((Component)value).gameObject).SetActive((bool)given);
 					foreach (string e in new[] { "onClick", "onValueChanged", "onEndEdit" })
 						if (value != null && s_SceneValues.TryGetValue(t.Name + "." + f.Name + "." + e, out given))
 						{
