@@ -306,7 +306,7 @@ namespace UnityEngine
 		/// <summary>A PNG of the picture's size, uniformly white.</summary>
 		public byte[] EncodeToPNG() { return m_Data ?? ImageEncoding.blankPng(width, height); }
 	}
-	/// <summary>The plainest valid files of a uniformly white grey picture, and the size a JPEG or PNG file gives.</summary>
+	/// <summary>The plainest valid files of a uniformly white picture (one grey channel), and the size a JPEG or PNG file gives.</summary>
 	internal static class ImageEncoding
 	{
 		/// <summary>A baseline JPEG, one grey component: each 8x8 block is a DC value and an end of block. The first
