@@ -48,6 +48,25 @@ public static class Player
 		{ "LoginBonusCtrl._objectEventContentList", typeof(NormalLoginBonusContentCtrl) },
 		{ "FooterCtrl.m_advertisingImg", typeof(Button) },
 	};
+	/// <summary>Objects of a field that the scene puts inside the object of another field of the same component ("Class.field" -> that object's name).</summary>
+	static readonly Dictionary<string, string> s_FieldParents = new Dictionary<string, string>
+	{
+		{ "Sc20Collections.m_UAparent", "m_entryObject0" },
+		{ "Sc20Collections.m_UAREparent", "m_entryObject1" },
+		{ "Sc20Collections.m_UASLparent", "m_entryObject2" },
+		{ "Sc20Collections.m_UAETparent", "m_entryObject3" },
+		{ "Sc30Cocking.m_REARparent", "m_searchObject0" },
+		{ "Sc30Cocking.m_RETYparent", "m_searchObject1" },
+		{ "Sc30Cocking.m_RENMparent", "m_searchObject2" },
+	};
+	/// <summary>Toggles of fields that the scene puts in one toggle group ("Class.field" -> group name).</summary>
+	static readonly Dictionary<string, string> s_ToggleGroups = new Dictionary<string, string>
+	{
+		{ "Sc20Collections.m_UAToggle", "tabs" },
+		{ "Sc30Cocking.m_REARToggle", "tabs" },
+		{ "Sc30Cocking.m_RETYToggle", "tabs" },
+		{ "Sc30Cocking.m_RENMToggle", "tabs" },
+	};
 	static readonly Dictionary<string, Type> s_Types = typeof(Player).Assembly.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
 
 	public static void Main(string[] args)
@@ -168,9 +187,19 @@ public static class Player
 			button.onClick.Invoke();
 			return "pressed " + iName;
 		}
+		// In a list of entries alike, "tap <button> <label>" presses the button of the entry showing that label.
+		string label = string.Join(" ", iArgs);
+		var entry = visible().Reverse().Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && b.name == iName && iArgs.Length > 0 && b.transform.parent != null && b.transform.parent.GetComponentsInChildren<Text>().Any(t => t.text == label));
+		if (entry != null)
+		{
+			if (!entry.interactable) return "button " + iName + " is disabled";
+			entry.onClick.Invoke();
+			return "pressed " + iName + " of " + label;
+		}
 		var toggle = findVisible<Toggle>(iName);
 		if (toggle != null && iArgs.Length == 0)
 		{
+			if (toggle.isOn && toggle.group != null && !toggle.group.allowSwitchOff) return "toggle " + iName + " is already on";
 			toggle.isOn = !toggle.isOn;
 			return "switched " + iName + (toggle.isOn ? " on" : " off");
 		}
@@ -273,8 +302,12 @@ public static class Player
 						JsonUtility.FromJsonOverwrite(BR.MiniJSON.Json.Serialize(new Dictionary<string, object> { { f.Name, given } }), iComponent);
 						continue;
 					}
-					if (f.GetValue(iComponent) != null) continue;
-					object value = blank(f.FieldType, f.Name, iComponent.gameObject);
+					object value = f.GetValue(iComponent);
+					// An array the code gives a size of its own gets a blank object in each empty slot.
+					if (value is Array sized && isObject(f.FieldType.GetElementType()) && sized.Cast<object>().All(o => o == null))
+						for (int i = 0; i < sized.Length; i++) sized.SetValue(blank(f.FieldType.GetElementType(), f.Name + i, iComponent.gameObject), i);
+					else if (value != null) continue;
+					else value = blank(f.FieldType, f.Name, iComponent.gameObject);
 					if (value != null) f.SetValue(iComponent, value);
 					foreach (string e in new[] { "onClick", "onValueChanged", "onEndEdit" })
 						if (value != null && s_SceneValues.TryGetValue(t.Name + "." + f.Name + "." + e, out given))
@@ -287,6 +320,18 @@ public static class Player
 					Type carried;
 					if (value != null && s_FieldComponents.TryGetValue(t.Name + "." + f.Name, out carried))
 						foreach (var o in value is IEnumerable e ? e.Cast<object>() : new[] { value }) (o is Component oc ? oc.gameObject : (GameObject)o).AddComponent(carried);
+					string group;
+					if (value != null && s_ToggleGroups.TryGetValue(t.Name + "." + f.Name, out group))
+					{
+						Transform holder = iComponent.transform.Find(group) ?? new GameObject(group, typeof(ToggleGroup)).transform;
+						holder.SetParent(iComponent.transform, false);
+						foreach (var o in value is IEnumerable e ? e.Cast<object>() : new[] { value }) ((Toggle)o).group = holder.GetComponent<ToggleGroup>();
+					}
+				}
+				foreach (var p in s_FieldParents.Where(p => p.Key.StartsWith(t.Name + ".")))
+				{
+					Transform child = iComponent.transform.Find(p.Key.Substring(t.Name.Length + 1)), parent = iComponent.transform.Find(p.Value);
+					if (child != null && parent != null) child.SetParent(parent, false);
 				}
 			}
 
