@@ -58,7 +58,22 @@ public static class Player
 		{ "Sc30Cocking.m_REARparent", "m_searchObject0" },
 		{ "Sc30Cocking.m_RETYparent", "m_searchObject1" },
 		{ "Sc30Cocking.m_RENMparent", "m_searchObject2" },
+		{ "REButtonCtrl.m_REISImg0", "m_REISColor0" }, { "REButtonCtrl.m_REISImg1", "m_REISColor1" }, { "REButtonCtrl.m_REISImg2", "m_REISColor2" }, { "REButtonCtrl.m_REISImg3", "m_REISColor3" },
+		{ "REButtonCtrl.m_REISCnt0", "m_REISColor0" }, { "REButtonCtrl.m_REISCnt1", "m_REISColor1" }, { "REButtonCtrl.m_REISCnt2", "m_REISColor2" }, { "REButtonCtrl.m_REISCnt3", "m_REISColor3" },
+		// The recipe detail: cooking buttons on its start panel, the ways to get what is short on its lack panel.
+		{ "REDetailCtrl._btnChef0", "_StartObject" }, { "REDetailCtrl._btnChef1", "_StartObject" }, { "REDetailCtrl._btnChef2", "_StartObject" },
+		{ "REDetailCtrl._btnTicket0", "_StartObject" }, { "REDetailCtrl._btnTicket1", "_StartObject" }, { "REDetailCtrl._imgChef0", "_StartObject" }, { "REDetailCtrl._imgChef1", "_StartObject" },
+		{ "REDetailCtrl._txtChef0", "_StartObject" }, { "REDetailCtrl._txtChef1", "_StartObject" },
+		{ "REDetailCtrl._btnAreaRIMT", "_LackObject" }, { "REDetailCtrl._btngudeG", "_LackObject" }, { "REDetailCtrl._txtgudeG", "_LackObject" },
+		// The ingredient detail: its area, gold and movie views, and the cooking buttons on its start panel.
+		{ "REISDetailCtrl._parentAreaView", "_areaView" }, { "REISDetailCtrl._gudeG", "_gudeGView" }, { "REISDetailCtrl._gudeGLack", "_gudeGView" },
+		{ "REISDetailCtrl._txtgudeG", "_gudeG" }, { "REISDetailCtrl._txtgudeGLack", "_gudeGLack" },
+		{ "REISDetailCtrl._btnChef0", "_StartObject" }, { "REISDetailCtrl._btnChef1", "_StartObject" }, { "REISDetailCtrl._btnChef2", "_StartObject" },
+		{ "REISDetailCtrl._btnTicket0", "_StartObject" }, { "REISDetailCtrl._btnTicket1", "_StartObject" }, { "REISDetailCtrl._imgChef0", "_StartObject" }, { "REISDetailCtrl._imgChef1", "_StartObject" },
+		{ "REISDetailCtrl._txtChef0", "_StartObject" }, { "REISDetailCtrl._txtChef1", "_StartObject" },
 	};
+	/// <summary>Objects of fields that the scene holds hidden until the code shows them ("Class.field").</summary>
+	static readonly HashSet<string> s_Hidden = new HashSet<string> { "REButtonCtrl.m_REISColor", "REISDetailCtrl._StartObject" };
 	/// <summary>Toggles of fields that the scene puts in one toggle group ("Class.field" -> group name).</summary>
 	static readonly Dictionary<string, string> s_ToggleGroups = new Dictionary<string, string>
 	{
@@ -144,6 +159,11 @@ public static class Player
 		{
 			return "error: " + e.InnerException;
 		}
+		catch (Exception e)
+		{
+			// As in the engine, an exception in a handler is told and the program goes on.
+			return "error: " + e;
+		}
 	}
 
 	static IEnumerable<GameObject> visible()
@@ -167,7 +187,7 @@ public static class Player
 			foreach (var c in g.GetComponents<Component>())
 			{
 				if (c is InputField f) lines.Add("  input " + g.name + ": " + f.text);
-				else if (c is Button b) lines.Add("  button " + g.name + (b.interactable ? "" : " (disabled)"));
+				else if (c is Button b) lines.Add("  button " + g.name + (b.interactable && b.enabled ? "" : " (disabled)"));
 				else if (c is Toggle o) lines.Add("  toggle " + g.name + ": " + (o.isOn ? "on" : "off"));
 				else if (c is Slider sl) lines.Add("  slider " + g.name + ": " + sl.value);
 				else if (c is Text t && !string.IsNullOrEmpty(t.text) && g.GetComponentInParent<InputField>() == null) lines.Add("  text " + g.name + ": " + t.text);
@@ -183,7 +203,7 @@ public static class Player
 		var button = findVisible<Button>(iName);
 		if (button != null && iArgs.Length == 0)
 		{
-			if (!button.interactable) return "button " + iName + " is disabled";
+			if (!button.interactable || !button.enabled) return "button " + iName + " is disabled";
 			button.onClick.Invoke();
 			return "pressed " + iName;
 		}
@@ -192,7 +212,7 @@ public static class Player
 		var entry = visible().Reverse().Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && b.name == iName && iArgs.Length > 0 && b.transform.parent != null && b.transform.parent.GetComponentsInChildren<Text>().Any(t => t.text == label));
 		if (entry != null)
 		{
-			if (!entry.interactable) return "button " + iName + " is disabled";
+			if (!entry.interactable || !entry.enabled) return "button " + iName + " is disabled";
 			entry.onClick.Invoke();
 			return "pressed " + iName + " of " + label;
 		}
@@ -320,6 +340,8 @@ public static class Player
 					Type carried;
 					if (value != null && s_FieldComponents.TryGetValue(t.Name + "." + f.Name, out carried))
 						foreach (var o in value is IEnumerable e ? e.Cast<object>() : new[] { value }) (o is Component oc ? oc.gameObject : (GameObject)o).AddComponent(carried);
+					if (value != null && s_Hidden.Contains(t.Name + "." + f.Name))
+						foreach (var o in value is IEnumerable e ? e.Cast<object>() : new[] { value }) (o is Component oc ? oc.gameObject : (GameObject)o).SetActive(false);
 					string group;
 					if (value != null && s_ToggleGroups.TryGetValue(t.Name + "." + f.Name, out group))
 					{
@@ -370,6 +392,13 @@ public static class Player
 		{
 			var a = Array.CreateInstance(iType.GetElementType(), ListLength);
 			for (int i = 0; i < ListLength; i++) a.SetValue(blank(iType.GetElementType(), iName + i, iParent), i);
+			return a;
+		}
+		// A scene's table of sprites (backgrounds, icons by kind) holds blank sprites.
+		if (iType == typeof(Sprite[]))
+		{
+			var a = new Sprite[ListLength];
+			for (int i = 0; i < ListLength; i++) a[i] = (Sprite)load(iName + i, typeof(Sprite));
 			return a;
 		}
 		if (iType.IsGenericType && iType.GetGenericTypeDefinition() == typeof(List<>) && isObject(iType.GetGenericArguments()[0]))

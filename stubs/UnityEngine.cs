@@ -463,7 +463,15 @@ namespace UnityEngine
 		}
 		internal static void copyFields(object from, object to)
 		{
-			foreach (var f in fields(from.GetType())) if (!f.IsInitOnly) f.SetValue(to, f.GetValue(from));
+			// A copy gets arrays and lists of its own, as Unity's copy of the fields does.
+			foreach (var f in fields(from.GetType()))
+				if (!f.IsInitOnly)
+				{
+					object v = f.GetValue(from);
+					if (v is Array a) v = a.Clone();
+					else if (v is System.Collections.IList l && v.GetType().IsGenericType) v = Activator.CreateInstance(v.GetType(), l);
+					f.SetValue(to, v);
+				}
 		}
 		internal static void remapFields(Component c, Dictionary<object, object> map)
 		{

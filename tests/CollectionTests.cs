@@ -1,0 +1,63 @@
+using Xunit;
+
+public class CollectionTests
+{
+	static void home()
+	{
+		TestHost.freshInstall();
+		TestHost.register("Hanako");
+		Player.command("tap _btnOK");
+	}
+
+	[Fact]
+	public void TheTabsListTheAvatarsAndAnOwnedOneOpensItsDetail()
+	{
+		home();
+		Player.command("tap onClickBtnToCollections");
+		Assert.Contains("text m_CRTxt: 1 / 4", Player.show());
+		Player.command("tap m_UAToggle2");
+		Assert.Contains("text m_TagText: High jumper", Player.show());
+		Player.command("tap m_Button Egg");
+		Assert.Equal("Sc21CollectionDetail", TestHost.sceneName());
+		Assert.Contains("text _messageTxt: Just an egg.", Player.show());
+		Player.command("tap _backButton");
+		Assert.Contains("text m_TagText: High jumper", Player.show());
+	}
+
+	[Fact]
+	public void ACookedRecipeUsesItsIngredientsAndItsAvatarJoinsTheCollection()
+	{
+		home();
+		Player.command("tap onClickBtnToCocking");
+		Player.command("tap m_Button Egg on rice");
+		Player.command("tap _btnChef0");
+		Assert.Equal("Sc31CockingResult", TestHost.sceneName());
+		Assert.Contains("text m_REName: Rice egg", Player.show());
+		Assert.Equal(7, new UserDataCtrl().getUser().ingredient_num);
+		Player.command("tap onClickBtnToCocking");
+		Assert.Contains("text m_TitleTxt: Egg on rice", Player.show());
+		Player.command("tap m_BtnToHome");
+		Player.command("tap onClickBtnToCollections");
+		string collection = Player.show();
+		Assert.Contains("text m_CRTxt: 2 / 4", collection);
+		Assert.Contains("text m_NameText: Rice egg" + System.Environment.NewLine + "  text m_NumText: ×1", collection);
+	}
+
+	[Fact]
+	public void ARecipeShortOfIngredientsOffersGoldInsteadOfCooking()
+	{
+		home();
+		Player.command("tap onClickBtnToCocking");
+		Player.command("tap m_Button Rolled omelette");
+		Player.command("tap _btnChef0");
+		Player.command("tap onClickBtnToCocking");
+		Player.command("tap m_Button Rolled omelette");
+		string detail = Player.show();
+		Assert.DoesNotContain("_btnChef0", detail);
+		Assert.Contains("text _txtgudeG: 2", detail);
+		Player.command("tap _btngudeG");
+		Player.command("tap _btnChef0");
+		Assert.Contains("text m_REName: Omelette", Player.show());
+		Assert.Equal(18, new UserDataCtrl().getUser().money_free);
+	}
+}
