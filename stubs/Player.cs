@@ -35,6 +35,7 @@ public static class Player
 		{ typeof(WebViewCtrl), new[] { typeof(SpriteRenderer) } },
 		{ typeof(CommonSubTitleDGPopupCtrl), new[] { typeof(CommonDGPopupCtrl) } },
 		{ typeof(NormalLoginBonusContentCtrl), new[] { typeof(Animator) } },
+		{ typeof(IFPTViewPopupCtrl), new[] { typeof(InformationCtrl) } },
 		{ typeof(Button), new[] { typeof(PlaySoundEffectEvent) } },
 		{ typeof(Toggle), new[] { typeof(PlaySoundEffectEvent) } },
 	};
@@ -58,6 +59,7 @@ public static class Player
 		{ "Sc30Cocking.m_REARparent", "m_searchObject0" },
 		{ "Sc30Cocking.m_RETYparent", "m_searchObject1" },
 		{ "Sc30Cocking.m_RENMparent", "m_searchObject2" },
+		{ "IFPTViewPopupCtrl._informationContent", "_pageObjects0" },
 		{ "REButtonCtrl.m_REISImg0", "m_REISColor0" }, { "REButtonCtrl.m_REISImg1", "m_REISColor1" }, { "REButtonCtrl.m_REISImg2", "m_REISColor2" }, { "REButtonCtrl.m_REISImg3", "m_REISColor3" },
 		{ "REButtonCtrl.m_REISCnt0", "m_REISColor0" }, { "REButtonCtrl.m_REISCnt1", "m_REISColor1" }, { "REButtonCtrl.m_REISCnt2", "m_REISColor2" }, { "REButtonCtrl.m_REISCnt3", "m_REISColor3" },
 		// The recipe detail: cooking buttons on its start panel, the ways to get what is short on its lack panel.
