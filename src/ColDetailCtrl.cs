@@ -1,7 +1,8 @@
 /*
  * Content of the collection's how-to-obtain popup. An item the player possesses shows its number,
  * its picture and one button per cooking recipe it is used in; one not possessed shows the
- * not-possessed layout. setRecipiType picks the layout and open shows it.
+ * not-possessed layout. setRecipiType picks the layout and open shows it. A recipe button leads
+ * to cooking that recipe.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -61,6 +62,14 @@ public class ColDetailCtrl : MonoBehaviour
 			GameObject aButton = Instantiate(iResButton);
 			aButton.transform.SetParent(_recipeParent, false);
 			aButton.GetComponentInChildren<Text>().text = aRecipe.recipe_name;
+			// A tap goes to cooking, which opens the detail of the recipe of this name
+			// (UserRecipeCtrl.searchRecipeData reads RecipeData.recipeName).
+			string aRecipeName = aRecipe.recipe_name;
+			aButton.GetComponentInChildren<Button>().onClick.AddListener(() =>
+			{
+				RecipeData.Instance.recipeName = aRecipeName;
+				FindObjectOfType<Sc20Collections>().onClickBtnToCocking();
+			});
 			yield return null;
 		}
 	}

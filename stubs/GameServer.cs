@@ -477,7 +477,9 @@ public static class GameServer
 			x["read_flg"] = o == null ? "1" : S(o, "read_flg");
 			x["favorite_flg"] = o == null ? "0" : S(o, "favorite_flg");
 			x["my_avater_flg"] = S(m, "avatar_cd") == mine ? "1" : "0";
-			x["lock_state_flg"] = N(o, "avatar_num") > 0 ? "1" : "0";
+			// Released: held, or its recipe is held (so the collection tells how to cook it).
+			Row recipe = byKey("Recipes", "recipe_cd", S(m, "recipe_cd"));
+			x["lock_state_flg"] = N(o, "avatar_num") > 0 || (recipe != null && hasRecipe(rec, recipe)) ? "1" : "0";
 			return x;
 		}).ToList();
 	}

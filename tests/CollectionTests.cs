@@ -22,6 +22,11 @@ public class CollectionTests
 		Assert.Contains("text _messageTxt: Just an egg.", Player.show());
 		Player.command("tap _backButton");
 		Assert.Contains("text m_TagText: High jumper", Player.show());
+		// An avatar whose recipe is held tells that recipe, which leads to cooking it.
+		Player.command("tap m_Button Rice egg");
+		Player.command("tap m_Button Egg on rice");
+		Assert.Equal("Sc30Cocking", TestHost.sceneName());
+		Assert.Contains("text _title: Egg on rice", Player.show());
 	}
 
 	[Fact]
