@@ -250,8 +250,8 @@ namespace UnityEngine
 		internal bool m_Awoken, m_Started;
 		public bool useGUILayout { get; set; }
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.startCoroutine(this, routine); }
-		public Coroutine StartCoroutine(string method) { return StartCoroutine((IEnumerator)Engine.findMethod(GetType(), method).Invoke(this, null)); }
-		public Coroutine StartCoroutine(string method, object value) { return StartCoroutine((IEnumerator)Engine.findMethod(GetType(), method).Invoke(this, new[] { value })); }
+		public Coroutine StartCoroutine(string method) { return StartCoroutine((IEnumerator)Engine.findMethod(GetType(), method, true).Invoke(this, null)); }
+		public Coroutine StartCoroutine(string method, object value) { return StartCoroutine((IEnumerator)Engine.findMethod(GetType(), method, true).Invoke(this, new[] { value })); }
 		public void StopCoroutine(Coroutine c) { if (c != null) c.m_Done = true; }
 		public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.s_Coroutines) if (c.m_Owner == this && c.m_Stack.Contains(routine)) c.m_Done = true; }
 		public void StopCoroutine(string method) { StopAllCoroutines(); }
@@ -331,11 +331,13 @@ namespace UnityEngine
 			return g;
 		}
 
-		internal static MethodInfo findMethod(Type t, string name)
+		/// <summary>The method of that name; of overloads, a coroutine's start takes the one that returns an IEnumerator.</summary>
+		internal static MethodInfo findMethod(Type t, string name, bool coroutine = false)
 		{
 			for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
-				var m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				var m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(x => x.Name == name)
+					.OrderBy(x => coroutine && !typeof(IEnumerator).IsAssignableFrom(x.ReturnType) ? 1 : 0).FirstOrDefault();
 				if (m != null) return m;
 			}
 			return null;
