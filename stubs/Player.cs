@@ -35,6 +35,7 @@ public static class Player
 		{ typeof(WebViewCtrl), new[] { typeof(SpriteRenderer) } },
 		{ typeof(CommonSubTitleDGPopupCtrl), new[] { typeof(CommonDGPopupCtrl) } },
 		{ typeof(NormalLoginBonusContentCtrl), new[] { typeof(Animator) } },
+		{ typeof(IFPTViewPopupCtrl), new[] { typeof(InformationCtrl) } },
 		{ typeof(Button), new[] { typeof(PlaySoundEffectEvent) } },
 		{ typeof(Toggle), new[] { typeof(PlaySoundEffectEvent) } },
 		{ typeof(Sc41PicShot), new[] { typeof(ScreenShotCtrl) } },
@@ -53,6 +54,41 @@ public static class Player
 		{ "Sc22Camera.m_ObjectView", typeof(UnityEngine.EventSystems.EventTrigger) },
 		{ "SceneCtrl._sceneRoot", typeof(Canvas) },
 		{ "CameraTargetAvatar.m_NonObject", typeof(Animator) },
+	};
+	/// <summary>Objects of a field that the scene puts inside the object of another field of the same component ("Class.field" -> that object's name).</summary>
+	static readonly Dictionary<string, string> s_FieldParents = new Dictionary<string, string>
+	{
+		{ "Sc20Collections.m_UAparent", "m_entryObject0" },
+		{ "Sc20Collections.m_UAREparent", "m_entryObject1" },
+		{ "Sc20Collections.m_UASLparent", "m_entryObject2" },
+		{ "Sc20Collections.m_UAETparent", "m_entryObject3" },
+		{ "Sc30Cocking.m_REARparent", "m_searchObject0" },
+		{ "Sc30Cocking.m_RETYparent", "m_searchObject1" },
+		{ "Sc30Cocking.m_RENMparent", "m_searchObject2" },
+		{ "IFPTViewPopupCtrl._informationContent", "_pageObjects0" },
+		{ "REButtonCtrl.m_REISImg0", "m_REISColor0" }, { "REButtonCtrl.m_REISImg1", "m_REISColor1" }, { "REButtonCtrl.m_REISImg2", "m_REISColor2" }, { "REButtonCtrl.m_REISImg3", "m_REISColor3" },
+		{ "REButtonCtrl.m_REISCnt0", "m_REISColor0" }, { "REButtonCtrl.m_REISCnt1", "m_REISColor1" }, { "REButtonCtrl.m_REISCnt2", "m_REISColor2" }, { "REButtonCtrl.m_REISCnt3", "m_REISColor3" },
+		// The recipe detail: cooking buttons on its start panel, the ways to get what is short on its lack panel.
+		{ "REDetailCtrl._btnChef0", "_StartObject" }, { "REDetailCtrl._btnChef1", "_StartObject" }, { "REDetailCtrl._btnChef2", "_StartObject" },
+		{ "REDetailCtrl._btnTicket0", "_StartObject" }, { "REDetailCtrl._btnTicket1", "_StartObject" }, { "REDetailCtrl._imgChef0", "_StartObject" }, { "REDetailCtrl._imgChef1", "_StartObject" },
+		{ "REDetailCtrl._txtChef0", "_StartObject" }, { "REDetailCtrl._txtChef1", "_StartObject" },
+		{ "REDetailCtrl._btnAreaRIMT", "_LackObject" }, { "REDetailCtrl._btngudeG", "_LackObject" }, { "REDetailCtrl._txtgudeG", "_LackObject" },
+		// The ingredient detail: its area, gold and movie views, and the cooking buttons on its start panel.
+		{ "REISDetailCtrl._parentAreaView", "_areaView" }, { "REISDetailCtrl._gudeG", "_gudeGView" }, { "REISDetailCtrl._gudeGLack", "_gudeGView" },
+		{ "REISDetailCtrl._txtgudeG", "_gudeG" }, { "REISDetailCtrl._txtgudeGLack", "_gudeGLack" },
+		{ "REISDetailCtrl._btnChef0", "_StartObject" }, { "REISDetailCtrl._btnChef1", "_StartObject" }, { "REISDetailCtrl._btnChef2", "_StartObject" },
+		{ "REISDetailCtrl._btnTicket0", "_StartObject" }, { "REISDetailCtrl._btnTicket1", "_StartObject" }, { "REISDetailCtrl._imgChef0", "_StartObject" }, { "REISDetailCtrl._imgChef1", "_StartObject" },
+		{ "REISDetailCtrl._txtChef0", "_StartObject" }, { "REISDetailCtrl._txtChef1", "_StartObject" },
+	};
+	/// <summary>Objects of fields that the scene holds hidden until the code shows them ("Class.field").</summary>
+	static readonly HashSet<string> s_Hidden = new HashSet<string> { "REButtonCtrl.m_REISColor", "REISDetailCtrl._StartObject" };
+	/// <summary>Toggles of fields that the scene puts in one toggle group ("Class.field" -> group name).</summary>
+	static readonly Dictionary<string, string> s_ToggleGroups = new Dictionary<string, string>
+	{
+		{ "Sc20Collections.m_UAToggle", "tabs" },
+		{ "Sc30Cocking.m_REARToggle", "tabs" },
+		{ "Sc30Cocking.m_RETYToggle", "tabs" },
+		{ "Sc30Cocking.m_RENMToggle", "tabs" },
 	};
 	static readonly Dictionary<string, Type> s_Types = typeof(Player).Assembly.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
 
@@ -131,6 +167,11 @@ public static class Player
 		{
 			return "error: " + e.InnerException;
 		}
+		catch (Exception e)
+		{
+			// As in the engine, an exception in a handler is told and the program goes on.
+			return "error: " + e;
+		}
 	}
 
 	static IEnumerable<GameObject> visible()
@@ -154,7 +195,7 @@ public static class Player
 			foreach (var c in g.GetComponents<Component>())
 			{
 				if (c is InputField f) lines.Add("  input " + g.name + ": " + f.text);
-				else if (c is Button b) lines.Add("  button " + g.name + (b.interactable ? "" : " (disabled)"));
+				else if (c is Button b) lines.Add("  button " + g.name + (b.interactable && b.enabled ? "" : " (disabled)"));
 				else if (c is Toggle o) lines.Add("  toggle " + g.name + ": " + (o.isOn ? "on" : "off"));
 				else if (c is Slider sl) lines.Add("  slider " + g.name + ": " + sl.value);
 				else if (c is RawImage ri && ri.texture != null) lines.Add("  image " + g.name + ": " + ri.texture.width + "x" + ri.texture.height);
@@ -171,13 +212,23 @@ public static class Player
 		var button = findVisible<Button>(iName);
 		if (button != null && iArgs.Length == 0)
 		{
-			if (!button.interactable) return "button " + iName + " is disabled";
+			if (!button.interactable || !button.enabled) return "button " + iName + " is disabled";
 			button.onClick.Invoke();
 			return "pressed " + iName;
+		}
+		// In a list of entries alike, "tap <button> <label>" presses the button of the entry showing that label.
+		string label = string.Join(" ", iArgs);
+		var entry = visible().Reverse().Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && b.name == iName && iArgs.Length > 0 && b.transform.parent != null && b.transform.parent.GetComponentsInChildren<Text>().Any(t => t.text == label));
+		if (entry != null)
+		{
+			if (!entry.interactable || !entry.enabled) return "button " + iName + " is disabled";
+			entry.onClick.Invoke();
+			return "pressed " + iName + " of " + label;
 		}
 		var toggle = findVisible<Toggle>(iName);
 		if (toggle != null && iArgs.Length == 0)
 		{
+			if (toggle.isOn && toggle.group != null && !toggle.group.allowSwitchOff) return "toggle " + iName + " is already on";
 			toggle.isOn = !toggle.isOn;
 			return "switched " + iName + (toggle.isOn ? " on" : " off");
 		}
@@ -289,8 +340,12 @@ public static class Player
 						JsonUtility.FromJsonOverwrite(BR.MiniJSON.Json.Serialize(new Dictionary<string, object> { { f.Name, given } }), iComponent);
 						continue;
 					}
-					if (f.GetValue(iComponent) != null) continue;
-					object value = blank(f.FieldType, f.Name, iComponent.gameObject);
+					object value = f.GetValue(iComponent);
+					// An array the code gives a size of its own gets a blank object in each empty slot.
+					if (value is Array sized && isObject(f.FieldType.GetElementType()) && sized.Cast<object>().All(o => o == null))
+						for (int i = 0; i < sized.Length; i++) sized.SetValue(blank(f.FieldType.GetElementType(), f.Name + i, iComponent.gameObject), i);
+					else if (value != null) continue;
+					else value = blank(f.FieldType, f.Name, iComponent.gameObject);
 					if (value != null) f.SetValue(iComponent, value);
 					// The name a scene gives a field's object (one the code finds by name), and whether it starts shown.
 					if (value is GameObject named && s_SceneValues.TryGetValue(t.Name + "." + f.Name + ".name", out given)) named.name = (string)given;
@@ -306,6 +361,20 @@ public static class Player
 					Type carried;
 					if (value != null && s_FieldComponents.TryGetValue(t.Name + "." + f.Name, out carried))
 						foreach (var o in value is IEnumerable e && !(value is Transform) ? e.Cast<object>() : new[] { value }) (o is Component oc ? oc.gameObject : (GameObject)o).AddComponent(carried);
+					if (value != null && s_Hidden.Contains(t.Name + "." + f.Name))
+						foreach (var o in value is IEnumerable e ? e.Cast<object>() : new[] { value }) (o is Component oc ? oc.gameObject : (GameObject)o).SetActive(false);
+					string group;
+					if (value != null && s_ToggleGroups.TryGetValue(t.Name + "." + f.Name, out group))
+					{
+						Transform holder = iComponent.transform.Find(group) ?? new GameObject(group, typeof(ToggleGroup)).transform;
+						holder.SetParent(iComponent.transform, false);
+						foreach (var o in value is IEnumerable e ? e.Cast<object>() : new[] { value }) ((Toggle)o).group = holder.GetComponent<ToggleGroup>();
+					}
+				}
+				foreach (var p in s_FieldParents.Where(p => p.Key.StartsWith(t.Name + ".")))
+				{
+					Transform child = iComponent.transform.Find(p.Key.Substring(t.Name.Length + 1)), parent = iComponent.transform.Find(p.Value);
+					if (child != null && parent != null) child.SetParent(parent, false);
 				}
 			}
 
@@ -350,6 +419,13 @@ public static class Player
 		{
 			var a = Array.CreateInstance(iType.GetElementType(), ListLength);
 			for (int i = 0; i < ListLength; i++) a.SetValue(blank(iType.GetElementType(), iName + i, iParent), i);
+			return a;
+		}
+		// A scene's table of sprites (backgrounds, icons by kind) holds blank sprites.
+		if (iType == typeof(Sprite[]))
+		{
+			var a = new Sprite[ListLength];
+			for (int i = 0; i < ListLength; i++) a[i] = (Sprite)load(iName + i, typeof(Sprite));
 			return a;
 		}
 		if (iType.IsGenericType && iType.GetGenericTypeDefinition() == typeof(List<>) && isObject(iType.GetGenericArguments()[0]))
