@@ -81,7 +81,7 @@ public static class Player
 		{ "REISDetailCtrl._txtChef0", "_StartObject" }, { "REISDetailCtrl._txtChef1", "_StartObject" },
 	};
 	/// <summary>Objects of fields that the scene holds hidden until the code shows them ("Class.field").</summary>
-	static readonly HashSet<string> s_Hidden = new HashSet<string> { "REButtonCtrl.m_REISColor", "REISDetailCtrl._StartObject" };
+	static readonly HashSet<string> s_Hidden = new HashSet<string> { "REButtonCtrl.m_REISColor", "REISDetailCtrl._StartObject", "Sc22Camera.m_PhotoPreview" };
 	/// <summary>Toggles of fields that the scene puts in one toggle group ("Class.field" -> group name).</summary>
 	static readonly Dictionary<string, string> s_ToggleGroups = new Dictionary<string, string>
 	{
@@ -347,9 +347,8 @@ public static class Player
 					else if (value != null) continue;
 					else value = blank(f.FieldType, f.Name, iComponent.gameObject);
 					if (value != null) f.SetValue(iComponent, value);
-					// The name a scene gives a field's object (one the code finds by name), and whether it starts shown.
+					// The name a scene gives a field's object (one the code finds by name).
 					if (value is GameObject named && s_SceneValues.TryGetValue(t.Name + "." + f.Name + ".name", out given)) named.name = (string)given;
-					if (s_SceneValues.TryGetValue(t.Name + "." + f.Name + ".active", out given)) (value as GameObject ?? ((Component)value).gameObject).SetActive((bool)given);
 					foreach (string e in new[] { "onClick", "onValueChanged", "onEndEdit" })
 						if (value != null && s_SceneValues.TryGetValue(t.Name + "." + f.Name + "." + e, out given))
 						{

@@ -12,7 +12,8 @@ public class PhotoTests
 		TestHost.register("Hanako");
 		Player.command("tap _btnOK");
 		Player.command("tap onClickBtnToCocking");
-		Player.command("tap onClickBtnToCockingResult");
+		Player.command("tap m_Button Egg on rice");
+		Player.command("tap _btnChef0");
 		Player.command("tap onClickBtnToDecoration");
 		Player.command("tap onClickBtnToPicShot");
 		Player.command("tap captureScreenShot");
@@ -31,7 +32,9 @@ public class PhotoTests
 		TestHost.freshInstall();
 		TestHost.register("Hanako");
 		Player.command("tap _btnOK");
-		openCamera();
+		Player.command("tap onClickBtnToCollections");
+		Player.command("tap m_Button Egg");
+		Player.command("tap onClickBtnToCamera");
 		Player.command("tap _btnOK");
 		Player.command("tap m_ObjectView");
 		Player.command("tap m_ShutterButton");
@@ -48,19 +51,5 @@ public class PhotoTests
 		Player.command("tap m_SnsButton");
 		Assert.Equal("I took a photo with Egg! #cooking", SWorker.SocialWorker.lastShared);
 		Assert.Contains("シェアを終了しました。", Player.show());
-	}
-
-	/// <summary>To the collections, then what the collection detail's camera button does (Sc21CollectionDetail.onClickBtnToCamera):
-	/// the shown avatar's icon is kept across scenes and the camera opens. The collection screens are another part's work.</summary>
-	static void openCamera()
-	{
-		Player.command("tap onClickBtnToCollections");
-		var icon = Object.Instantiate(Resources.Load<GameObject>(ResourcePath.popupElement._userAvatarButton));
-		icon.name = "Avatar_ICON(Clone)";
-		icon.GetComponent<AvatarButtonCtrl>().setEntryType("ID");
-		icon.GetComponent<AvatarButtonCtrl>().setAvaterList(0, "000", "Egg", 1, "AVT000", "Just an egg.", true, false, false, true);
-		Object.DontDestroyOnLoad(icon);
-		AppSceneManager.GetInstance().changeScene(BuildScenes.instance.getBuildScene(ConstScene.Sc22Camera)._index);
-		Player.settle();
 	}
 }
