@@ -22,8 +22,9 @@ public class IFPTViewPopupCtrl : CommonDGPopupCtrl
 	/// <summary>Both indexed by PopupType.</summary>
 	[SerializeField] private Toggle[] _pageToggles;
 	[SerializeField] private GameObject[] _pageObjects;
-	/// <summary>Parent of the news buttons.</summary>
+	/// <summary>Parents of the news buttons and of the gift buttons.</summary>
 	[SerializeField] private RectTransform _informationContent;
+	[SerializeField] private RectTransform _presentContent;
 
 	[Header("New")]
 	[SerializeField] private GameObject _informationNew;
@@ -72,7 +73,9 @@ public class IFPTViewPopupCtrl : CommonDGPopupCtrl
 		}
 		else
 		{
-			StartCoroutine(GetComponentInChildren<PresentCtrl>().loadPresentList());
+			PresentCtrl aPresentCtrl = GetComponentInChildren<PresentCtrl>();
+			aPresentCtrl.SetParent(_presentContent);
+			StartCoroutine(aPresentCtrl.loadPresentList());
 		}
 	}
 

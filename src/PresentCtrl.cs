@@ -10,8 +10,7 @@ using UnityEngine;
 
 public class PresentCtrl : MonoBehaviour
 {
-	[SerializeField] private RectTransform _presentContent;
-
+	private RectTransform m_Parent;
 	private List<GameObject> m_PTButtonList = new List<GameObject>();
 	private GameObject m_ResPTButton;
 
@@ -45,7 +44,7 @@ public class PresentCtrl : MonoBehaviour
 		foreach (TUserPresentBoxVEntity aPresent in aPresentList)
 		{
 			GameObject newObj = Instantiate(m_ResPTButton);
-			newObj.transform.SetParent(_presentContent, false);
+			newObj.transform.SetParent(m_Parent, false);
 			m_PTButtonList.Add(newObj);
 
 			PTButtonCtrl buttonCtrl = newObj.GetComponent<PTButtonCtrl>();
@@ -59,6 +58,11 @@ public class PresentCtrl : MonoBehaviour
 				}));
 			});
 		}
+	}
+
+	public void SetParent(RectTransform rect)
+	{
+		m_Parent = rect;
 	}
 
 	public void onClickBtnToBulk()

@@ -38,6 +38,9 @@ public static class Player
 		{ typeof(NormalLoginBonusContentCtrl), new[] { typeof(Animator) } },
 		{ typeof(Button), new[] { typeof(Image), typeof(PlaySoundEffectEvent) } },
 		{ typeof(Toggle), new[] { typeof(PlaySoundEffectEvent) } },
+		{ typeof(Sc41PicShot), new[] { typeof(ScreenShotCtrl) } },
+		{ typeof(Sc74MyAlbum), new[] { typeof(ScreenShotCtrl) } },
+		{ typeof(Canvas), new[] { typeof(CanvasScaler) } },
 	};
 	/// <summary>Values a scene gives its components' fields, by "Class.field": Scenes.json beside the program.</summary>
 	static Dictionary<string, object> s_SceneValues;
@@ -48,24 +51,55 @@ public static class Player
 		{ "LoginBonusCtrl._objectContentList", typeof(NormalLoginBonusContentCtrl) },
 		{ "LoginBonusCtrl._objectEventContentList", typeof(NormalLoginBonusContentCtrl) },
 		{ "FooterCtrl.m_advertisingImg", typeof(Button) },
+		{ "Sc22Camera.m_ObjectView", typeof(UnityEngine.EventSystems.EventTrigger) },
+		{ "SceneCtrl._sceneRoot", typeof(Canvas) },
+		{ "CameraTargetAvatar.m_NonObject", typeof(Animator) },
+	};
+	/// <summary>Objects of a field that the scene puts inside the object of another field of the same component ("Class.field" -> that object's name).</summary>
+	static readonly Dictionary<string, string> s_FieldParents = new Dictionary<string, string>
+	{
+		{ "Sc20Collections.m_UAparent", "m_entryObject0" },
+		{ "Sc20Collections.m_UAREparent", "m_entryObject1" },
+		{ "Sc20Collections.m_UASLparent", "m_entryObject2" },
+		{ "Sc20Collections.m_UAETparent", "m_entryObject3" },
+		{ "Sc30Cocking.m_REARparent", "m_searchObject0" },
+		{ "Sc30Cocking.m_RETYparent", "m_searchObject1" },
+		{ "Sc30Cocking.m_RENMparent", "m_searchObject2" },
+		{ "IFPTViewPopupCtrl._informationContent", "_pageObjects0" },
+		{ "IFPTViewPopupCtrl._presentContent", "_pageObjects1" },
+		// A friend bar's buttons, in the group of the tab that shows them.
+		{ "FriendBarCtrl._buttonCancellation", "_buttonObjectList0" }, { "FriendBarCtrl._buttonDifferentiate", "_buttonObjectList0" },
+		{ "FriendBarCtrl._buttonWithdrawal", "_buttonObjectList1" }, { "FriendBarCtrl._buttonRejection", "_buttonObjectList2" },
+		{ "FriendBarCtrl._buttonApproval", "_buttonObjectList2" }, { "FriendBarCtrl._buttonApplication", "_buttonObjectList3" },
+		{ "REButtonCtrl.m_REISImg0", "m_REISColor0" }, { "REButtonCtrl.m_REISImg1", "m_REISColor1" }, { "REButtonCtrl.m_REISImg2", "m_REISColor2" }, { "REButtonCtrl.m_REISImg3", "m_REISColor3" },
+		{ "REButtonCtrl.m_REISCnt0", "m_REISColor0" }, { "REButtonCtrl.m_REISCnt1", "m_REISColor1" }, { "REButtonCtrl.m_REISCnt2", "m_REISColor2" }, { "REButtonCtrl.m_REISCnt3", "m_REISColor3" },
+		// The recipe detail: cooking buttons on its start panel, the ways to get what is short on its lack panel.
+		{ "REDetailCtrl._btnChef0", "_StartObject" }, { "REDetailCtrl._btnChef1", "_StartObject" }, { "REDetailCtrl._btnChef2", "_StartObject" },
+		{ "REDetailCtrl._btnTicket0", "_StartObject" }, { "REDetailCtrl._btnTicket1", "_StartObject" }, { "REDetailCtrl._imgChef0", "_StartObject" }, { "REDetailCtrl._imgChef1", "_StartObject" },
+		{ "REDetailCtrl._txtChef0", "_StartObject" }, { "REDetailCtrl._txtChef1", "_StartObject" },
+		{ "REDetailCtrl._btnAreaRIMT", "_LackObject" }, { "REDetailCtrl._btngudeG", "_LackObject" }, { "REDetailCtrl._txtgudeG", "_LackObject" },
+		// The ingredient detail: its area, gold and movie views, and the cooking buttons on its start panel.
+		{ "REISDetailCtrl._parentAreaView", "_areaView" }, { "REISDetailCtrl._gudeG", "_gudeGView" }, { "REISDetailCtrl._gudeGLack", "_gudeGView" },
+		{ "REISDetailCtrl._txtgudeG", "_gudeG" }, { "REISDetailCtrl._txtgudeGLack", "_gudeGLack" },
+		{ "REISDetailCtrl._btnChef0", "_StartObject" }, { "REISDetailCtrl._btnChef1", "_StartObject" }, { "REISDetailCtrl._btnChef2", "_StartObject" },
+		{ "REISDetailCtrl._btnTicket0", "_StartObject" }, { "REISDetailCtrl._btnTicket1", "_StartObject" }, { "REISDetailCtrl._imgChef0", "_StartObject" }, { "REISDetailCtrl._imgChef1", "_StartObject" },
+		{ "REISDetailCtrl._txtChef0", "_StartObject" }, { "REISDetailCtrl._txtChef1", "_StartObject" },
+	};
+	/// <summary>Objects of fields that the scene holds hidden until the code shows them ("Class.field").</summary>
+	static readonly HashSet<string> s_Hidden = new HashSet<string> { "REButtonCtrl.m_REISColor", "REISDetailCtrl._StartObject", "Sc22Camera.m_PhotoPreview", "FriendBarCtrl._buttonObjectList" };
+	/// <summary>Toggles of fields that the scene puts in one toggle group ("Class.field" -> group name).</summary>
+	static readonly Dictionary<string, string> s_ToggleGroups = new Dictionary<string, string>
+	{
+		{ "Sc20Collections.m_UAToggle", "tabs" },
+		{ "Sc30Cocking.m_REARToggle", "tabs" },
+		{ "Sc30Cocking.m_RETYToggle", "tabs" },
+		{ "Sc30Cocking.m_RENMToggle", "tabs" },
 	};
 	/// <summary>Fields that hold the object an enclosing component holds, by "Class.field": "Owner.field".</summary>
 	static readonly Dictionary<string, string> s_SharedFields = new Dictionary<string, string>
 	{
 		{ "Avatar2DTap._avatarVoiceCtrl", "Sc06Home._avatarVoiceCtrl" },
 	};
-	/// <summary>Objects a prefab keeps inside another of its objects, by "Class.field": the holder's name (made first).</summary>
-	static readonly Dictionary<string, string> s_FieldHolders = new Dictionary<string, string>
-	{
-		{ "FriendBarCtrl._buttonCancellation", "_buttonObjectList0" },
-		{ "FriendBarCtrl._buttonDifferentiate", "_buttonObjectList0" },
-		{ "FriendBarCtrl._buttonWithdrawal", "_buttonObjectList1" },
-		{ "FriendBarCtrl._buttonRejection", "_buttonObjectList2" },
-		{ "FriendBarCtrl._buttonApproval", "_buttonObjectList2" },
-		{ "FriendBarCtrl._buttonApplication", "_buttonObjectList3" },
-	};
-	/// <summary>Object fields whose objects start hidden until the code shows them, by "Class.field".</summary>
-	static readonly HashSet<string> s_HiddenFields = new HashSet<string> { "FriendBarCtrl._buttonObjectList" };
 	/// <summary>Named children a prefab with no component of its own holds, by the last part of its path.</summary>
 	static readonly Dictionary<string, (string, Type)[]> s_PrefabChildren = new Dictionary<string, (string, Type)[]>
 	{
@@ -151,7 +185,7 @@ public static class Player
 		}
 		catch (Exception e)
 		{
-			// A handler that throws is reported, as the engine logs it, and the player goes on.
+			// As in the engine, an exception in a handler is told and the program goes on.
 			return "error: " + e;
 		}
 	}
@@ -177,9 +211,10 @@ public static class Player
 			foreach (var c in g.GetComponents<Component>())
 			{
 				if (c is InputField f) lines.Add("  input " + g.name + ": " + f.text);
-				else if (c is Button b) lines.Add("  button " + g.name + (b.interactable ? "" : " (disabled)"));
+				else if (c is Button b) lines.Add("  button " + g.name + (b.interactable && b.enabled ? "" : " (disabled)"));
 				else if (c is Toggle o) lines.Add("  toggle " + g.name + ": " + (o.isOn ? "on" : "off"));
 				else if (c is Slider sl) lines.Add("  slider " + g.name + ": " + sl.value);
+				else if (c is RawImage ri && ri.texture != null) lines.Add("  image " + g.name + ": " + ri.texture.width + "x" + ri.texture.height);
 				else if (c is Text t && !string.IsNullOrEmpty(t.text) && g.GetComponentInParent<InputField>() == null) lines.Add("  text " + g.name + ": " + t.text);
 				else if (c is PopupBase p) lines.Add("  popup " + p.GetType().Name);
 			}
@@ -193,9 +228,18 @@ public static class Player
 		var button = findVisible<Button>(iName);
 		if (button != null && iArgs.Length == 0)
 		{
-			if (!button.interactable) return "button " + iName + " is disabled";
+			if (!button.interactable || !button.enabled) return "button " + iName + " is disabled";
 			button.onClick.Invoke();
 			return "pressed " + iName;
+		}
+		// In a list of entries alike, "tap <button> <label>" presses the button of the entry showing that label.
+		string label = string.Join(" ", iArgs);
+		var entry = visible().Reverse().Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && b.name == iName && iArgs.Length > 0 && b.transform.parent != null && b.transform.parent.GetComponentsInChildren<Text>().Any(t => t.text == label));
+		if (entry != null)
+		{
+			if (!entry.interactable || !entry.enabled) return "button " + iName + " is disabled";
+			entry.onClick.Invoke();
+			return "pressed " + iName + " of " + label;
 		}
 		// Buttons made from one prefab share a name: "tap <name> <n>" presses the n-th of them on screen (from 1).
 		int nth;
@@ -209,8 +253,16 @@ public static class Player
 		var toggle = findVisible<Toggle>(iName);
 		if (toggle != null && iArgs.Length == 0)
 		{
+			if (toggle.isOn && toggle.group != null && !toggle.group.allowSwitchOff) return "toggle " + iName + " is already on";
 			toggle.isOn = !toggle.isOn;
 			return "switched " + iName + (toggle.isOn ? " on" : " off");
+		}
+		// A touch on a visible object that takes touches: a click at the middle of the screen.
+		var trigger = findVisible<UnityEngine.EventSystems.EventTrigger>(iName);
+		if (trigger != null && iArgs.Length == 0)
+		{
+			trigger.Raise(UnityEngine.EventSystems.EventTriggerType.PointerClick, new UnityEngine.EventSystems.PointerEventData { position = new Vector2(Screen.width / 2, Screen.height / 2), pointerPress = trigger.gameObject });
+			return "touched " + iName;
 		}
 		var scene = AppSceneManager.GetInstance().getCurrentSceneBase();
 		var owners = visible().Reverse().SelectMany(g => g.GetComponents<MonoBehaviour>()).OrderBy(m => m is PopupBase ? 0 : m == scene ? 1 : 2);
@@ -270,6 +322,8 @@ public static class Player
 		string name = Path.GetFileName(iPath);
 		if (iType == typeof(GameObject) || iType == typeof(UnityEngine.Object))
 		{
+			// An avatar's model carries its animator.
+			if (iPath.StartsWith(ResourcePath.avatar._avatarModelsRoot)) return Engine.createAsset(name, typeof(Animator));
 			Type component;
 			if (s_Types.TryGetValue(name, out component) || s_Types.TryGetValue(name + "Ctrl", out component)) return Engine.createAsset(name, component);
 			var asset = Engine.createAsset(name);
@@ -322,13 +376,15 @@ public static class Player
 						f.SetValue(iComponent, sharedObject(iComponent, shared.Split('.')));
 						continue;
 					}
-					if (f.GetValue(iComponent) != null) continue;
-					string holder;
-					GameObject parent = s_FieldHolders.TryGetValue(t.Name + "." + f.Name, out holder) ? iComponent.GetComponentsInChildren<Transform>(true).First(c => c.gameObject.name == holder).gameObject : iComponent.gameObject;
-					object value = blank(f.FieldType, f.Name, parent);
+					object value = f.GetValue(iComponent);
+					// An array the code gives a size of its own gets a blank object in each empty slot.
+					if (value is Array sized && isObject(f.FieldType.GetElementType()) && sized.Cast<object>().All(o => o == null))
+						for (int i = 0; i < sized.Length; i++) sized.SetValue(blank(f.FieldType.GetElementType(), f.Name + i, iComponent.gameObject), i);
+					else if (value != null) continue;
+					else value = blank(f.FieldType, f.Name, iComponent.gameObject);
 					if (value != null) f.SetValue(iComponent, value);
-					if (value != null && s_HiddenFields.Contains(t.Name + "." + f.Name))
-						foreach (var o in value is IEnumerable h ? h.Cast<object>() : new[] { value }) (o is Component hc ? hc.gameObject : (GameObject)o).SetActive(false);
+					// The name a scene gives a field's object (one the code finds by name).
+					if (value is GameObject named && s_SceneValues.TryGetValue(t.Name + "." + f.Name + ".name", out given)) named.name = (string)given;
 					foreach (string e in new[] { "onClick", "onValueChanged", "onEndEdit" })
 						if (value != null && s_SceneValues.TryGetValue(t.Name + "." + f.Name + "." + e, out given))
 						{
@@ -339,7 +395,21 @@ public static class Player
 						}
 					Type carried;
 					if (value != null && s_FieldComponents.TryGetValue(t.Name + "." + f.Name, out carried))
-						foreach (var o in value is IEnumerable e ? e.Cast<object>() : new[] { value }) (o is Component oc ? oc.gameObject : (GameObject)o).AddComponent(carried);
+						foreach (var o in value is IEnumerable e && !(value is Transform) ? e.Cast<object>() : new[] { value }) (o is Component oc ? oc.gameObject : (GameObject)o).AddComponent(carried);
+					if (value != null && s_Hidden.Contains(t.Name + "." + f.Name))
+						foreach (var o in value is IEnumerable e ? e.Cast<object>() : new[] { value }) (o is Component oc ? oc.gameObject : (GameObject)o).SetActive(false);
+					string group;
+					if (value != null && s_ToggleGroups.TryGetValue(t.Name + "." + f.Name, out group))
+					{
+						Transform holder = iComponent.transform.Find(group) ?? new GameObject(group, typeof(ToggleGroup)).transform;
+						holder.SetParent(iComponent.transform, false);
+						foreach (var o in value is IEnumerable e ? e.Cast<object>() : new[] { value }) ((Toggle)o).group = holder.GetComponent<ToggleGroup>();
+					}
+				}
+				foreach (var p in s_FieldParents.Where(p => p.Key.StartsWith(t.Name + ".")))
+				{
+					Transform child = iComponent.transform.Find(p.Key.Substring(t.Name.Length + 1)), parent = iComponent.transform.Find(p.Value);
+					if (child != null && parent != null) child.SetParent(parent, false);
 				}
 			}
 
@@ -363,6 +433,12 @@ public static class Player
 	/// if the method takes one, else the event's value.</summary>
 	static void listen(object iTarget, string iEvent, Component iOwner, string iMethod)
 	{
+		// A click on an object that has no click event (a GameObject, a picture) is its button's.
+		if (iTarget.GetType().GetProperty(iEvent) == null)
+		{
+			var g = iTarget as GameObject ?? ((Component)iTarget).gameObject;
+			iTarget = g.GetComponent<Button>() ?? g.AddComponent<Button>();
+		}
 		var m = Engine.findMethod(iOwner.GetType(), iMethod);
 		bool passSource = m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(iTarget);
 		((UnityEngine.Events.UnityEventBase)iTarget.GetType().GetProperty(iEvent).GetValue(iTarget)).AddPersistentListener(iOwner, iMethod, passSource ? (UnityEngine.Object)iTarget : null);
@@ -387,6 +463,13 @@ public static class Player
 		{
 			var a = Array.CreateInstance(iType.GetElementType(), ListLength);
 			for (int i = 0; i < ListLength; i++) a.SetValue(blank(iType.GetElementType(), iName + i, iParent), i);
+			return a;
+		}
+		// A scene's table of sprites (backgrounds, icons by kind) holds blank sprites.
+		if (iType == typeof(Sprite[]))
+		{
+			var a = new Sprite[ListLength];
+			for (int i = 0; i < ListLength; i++) a[i] = (Sprite)load(iName + i, typeof(Sprite));
 			return a;
 		}
 		if (iType.IsGenericType && iType.GetGenericTypeDefinition() == typeof(List<>) && isObject(iType.GetGenericArguments()[0]))
