@@ -36,7 +36,7 @@ public static class Player
 		{ typeof(CommonSubTitleDGPopupCtrl), new[] { typeof(CommonDGPopupCtrl) } },
 		{ typeof(NormalLoginBonusContentCtrl), new[] { typeof(Animator) } },
 		{ typeof(IFPTViewPopupCtrl), new[] { typeof(InformationCtrl) } },
-		{ typeof(Button), new[] { typeof(PlaySoundEffectEvent) } },
+		{ typeof(Button), new[] { typeof(PlaySoundEffectEvent), typeof(Image) } },
 		{ typeof(Toggle), new[] { typeof(PlaySoundEffectEvent) } },
 	};
 	/// <summary>Values a scene gives its components' fields, by "Class.field": Scenes.json beside the program.</summary>

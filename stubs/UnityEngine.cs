@@ -471,7 +471,7 @@ namespace UnityEngine
 				{
 					object v = f.GetValue(from);
 					if (v is Array a) v = a.Clone();
-					else if (v is System.Collections.IList l && v.GetType().IsGenericType) v = Activator.CreateInstance(v.GetType(), l);
+					else if (v is System.Collections.IList l && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(v.GetType(), l);
 					f.SetValue(to, v);
 				}
 		}
