@@ -323,8 +323,6 @@ public static class GameServer
 		Row firstAvatar = rows("TUserAvatarListVEntity").First();
 		var u = new Row(D(cfg, "new_user"));
 		u["user_id"] = id; u["user_name"] = ""; u["inquiry_id"] = code(10); u["avatar_cd"] = S(firstAvatar, "avatar_cd");
-		// New users skip the first-play tutorial (tutorial_type "1") unless the GAME_SERVER_TUTORIAL setting is "1".
-		if (Environment.GetEnvironmentVariable("GAME_SERVER_TUTORIAL") == "1") u["tutorial_type"] = "0";
 		u["mobile_switch_id"] = u["mobile_switch_pass"] = u["mobile_switch_at"] = "";
 		var rec = new Row { { "u", u }, { "created_at", stamp(now()) }, { "os_type", r.s("os_type") }, { "device_name", r.s("device_name") } };
 		D(rec, "avatars")[S(firstAvatar, "avatar_cd")] = new Row { { "avatar_num", 1 }, { "read_flg", "1" }, { "favorite_flg", "0" } };

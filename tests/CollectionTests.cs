@@ -5,8 +5,7 @@ public class CollectionTests
 	static void home()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		Player.command("tap _btnOK");
+		TestHost.home("Hanako");
 	}
 
 	[Fact]

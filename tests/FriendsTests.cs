@@ -13,8 +13,7 @@ public class FriendsTests
 	static string newUser(string iName, out string oId)
 	{
 		TestHost.freshInstall();
-		TestHost.register(iName);
-		Player.command("tap _btnOK");
+		TestHost.home(iName);
 		Player.command("tap m_BtnToMenu");
 		Player.command("tap onClickBtnToUserInfo");
 		oId = Regex.Match(Player.show(), "_inquiryId: (\\w+)").Groups[1].Value;
@@ -91,8 +90,7 @@ public class FriendsTests
 	public void AFriendsHomeIsVisitedFromTheFriendsScreen()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		Player.command("tap _btnOK");
+		TestHost.home("Hanako");
 		toFriends();
 		Player.command("tap onClickBtnToUserHome");
 		Assert.Equal("Sc62UserHome", TestHost.sceneName());
@@ -102,8 +100,7 @@ public class FriendsTests
 	public void AnInvitationGoesOutByMailAndBySNSAndTheOutcomeShows()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		Player.command("tap _btnOK");
+		TestHost.home("Hanako");
 		Player.command("tap m_BtnToMenu");
 		Player.command("tap onClickBtnToInvitation");
 		Player.command("tap onMail");

@@ -6,8 +6,7 @@ public class HomeTests
 	public void TheLoginBonusIsGivenOnceADay()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		Player.command("tap _btnOK");
+		TestHost.home("Hanako");
 		Player.command("tap _btnOK");
 		Assert.Contains("_title: Login bonus", Player.show());
 		Player.command("tap _btnOK");
@@ -23,8 +22,8 @@ public class HomeTests
 	public void AGiftLeavesThePresentBoxWhenReceived()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		for (int i = 0; i < 4; i++) Player.command("tap _btnOK");
+		TestHost.home("Hanako");
+		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
 		Player.command("tap onClickBtnToIFPTViewPopup PT");
 		Assert.Contains("Chef ticket × 1", Player.show());
 		Player.command("tap m_Button");
@@ -40,8 +39,8 @@ public class HomeTests
 	public void TappingTheAvatarSaysOneOfItsLines()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		for (int i = 0; i < 4; i++) Player.command("tap _btnOK");
+		TestHost.home("Hanako");
+		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
 		Player.command("tap OnClickButton");
 		Assert.Contains("_voiceText: ", Player.show());
 	}

@@ -6,8 +6,7 @@ public class MenuTests
 	public void BGMAndPushSwitchedOffInTheOptionsStayOffAfterARestartAndBackReturnsToTheMenu()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		Player.command("tap _btnOK");
+		TestHost.home("Hanako");
 		Player.command("tap m_BtnToMenu");
 		Player.command("tap onClickBtnToOptionSetting");
 		Assert.Equal("Sc77OptionSetting", TestHost.sceneName());

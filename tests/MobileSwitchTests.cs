@@ -14,8 +14,7 @@ public class MobileSwitchTests
 	public void ATransferIdEnteredOnAFreshInstallRestoresTheUserAndAWrongPasswordIsRefused()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		Player.command("tap _btnOK");
+		TestHost.home("Hanako");
 		TestHost.restart();
 		Player.command("tap onClickBtnToMobileSwitch");
 		Player.command("tap onClickBtnToButton 0");

@@ -9,8 +9,7 @@ public class PhotoTests
 	public void APictureOfTheDecoratedDishIsSavedAsAJpegAndShownInTheAlbum()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		Player.command("tap _btnOK");
+		TestHost.home("Hanako");
 		Player.command("tap onClickBtnToCocking");
 		Player.command("tap m_Button Egg on rice");
 		Player.command("tap _btnChef0");
@@ -30,8 +29,7 @@ public class PhotoTests
 	public void ACameraShotWithTheAvatarIsSavedToTheGalleryAndShared()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		Player.command("tap _btnOK");
+		TestHost.home("Hanako");
 		Player.command("tap onClickBtnToCollections");
 		Player.command("tap m_Button Egg");
 		Player.command("tap onClickBtnToCamera");

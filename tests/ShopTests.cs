@@ -8,8 +8,7 @@ public class ShopTests
 	static void toShop()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		Player.command("tap _btnOK");
+		TestHost.home("Hanako");
 		Player.command("tap onClickBtnToShop");
 	}
 
@@ -95,8 +94,7 @@ public class ShopTests
 	public void AWatchedHomeAdGivesItsReward()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		Player.command("tap _btnOK");
+		TestHost.home("Hanako");
 		Player.command("tap onClickBtnToMovieDetailPopup");
 		Assert.Contains("残り再生回数 : 3回", Player.show());
 		Player.command("tap _btnOK");
@@ -111,8 +109,7 @@ public class ShopTests
 	public void EachScreenIsSentToAnalytics()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		Player.command("tap _btnOK");
+		TestHost.home("Hanako");
 		int before = UnityEngine.WWW.analyticsHits.Count;
 		Player.command("tap onClickBtnToShop");
 		var hits = string.Join(" ", UnityEngine.WWW.analyticsHits.GetRange(before, UnityEngine.WWW.analyticsHits.Count - before));
@@ -124,23 +121,15 @@ public class ShopTests
 	[Fact]
 	public void ANewUsersFirstVisitHomePlaysTheTutorialToItsEnd()
 	{
-		Environment.SetEnvironmentVariable("GAME_SERVER_TUTORIAL", "1");
-		try
-		{
-			TestHost.freshInstall();
-			TestHost.register("Hanako");
-			Player.command("tap _btnOK");
-			Assert.Contains("_message: TT001", Player.show());
-			Assert.DoesNotContain("_title: Welcome", Player.show());
-			Player.command("tap _btnOK");
-			Assert.Contains("_message: TT999", Player.show());
-			Player.command("tap _btnOK");
-			Assert.Equal("1", new UserDataCtrl().getUser().tutorial_type);
-			Assert.Contains("_title: Welcome", Player.show());
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("GAME_SERVER_TUTORIAL", null);
-		}
+		TestHost.freshInstall();
+		TestHost.register("Hanako");
+		Player.command("tap _btnOK");
+		Assert.Contains("_message: TT001", Player.show());
+		Assert.DoesNotContain("_title: Welcome", Player.show());
+		Player.command("tap _btnOK");
+		Assert.Contains("_message: TT999", Player.show());
+		Player.command("tap _btnOK");
+		Assert.Equal("1", new UserDataCtrl().getUser().tutorial_type);
+		Assert.Contains("_title: Welcome", Player.show());
 	}
 }

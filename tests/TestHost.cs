@@ -50,6 +50,13 @@ public static class TestHost
 		restart();
 	}
 
+	/// <summary>On the title of a fresh install: register, load and pass the first-play tutorial to home.</summary>
+	public static void home(string iName)
+	{
+		register(iName);
+		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
+	}
+
 	public static string sceneName()
 	{
 		return AppSceneManager.GetInstance().getCurrentSceneBase().GetType().Name;

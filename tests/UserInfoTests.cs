@@ -6,8 +6,7 @@ public class UserInfoTests
 	public void AChangedNameShowsOnTheNextVisit()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		Player.command("tap _btnOK");
+		TestHost.home("Hanako");
 		Player.command("tap m_BtnToMenu");
 		Player.command("tap onClickBtnToUserInfo");
 		Assert.Contains("_name: Hanako", Player.show());

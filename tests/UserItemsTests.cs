@@ -6,8 +6,7 @@ public class UserItemsTests
 	public void ASoldIngredientLeavesTheListAndAddsCoin()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		Player.command("tap _btnOK");
+		TestHost.home("Hanako");
 		Player.command("tap m_BtnToMenu");
 		Player.command("tap onClickBtnToUserItems");
 		Player.command("tap changeTab 1");
