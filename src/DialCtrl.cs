@@ -14,9 +14,9 @@ public class DialCtrl : MonoBehaviour
 
 	public Transform _tower { get; private set; }	// 属する塔
 	public int _floor { get; private set; }			// 塔の何段目か
-	public DialCtrl _upper;							// 一段上のダイアル
-	public List<GoalCtrl> _goals;
-	public List<GoalGimmickTriggerCtrl> _goalTriggers;
+	[System.NonSerialized] public DialCtrl _upper;							// 一段上のダイアル
+	[System.NonSerialized] public List<GoalCtrl> _goals;
+	[System.NonSerialized] public List<GoalGimmickTriggerCtrl> _goalTriggers;
 
 	public void setup(Transform iTower, int iFloor)
 	{

@@ -52,11 +52,18 @@ public class PlayerCtrl : MonoBehaviour
 		m_OnJump = iOnJump;
 	}
 
+	/// <summary>Puts the player on a dial at an angle, touching nothing yet (start, portals, ladders).</summary>
 	public void setPosition(DialCtrl iDial, float iAngle)
+	{
+		m_Touching.Clear();
+		moveTo(iDial, iAngle);
+	}
+
+	/// <summary>Moves the player, still touching what it touched.</summary>
+	private void moveTo(DialCtrl iDial, float iAngle)
 	{
 		_dial = iDial;
 		_angle = iAngle;
-		m_Touching.Clear();
 		if (_dial == null) return;
 		transform.position = _dial.transform.position + new Vector3(Mathf.Sin(iAngle * Mathf.Deg2Rad), 0f, Mathf.Cos(iAngle * Mathf.Deg2Rad)) * DialCtrl.RADIUS;
 	}
@@ -120,7 +127,7 @@ public class PlayerCtrl : MonoBehaviour
 		}
 
 		float aDirection = isBoosted(BoostType.ReverseMove) ? -1f : 1f;
-		setPosition(_dial, Mathf.Repeat(_angle + aDirection * SPEED * getBoostValue(BoostType.SpeedUp, 1f) * aDelta, 360f));
+		moveTo(_dial, Mathf.Repeat(_angle + aDirection * SPEED * getBoostValue(BoostType.SpeedUp, 1f) * aDelta, 360f));
 		checkTouches();
 	}
 

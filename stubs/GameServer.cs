@@ -513,7 +513,8 @@ public static class GameServer
 	static List<Row> items(Row rec)
 	{
 		Row have = D(rec, "items"), got = D(rec, "items_got");
-		return rows("MItemVEntity").Where(m => N(m, "item_type") != 1).Select(m => new Row
+		// Items kept in the box: not boosts (type 1) nor what is only found in stages (gunny bags, chests).
+		return rows("MItemVEntity").Where(m => int.TryParse(S(m, "item_type"), out int t) && t != 1).Select(m => new Row
 		{
 			{ "user_id", N(D(rec, "u"), "user_id") }, { "item_cd", S(m, "item_cd") }, { "item_name", S(m, "item_name") }, { "item_description", S(m, "item_description") },
 			{ "item_num", N(have, S(m, "item_cd")) }, { "item_id", N(m, "item_id") }, { "item_type", N(m, "item_type") }, { "item_img", S(m, "item_img") }, { "acquired_num", N(got, S(m, "item_cd")) },

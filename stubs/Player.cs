@@ -47,6 +47,7 @@ public static class Player
 		{ "LoginBonusCtrl._objectContentList", typeof(NormalLoginBonusContentCtrl) },
 		{ "LoginBonusCtrl._objectEventContentList", typeof(NormalLoginBonusContentCtrl) },
 		{ "FooterCtrl.m_advertisingImg", typeof(Button) },
+		{ "Sc10SelectStage.m_CurrentPoint", typeof(Image) },
 	};
 	static readonly Dictionary<string, Type> s_Types = typeof(Player).Assembly.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
 
@@ -106,7 +107,10 @@ public static class Player
 			case "frames":
 				int n;
 				if (words.Length < 2 || !int.TryParse(words[1], out n)) return "usage: frames <n>";
+				int before = AppSceneManager.GetInstance().getCurrentScene();
 				for (int i = 0; i < n; i++) Engine.runFrame();
+				// A scene left meanwhile: the next one is let settle, as after a tap.
+				if (AppSceneManager.GetInstance().getCurrentScene() != before) settle();
 				return "ran " + n + " frames";
 			case "tap":
 				if (words.Length < 2) return "usage: tap <handler or button> [args]";
@@ -153,6 +157,7 @@ public static class Player
 				else if (c is Slider sl) lines.Add("  slider " + g.name + ": " + sl.value);
 				else if (c is Text t && !string.IsNullOrEmpty(t.text) && g.GetComponentInParent<InputField>() == null) lines.Add("  text " + g.name + ": " + t.text);
 				else if (c is PopupBase p) lines.Add("  popup " + p.GetType().Name);
+				else if (c is UnityEngine.EventSystems.EventTrigger) lines.Add("  touch area " + g.name);
 			}
 		}
 		return string.Join(Environment.NewLine, lines);
@@ -161,7 +166,8 @@ public static class Player
 	/// <summary>Presses a visible button or switches a visible toggle of that name, or calls the handler of that name on the topmost popup, the scene or another visible behaviour.</summary>
 	public static string tap(string iName, string[] iArgs)
 	{
-		var button = findVisible<Button>(iName);
+		// Of buttons sharing a name (a list's rows), the topmost one that can be pressed.
+		var button = visible().Reverse().Select(g => g.GetComponent<Button>()).Where(b => b != null && b.name == iName).OrderBy(b => b.interactable ? 0 : 1).FirstOrDefault();
 		if (button != null && iArgs.Length == 0)
 		{
 			if (!button.interactable) return "button " + iName + " is disabled";
@@ -173,6 +179,15 @@ public static class Player
 		{
 			toggle.isOn = !toggle.isOn;
 			return "switched " + iName + (toggle.isOn ? " on" : " off");
+		}
+		// A touch area (an event trigger): a finger goes down on it and up again.
+		var touch = findVisible<UnityEngine.EventSystems.EventTrigger>(iName);
+		if (touch != null && iArgs.Length == 0)
+		{
+			var data = new UnityEngine.EventSystems.PointerEventData();
+			foreach (var e in new[] { UnityEngine.EventSystems.EventTriggerType.PointerDown, UnityEngine.EventSystems.EventTriggerType.PointerUp, UnityEngine.EventSystems.EventTriggerType.PointerClick })
+				touch.Raise(e, data);
+			return "touched " + iName;
 		}
 		var scene = AppSceneManager.GetInstance().getCurrentSceneBase();
 		var owners = visible().Reverse().SelectMany(g => g.GetComponents<MonoBehaviour>()).OrderBy(m => m is PopupBase ? 0 : m == scene ? 1 : 2);
@@ -266,7 +281,7 @@ public static class Player
 			{
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
 					object given;
 					if (s_SceneValues.TryGetValue(t.Name + "." + f.Name, out given))
 					{
@@ -286,7 +301,7 @@ public static class Player
 						}
 					Type carried;
 					if (value != null && s_FieldComponents.TryGetValue(t.Name + "." + f.Name, out carried))
-						foreach (var o in value is IEnumerable e ? e.Cast<object>() : new[] { value }) (o is Component oc ? oc.gameObject : (GameObject)o).AddComponent(carried);
+						foreach (var o in value is IEnumerable e && !(value is Transform) ? e.Cast<object>() : new[] { value }) (o is Component oc ? oc.gameObject : (GameObject)o).AddComponent(carried);
 				}
 			}
 

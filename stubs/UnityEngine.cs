@@ -13,7 +13,8 @@ namespace UnityEngine
 	public class Object
 	{
 		internal bool m_Destroyed;
-		public string name { get; set; } = "";
+		string m_Name = "";
+		public virtual string name { get { return m_Name; } set { m_Name = value; } }
 		public static bool operator ==(Object a, Object b)
 		{
 			bool an = (object)a == null || a.m_Destroyed, bn = (object)b == null || b.m_Destroyed;
@@ -189,6 +190,8 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
+		/// <summary>A component's name is its object's name.</summary>
+		public override string name { get { return gameObject != null ? gameObject.name : base.name; } set { if (gameObject != null) gameObject.name = value; else base.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type t) { return gameObject.GetComponent(t); }

@@ -1,0 +1,54 @@
+using Xunit;
+
+public class StageTests
+{
+	/// <summary>Home, the map, stage 1 and its boost panel: the stage begins and plays itself.</summary>
+	static void startStage1()
+	{
+		TestHost.freshInstall();
+		TestHost.register("Hanako");
+		Player.command("tap _btnOK");
+		Player.command("tap onClickBtnToSelectStage");
+		Player.command("tap m_TouchMapArea");
+		Player.command("tap m_Button");
+		Player.command("tap _btnOK");
+		Assert.Equal("Sc11Stage", TestHost.sceneName());
+	}
+
+	[Fact]
+	public void AJumpOverThePotClearsTheStageAndTheResultIsKeptForTheNextVisit()
+	{
+		startStage1();
+		Player.command("frames 82");
+		Player.command("tap m_BtnJump");
+		Player.command("frames 60");
+		Assert.Equal("Sc12StageResult", TestHost.sceneName());
+		Assert.Contains("m_TxtIngredientNums0: × 1", Player.show());
+		Player.command("tap _btnOK");
+		Player.command("tap _btnOK");
+		Assert.Contains("m_TxtIncentive: Gold × 1", Player.show());
+		Player.command("tap _btnOK");
+		Player.command("tap m_BtnToSelectStage");
+		Assert.Contains("m_AreaProgress: 2/9", Player.show());
+
+		TestHost.restart();
+		Player.command("tap onClickBtnToLoading");
+		Player.command("tap onClickBtnToSelectStage");
+		Player.command("tap m_TouchMapArea");
+		Assert.Contains("m_AreaProgress: 2/9", Player.show());
+	}
+
+	[Fact]
+	public void HitByThePotTheStageFailsAndGivingUpReturnsToTheStagesWithNothingWon()
+	{
+		startStage1();
+		Player.command("frames 120");
+		Assert.Contains("m_TxtLife: 0", Player.show());
+		Player.command("frames 60");
+		Assert.Contains("_title: コンティニュー", Player.show());
+		Player.command("tap _btnReject");
+		Assert.Equal("Sc10SelectStage", TestHost.sceneName());
+		Assert.Contains("m_AreaProgress: 0/9", Player.show());
+		Assert.Equal(0, new UserDataCtrl().getUser().coin);
+	}
+}
