@@ -54,6 +54,7 @@ public static class Player
 		{ "Sc22Camera.m_ObjectView", typeof(UnityEngine.EventSystems.EventTrigger) },
 		{ "SceneCtrl._sceneRoot", typeof(Canvas) },
 		{ "CameraTargetAvatar.m_NonObject", typeof(Animator) },
+		{ "Sc10SelectStage.m_CurrentPoint", typeof(Image) },
 	};
 	/// <summary>Objects of a field that the scene puts inside the object of another field of the same component ("Class.field" -> that object's name).</summary>
 	static readonly Dictionary<string, string> s_FieldParents = new Dictionary<string, string>
@@ -164,7 +165,10 @@ public static class Player
 			case "frames":
 				int n;
 				if (words.Length < 2 || !int.TryParse(words[1], out n)) return "usage: frames <n>";
+				int before = AppSceneManager.GetInstance().getCurrentScene();
 				for (int i = 0; i < n; i++) Engine.runFrame();
+				// A scene left meanwhile: the next one is let settle, as after a tap.
+				if (AppSceneManager.GetInstance().getCurrentScene() != before) settle();
 				return "ran " + n + " frames";
 			case "tap":
 				if (words.Length < 2) return "usage: tap <handler or button> [args]";
@@ -217,6 +221,7 @@ public static class Player
 				else if (c is RawImage ri && ri.texture != null) lines.Add("  image " + g.name + ": " + ri.texture.width + "x" + ri.texture.height);
 				else if (c is Text t && !string.IsNullOrEmpty(t.text) && g.GetComponentInParent<InputField>() == null) lines.Add("  text " + g.name + ": " + t.text);
 				else if (c is PopupBase p) lines.Add("  popup " + p.GetType().Name);
+				else if (c is UnityEngine.EventSystems.EventTrigger) lines.Add("  touch area " + g.name);
 			}
 		}
 		return string.Join(Environment.NewLine, lines);
@@ -225,7 +230,8 @@ public static class Player
 	/// <summary>Presses a visible button or switches a visible toggle of that name, or calls the handler of that name on the topmost popup, the scene or another visible behaviour.</summary>
 	public static string tap(string iName, string[] iArgs)
 	{
-		var button = findVisible<Button>(iName);
+		// Of buttons sharing a name (a list's rows), the topmost one that can be pressed.
+		var button = visible().Reverse().Select(g => g.GetComponent<Button>()).Where(b => b != null && b.name == iName).OrderBy(b => b.interactable ? 0 : 1).FirstOrDefault();
 		if (button != null && iArgs.Length == 0)
 		{
 			if (!button.interactable || !button.enabled) return "button " + iName + " is disabled";
@@ -257,11 +263,13 @@ public static class Player
 			toggle.isOn = !toggle.isOn;
 			return "switched " + iName + (toggle.isOn ? " on" : " off");
 		}
-		// A touch on a visible object that takes touches: a click at the middle of the screen.
-		var trigger = findVisible<UnityEngine.EventSystems.EventTrigger>(iName);
-		if (trigger != null && iArgs.Length == 0)
+		// A touch on a visible object that takes touches: a finger goes down at the middle of the screen and up again.
+		var touch = findVisible<UnityEngine.EventSystems.EventTrigger>(iName);
+		if (touch != null && iArgs.Length == 0)
 		{
-			trigger.Raise(UnityEngine.EventSystems.EventTriggerType.PointerClick, new UnityEngine.EventSystems.PointerEventData { position = new Vector2(Screen.width / 2, Screen.height / 2), pointerPress = trigger.gameObject });
+			var data = new UnityEngine.EventSystems.PointerEventData { position = new Vector2(Screen.width / 2, Screen.height / 2), pointerPress = touch.gameObject };
+			foreach (var e in new[] { UnityEngine.EventSystems.EventTriggerType.PointerDown, UnityEngine.EventSystems.EventTriggerType.PointerUp, UnityEngine.EventSystems.EventTriggerType.PointerClick })
+				touch.Raise(e, data);
 			return "touched " + iName;
 		}
 		var scene = AppSceneManager.GetInstance().getCurrentSceneBase();
@@ -363,7 +371,7 @@ public static class Player
 			{
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
 					object given;
 					if (s_SceneValues.TryGetValue(t.Name + "." + f.Name, out given))
 					{
