@@ -306,94 +306,31 @@ namespace UnityEngine
 		/// <summary>A PNG of the picture's size, uniformly white.</summary>
 		public byte[] EncodeToPNG() { return m_Data ?? ImageEncoding.blankPng(width, height); }
 	}
-	/// <summary>The plainest valid files of a uniformly white picture (one grey channel), and the size a JPEG or PNG file gives.</summary>
+	/// <summary>Files of a uniformly white picture (there is no renderer here), and the size a picture file gives, through SkiaSharp.</summary>
 	internal static class ImageEncoding
 	{
-		/// <summary>A baseline JPEG, one grey component: each 8x8 block is a DC value and an end of block. The first
-		/// block's DC is white (8 * 127, a 10-bit value, code 01), the others repeat it (difference 0, code 00).</summary>
-		internal static byte[] blankJpeg(int w, int h)
+		static byte[] blank(int w, int h, SkiaSharp.SKEncodedImageFormat iFormat)
 		{
-			var b = new List<byte> { 0xFF, 0xD8, 0xFF, 0xDB, 0, 67, 0 };
-			for (int i = 0; i < 64; i++) b.Add(1);
-			b.AddRange(new byte[] { 0xFF, 0xC0, 0, 11, 8, (byte)(h >> 8), (byte)h, (byte)(w >> 8), (byte)w, 1, 1, 0x11, 0 });
-			b.AddRange(new byte[] { 0xFF, 0xC4, 0, 21, 0x00, 0, 2, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 10 });
-			b.AddRange(new byte[] { 0xFF, 0xC4, 0, 20, 0x10, 1, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
-			b.AddRange(new byte[] { 0xFF, 0xDA, 0, 8, 1, 1, 0x00, 0, 63, 0 });
-			int blocks = (w + 7) / 8 * ((h + 7) / 8), acc = 0, n = 0;
-			Action<int, int> put = (bits, count) =>
+			using (var bitmap = new SkiaSharp.SKBitmap(Math.Max(w, 1), Math.Max(h, 1)))
 			{
-				for (int i = count - 1; i >= 0; i--)
-				{
-					acc = acc << 1 | bits >> i & 1;
-					if (++n < 8) continue;
-					b.Add((byte)acc);
-					if (acc == 0xFF) b.Add(0);
-					acc = n = 0;
-				}
-			};
-			for (int i = 0; i < blocks; i++)
-			{
-				if (i == 0) put(1 << 10 | 1016, 12); else put(0, 2);
-				put(0, 1);
+				bitmap.Erase(SkiaSharp.SKColors.White);
+				using (var data = bitmap.Encode(iFormat, 90)) return data.ToArray();
 			}
-			if (n > 0) put(0xFF, 8 - n);
-			b.AddRange(new byte[] { 0xFF, 0xD9 });
-			return b.ToArray();
 		}
+		internal static byte[] blankJpeg(int w, int h) { return blank(w, h, SkiaSharp.SKEncodedImageFormat.Jpeg); }
+		internal static byte[] blankPng(int w, int h) { return blank(w, h, SkiaSharp.SKEncodedImageFormat.Png); }
 
-		/// <summary>An 8-bit grey PNG: rows of white under no filter.</summary>
-		internal static byte[] blankPng(int w, int h)
-		{
-			var pixels = new MemoryStream();
-			using (var z = new System.IO.Compression.ZLibStream(pixels, System.IO.Compression.CompressionLevel.Optimal, true))
-			{
-				var row = new byte[w + 1];
-				for (int x = 1; x <= w; x++) row[x] = 0xFF;
-				for (int y = 0; y < h; y++) z.Write(row, 0, row.Length);
-			}
-			var png = new MemoryStream();
-			png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, 0, 8);
-			chunk(png, "IHDR", new byte[] { (byte)(w >> 24), (byte)(w >> 16), (byte)(w >> 8), (byte)w, (byte)(h >> 24), (byte)(h >> 16), (byte)(h >> 8), (byte)h, 8, 0, 0, 0, 0 });
-			chunk(png, "IDAT", pixels.ToArray());
-			chunk(png, "IEND", new byte[0]);
-			return png.ToArray();
-		}
-
-		static void chunk(Stream iTo, string iType, byte[] iData)
-		{
-			var body = Encoding.ASCII.GetBytes(iType).Concat(iData).ToArray();
-			uint crc = 0xFFFFFFFF;
-			foreach (byte x in body)
-			{
-				crc ^= x;
-				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? crc >> 1 ^ 0xEDB88320 : crc >> 1;
-			}
-			crc = ~crc;
-			int len = iData.Length;
-			iTo.Write(new byte[] { (byte)(len >> 24), (byte)(len >> 16), (byte)(len >> 8), (byte)len }, 0, 4);
-			iTo.Write(body, 0, body.Length);
-			iTo.Write(new byte[] { (byte)(crc >> 24), (byte)(crc >> 16), (byte)(crc >> 8), (byte)crc }, 0, 4);
-		}
-
-		/// <summary>The width and height a JPEG's frame header or a PNG's IHDR gives.</summary>
 		internal static bool size(byte[] iData, out int oWidth, out int oHeight)
 		{
 			oWidth = oHeight = 0;
-			if (iData == null || iData.Length < 24) return false;
-			if (iData[0] == 0x89 && iData[1] == 'P')
+			if (iData == null || iData.Length == 0) return false;
+			using (var codec = SkiaSharp.SKCodec.Create(new MemoryStream(iData)))
 			{
-				oWidth = iData[16] << 24 | iData[17] << 16 | iData[18] << 8 | iData[19];
-				oHeight = iData[20] << 24 | iData[21] << 16 | iData[22] << 8 | iData[23];
+				if (codec == null) return false;
+				oWidth = codec.Info.Width;
+				oHeight = codec.Info.Height;
 				return true;
 			}
-			for (int i = 2; iData[0] == 0xFF && iData[1] == 0xD8 && i + 8 < iData.Length && iData[i] == 0xFF; i += 2 + (iData[i + 2] << 8 | iData[i + 3]))
-			{
-				if (iData[i + 1] < 0xC0 || iData[i + 1] > 0xC2) continue;
-				oHeight = iData[i + 5] << 8 | iData[i + 6];
-				oWidth = iData[i + 7] << 8 | iData[i + 8];
-				return true;
-			}
-			return false;
 		}
 	}
 	public enum RenderTextureFormat { ARGB32, Depth, Default }
