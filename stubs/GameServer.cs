@@ -822,7 +822,7 @@ public static class GameServer
 		}
 	}
 
-	/// <summary>receipt_flg: 0 under way, 1 ready to receive, 2 received.</summary>
+	/// <summary>receipt_flg: 0 under way, 1 ready to receive, 3 received (the mission row shows it got and can't be pressed).</summary>
 	static List<Row> missions(Row rec, int iCategory)
 	{
 		Row got = D(rec, "missions");
@@ -831,7 +831,7 @@ public static class GameServer
 			int p = progress(rec, S(m, "counter"));
 			Row x = copy(m, "category", "counter", "incentive_type");
 			x["user_num"] = Math.Min(p, N(m, "mission_num"));
-			x["receipt_flg"] = got.ContainsKey(S(m, "mission_cd")) ? "2" : p >= N(m, "mission_num") ? "1" : "0";
+			x["receipt_flg"] = got.ContainsKey(S(m, "mission_cd")) ? "3" : p >= N(m, "mission_num") ? "1" : "0";
 			return x;
 		}).ToList();
 	}

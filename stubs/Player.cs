@@ -48,6 +48,7 @@ public static class Player
 		{ "LoginBonusCtrl._objectEventContentList", typeof(NormalLoginBonusContentCtrl) },
 		{ "FooterCtrl.m_advertisingImg", typeof(Button) },
 		{ "Sc10SelectStage.m_CurrentPoint", typeof(Image) },
+		{ "Sc12StageResult.m_ResStarParticle", typeof(ParticleSystem) },
 	};
 	static readonly Dictionary<string, Type> s_Types = typeof(Player).Assembly.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
 
@@ -152,7 +153,7 @@ public static class Player
 			foreach (var c in g.GetComponents<Component>())
 			{
 				if (c is InputField f) lines.Add("  input " + g.name + ": " + f.text);
-				else if (c is Button b) lines.Add("  button " + g.name + (b.interactable ? "" : " (disabled)"));
+				else if (c is Button b) lines.Add("  button " + g.name + (b.interactable && b.enabled ? "" : " (disabled)"));
 				else if (c is Toggle o) lines.Add("  toggle " + g.name + ": " + (o.isOn ? "on" : "off"));
 				else if (c is Slider sl) lines.Add("  slider " + g.name + ": " + sl.value);
 				else if (c is Text t && !string.IsNullOrEmpty(t.text) && g.GetComponentInParent<InputField>() == null) lines.Add("  text " + g.name + ": " + t.text);
@@ -167,10 +168,10 @@ public static class Player
 	public static string tap(string iName, string[] iArgs)
 	{
 		// Of buttons sharing a name (a list's rows), the topmost one that can be pressed.
-		var button = visible().Reverse().Select(g => g.GetComponent<Button>()).Where(b => b != null && b.name == iName).OrderBy(b => b.interactable ? 0 : 1).FirstOrDefault();
+		var button = visible().Reverse().Select(g => g.GetComponent<Button>()).Where(b => b != null && b.name == iName).OrderBy(b => b.interactable && b.enabled ? 0 : 1).FirstOrDefault();
 		if (button != null && iArgs.Length == 0)
 		{
-			if (!button.interactable) return "button " + iName + " is disabled";
+			if (!button.interactable || !button.enabled) return "button " + iName + " is disabled";
 			button.onClick.Invoke();
 			return "pressed " + iName;
 		}
@@ -288,6 +289,9 @@ public static class Player
 						JsonUtility.FromJsonOverwrite(BR.MiniJSON.Json.Serialize(new Dictionary<string, object> { { f.Name, given } }), iComponent);
 						continue;
 					}
+					// An array the code makes with its length (new GameObject[4]) gets its elements from the scene.
+					if (f.GetValue(iComponent) is Array held && isObject(f.FieldType.GetElementType()) && held.Cast<object>().All(e => e == null))
+						for (int i = 0; i < held.Length; i++) held.SetValue(blank(f.FieldType.GetElementType(), f.Name + i, iComponent.gameObject), i);
 					if (f.GetValue(iComponent) != null) continue;
 					object value = blank(f.FieldType, f.Name, iComponent.gameObject);
 					if (value != null) f.SetValue(iComponent, value);

@@ -15,14 +15,20 @@ public class StageTests
 		Assert.Equal("Sc11Stage", TestHost.sceneName());
 	}
 
-	[Fact]
-	public void AJumpOverThePotClearsTheStageAndTheResultIsKeptForTheNextVisit()
+	/// <summary>Jumps over the pot at the right time; the stage ends and its result shows.</summary>
+	static void clearStage1()
 	{
 		startStage1();
 		Player.command("frames 82");
 		Player.command("tap m_BtnJump");
 		Player.command("frames 60");
 		Assert.Equal("Sc12StageResult", TestHost.sceneName());
+	}
+
+	[Fact]
+	public void AJumpOverThePotClearsTheStageAndTheResultIsKeptForTheNextVisit()
+	{
+		clearStage1();
 		Assert.Contains("m_TxtIngredientNums0: × 1", Player.show());
 		Player.command("tap _btnOK");
 		Player.command("tap _btnOK");
@@ -50,5 +56,27 @@ public class StageTests
 		Assert.Equal("Sc10SelectStage", TestHost.sceneName());
 		Assert.Contains("m_AreaProgress: 0/9", Player.show());
 		Assert.Equal(0, new UserDataCtrl().getUser().coin);
+	}
+
+	[Fact]
+	public void TheFirstClearMissionGivesItsRewardOnceAndStaysReceived()
+	{
+		clearStage1();
+		Player.command("tap _btnOK");
+		Player.command("tap _btnOK");
+		Player.command("tap _btnOK");
+		Player.command("tap m_BtnToHome");
+		Player.command("tap onClickBtnToMission");
+		Player.command("tap m_MNPYToggle");
+		Assert.Contains("m_MNTxt: 1 / 1" + System.Environment.NewLine + "  button m_Button" + System.Environment.NewLine, Player.show());
+		Player.command("tap m_Button");
+		Assert.Contains("m_ItemTxt: Chef ticket × 1", Player.show());
+		Player.command("tap _btnOK");
+
+		TestHost.restart();
+		Player.command("tap onClickBtnToLoading");
+		Player.command("tap onClickBtnToMission");
+		Player.command("tap m_MNPYToggle");
+		Assert.Contains("m_MNTxt: 1 / 1" + System.Environment.NewLine + "  button m_Button (disabled)", Player.show());
 	}
 }
