@@ -31,7 +31,7 @@ public static class Player
 		{ typeof(LocalizedText), new[] { typeof(Text) } },
 		{ typeof(ShopBoostButtonCtrl), new[] { typeof(Button) } },
 		{ typeof(ShopRoomButtonCtrl), new[] { typeof(Button) } },
-		{ typeof(FinishAnimationCtrl), new[] { typeof(ParticleSystem) } },
+		{ typeof(FinishAnimationCtrl), new[] { typeof(ParticleSystem), typeof(Animator) } },
 		{ typeof(WebViewCtrl), new[] { typeof(SpriteRenderer) } },
 		{ typeof(CommonSubTitleDGPopupCtrl), new[] { typeof(CommonDGPopupCtrl) } },
 		{ typeof(NormalLoginBonusContentCtrl), new[] { typeof(Animator) } },
@@ -167,8 +167,9 @@ public static class Player
 	/// <summary>Presses a visible button or switches a visible toggle of that name, or calls the handler of that name on the topmost popup, the scene or another visible behaviour.</summary>
 	public static string tap(string iName, string[] iArgs)
 	{
-		// Of buttons sharing a name (a list's rows), the topmost one that can be pressed.
-		var button = visible().Reverse().Select(g => g.GetComponent<Button>()).Where(b => b != null && b.name == iName).OrderBy(b => b.interactable && b.enabled ? 0 : 1).FirstOrDefault();
+		// Of buttons sharing a name (a list's rows), the topmost one that can be pressed and does something.
+		var button = visible().Reverse().Select(g => g.GetComponent<Button>()).Where(b => b != null && b.name == iName)
+			.OrderBy(b => !(b.interactable && b.enabled) ? 2 : b.onClick.listenerCount + b.onClick.m_Persistent.Count > 0 ? 0 : 1).FirstOrDefault();
 		if (button != null && iArgs.Length == 0)
 		{
 			if (!button.interactable || !button.enabled) return "button " + iName + " is disabled";
@@ -273,6 +274,8 @@ public static class Player
 				if (iComponent.GetComponent(sibling) != null) continue;
 				var added = iComponent.gameObject.AddComponent(sibling);
 				if (added is SpriteRenderer renderer) renderer.sprite = (Sprite)load("blank", typeof(Sprite));
+				// An animation's object plays one clip of a second.
+				if (added is Animator animator) animator.runtimeAnimatorController = new RuntimeAnimatorController { name = iComponent.name, animationClips = new[] { new AnimationClip { name = iComponent.name } } };
 			}
 		if (s_Depth >= FillDepth) return;
 		s_Depth++;

@@ -170,6 +170,17 @@ namespace UnityEngine
 		public bool IsInTransition(int layer) { return false; }
 		public int GetLayerIndex(string n) { return 0; }
 		public void SetLayerWeight(int l, float w) { }
+		float m_EventsFrom = -1;
+		HashSet<AnimationEvent> m_Fired;
+		/// <summary>Each frame while active: the events of its controller's clips whose time has come since it began playing are sent to its object.</summary>
+		internal void fireEvents()
+		{
+			if (runtimeAnimatorController == null) return;
+			if (m_EventsFrom < 0) { m_EventsFrom = Time.time; m_Fired = new HashSet<AnimationEvent>(); }
+			foreach (var clip in runtimeAnimatorController.animationClips)
+				foreach (var e in clip.events)
+					if ((Time.time - m_EventsFrom) * speed >= e.time && m_Fired.Add(e)) gameObject.SendMessage(e.functionName, string.IsNullOrEmpty(e.stringParameter) ? null : e.stringParameter);
+		}
 	}
 
 	public enum WrapMode { Default, Once, Loop = 2, PingPong = 4, ClampForever = 8 }

@@ -443,6 +443,8 @@ namespace UnityEngine
 			}
 			foreach (var mb in behaviours)
 				if (mb.m_Started && mb.enabled && !mb.m_Destroyed && mb.gameObject.activeInHierarchy) callMessage(mb, "LateUpdate");
+			foreach (var an in allObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.m_Components.OfType<Animator>()).ToList())
+				if (an.enabled && !an.m_Destroyed) an.fireEvents();
 		}
 
 		/// <summary>Destroys every object not kept by DontDestroyOnLoad (a scene change).</summary>

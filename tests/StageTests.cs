@@ -79,4 +79,26 @@ public class StageTests
 		Player.command("tap m_MNPYToggle");
 		Assert.Contains("m_MNTxt: 1 / 1" + System.Environment.NewLine + "  button m_Button (disabled)", Player.show());
 	}
+
+	[Fact]
+	public void AChestFoundInTheStageIsUnlockedWithGoldAndOpenedForItsCoins()
+	{
+		clearStage1();
+		Player.command("tap _btnOK");
+		Player.command("tap _btnOK");
+		Player.command("tap _btnOK");
+		Player.command("tap m_BtnToHome");
+		Player.command("tap onClickBtnToChest");
+		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
+		Assert.Contains("_textLockWaitTime: 1時間", Player.show());
+		Player.command("tap _buttonTreasure");
+		Player.command("tap _buttonTreasure");
+		Assert.Contains("_textNecessaryGold: 20", Player.show());
+		Player.command("tap _btnOK");
+		int coin = new UserDataCtrl().getUser().coin;
+		Player.command("tap _buttonTreasure");
+		Assert.Contains("_textGetTreasureChestNum0: ×50", Player.show());
+		Assert.Equal(coin + 50, new UserDataCtrl().getUser().coin);
+		Assert.Equal(1, new UserDataCtrl().getUser().money_free);
+	}
 }
