@@ -31,7 +31,7 @@ public static class Player
 		{ typeof(LocalizedText), new[] { typeof(Text) } },
 		{ typeof(ShopBoostButtonCtrl), new[] { typeof(Button) } },
 		{ typeof(ShopRoomButtonCtrl), new[] { typeof(Button) } },
-		{ typeof(FinishAnimationCtrl), new[] { typeof(ParticleSystem) } },
+		{ typeof(FinishAnimationCtrl), new[] { typeof(ParticleSystem), typeof(Animator) } },
 		{ typeof(WebViewCtrl), new[] { typeof(SpriteRenderer) } },
 		{ typeof(CommonSubTitleDGPopupCtrl), new[] { typeof(CommonDGPopupCtrl) } },
 		{ typeof(IFPTViewPopupCtrl), new[] { typeof(InformationCtrl), typeof(PresentCtrl) } },
@@ -55,6 +55,7 @@ public static class Player
 		{ "SceneCtrl._sceneRoot", typeof(Canvas) },
 		{ "CameraTargetAvatar.m_NonObject", typeof(Animator) },
 		{ "Sc10SelectStage.m_CurrentPoint", typeof(Image) },
+		{ "Sc12StageResult.m_ResStarParticle", typeof(ParticleSystem) },
 	};
 	/// <summary>Objects of a field that the scene puts inside the object of another field of the same component ("Class.field" -> that object's name).</summary>
 	static readonly Dictionary<string, string> s_FieldParents = new Dictionary<string, string>
@@ -230,8 +231,9 @@ public static class Player
 	/// <summary>Presses a visible button or switches a visible toggle of that name, or calls the handler of that name on the topmost popup, the scene or another visible behaviour.</summary>
 	public static string tap(string iName, string[] iArgs)
 	{
-		// Of buttons sharing a name (a list's rows), the topmost one that can be pressed.
-		var button = visible().Reverse().Select(g => g.GetComponent<Button>()).Where(b => b != null && b.name == iName).OrderBy(b => b.interactable ? 0 : 1).FirstOrDefault();
+		// Of buttons sharing a name (a list's rows), the topmost one that can be pressed and does something.
+		var button = visible().Reverse().Select(g => g.GetComponent<Button>()).Where(b => b != null && b.name == iName)
+			.OrderBy(b => !(b.interactable && b.enabled) ? 2 : b.onClick.listenerCount + b.onClick.m_Persistent.Count > 0 ? 0 : 1).FirstOrDefault();
 		if (button != null && iArgs.Length == 0)
 		{
 			if (!button.interactable || !button.enabled) return "button " + iName + " is disabled";
@@ -362,6 +364,8 @@ public static class Player
 				if (iComponent.GetComponent(sibling) != null) continue;
 				var added = iComponent.gameObject.AddComponent(sibling);
 				if (added is SpriteRenderer renderer) renderer.sprite = (Sprite)load("blank", typeof(Sprite));
+				// An animation's object plays one clip of a second.
+				if (added is Animator animator) animator.runtimeAnimatorController = new RuntimeAnimatorController { name = iComponent.name, animationClips = new[] { new AnimationClip { name = iComponent.name } } };
 			}
 		if (s_Depth >= FillDepth) return;
 		s_Depth++;
