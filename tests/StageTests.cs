@@ -101,4 +101,27 @@ public class StageTests
 		Assert.Equal(coin + 50, new UserDataCtrl().getUser().coin);
 		Assert.Equal(1, new UserDataCtrl().getUser().money_free);
 	}
+
+	[Fact]
+	public void ABoostUsedInAStageCutOffByClosingTheAppIsReportedOnTheNextStart()
+	{
+		TestHost.freshInstall();
+		TestHost.register("Hanako");
+		Player.command("tap _btnOK");
+		Player.command("tap onClickBtnToSelectStage");
+		Player.command("tap m_TouchMapArea");
+		Player.command("tap m_Button");
+		Assert.Contains("m_TxtBoostNums0: 1", Player.show());
+		Player.command("tap m_BoostToggles0");
+		Player.command("tap _btnOK");
+		Player.command("tap m_Button");
+		Assert.Contains("m_TxtAmount: 0", Player.show());
+
+		TestHost.restart();
+		Player.command("tap onClickBtnToLoading");
+		Player.command("tap onClickBtnToSelectStage");
+		Player.command("tap m_TouchMapArea");
+		Player.command("tap m_Button");
+		Assert.Contains("m_TxtBoostNums0: 0", Player.show());
+	}
 }
