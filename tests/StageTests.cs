@@ -124,4 +124,43 @@ public class StageTests
 		Player.command("tap m_Button");
 		Assert.Contains("m_TxtBoostNums0: 0", Player.show());
 	}
+
+	/// <summary>Closes the result's panels and goes back to the stages (or the map, when one was released).</summary>
+	static void leaveResult()
+	{
+		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
+		Player.command("tap m_BtnToSelectStage");
+	}
+
+	/// <summary>Starts the newest stage on the screen and lets it play itself to the result.</summary>
+	static void playNewestStage()
+	{
+		Player.command("tap m_Button");
+		Player.command("tap _btnOK");
+		for (int i = 0; i < 10 && TestHost.sceneName() == "Sc11Stage"; i++) Player.command("frames 150");
+		Assert.Equal("Sc12StageResult", TestHost.sceneName());
+		leaveResult();
+	}
+
+	[Fact]
+	public void TheLastStageOfAMapReleasesTheNextMapWhoseAreaUnlockAsksForMoreGoldThanHeld()
+	{
+		clearStage1();
+		leaveResult();
+		playNewestStage();
+		playNewestStage();
+		Assert.Equal("Sc14SelectMap", TestHost.sceneName());
+		Player.command("tap m_BtnToRight");
+		Assert.Contains("m_MapName: Seaside", Player.show());
+		Player.command("tap m_TouchMapArea");
+		Assert.Contains("button m_AreaLock (disabled)", Player.show());
+		playNewestStage();
+		playNewestStage();
+		Player.command("tap m_AreaLock");
+		Assert.Contains("m_GGValue: 50", Player.show());
+		Assert.Contains("button m_BtnUnlockWithFP (disabled)", Player.show());
+		Player.command("tap m_BtnUnlockWithGG");
+		Assert.Contains("_title: ぐでたまゴールド購入", Player.show());
+		Assert.Equal("1", new SelectStageDataCtrl().getAreaList().Find(a => a.area_id == 2).area_lock_state);
+	}
 }
