@@ -265,7 +265,7 @@ public static class GameServer
 			["it/ssbi"] = selectBoosts,
 			// Stages.
 			["st/gnml"] = r => r.rec == null ? fail(9) : ok("MStageVEntity", stages(false), "TUserAreaVEntity", areas(r.rec)),
-			["st/guns"] = r => r.rec == null ? fail(9) : ok("TUserStageVEntity", D(r.rec, "stages").Values.OfType<Row>().OrderBy(x => N(x, "stage_id")).ToList()),
+			["st/guns"] = r => r.rec == null ? fail(9) : ok("TUserStageVEntity", openEventStages(r.rec).Values.OfType<Row>().OrderBy(x => N(x, "stage_id")).ToList()),
 			["st/gei"] = r => ok("MEventInfomationVEntity", rows("MEventInfomationVEntity"), "play_count", r.rec == null ? 0 : N(D(r.rec, "count"), "event_play")),
 			["st/gs"] = stageData,
 			["st/sc"] = r => pay(r, cfgN("continue_money"), false) ? ok("TUserVEntity", userOut(r.rec)) : fail(r.rec == null ? 9 : 1),
@@ -644,6 +644,15 @@ public static class GameServer
 		}).ToList();
 	}
 
+	/// <summary>The user's stages, with each event map's first stage open to everyone (not stored until played).</summary>
+	static Row openEventStages(Row rec)
+	{
+		Row mine = new Row(D(rec, "stages"));
+		foreach (Row s in stages(true).Where(x => N(x, "prev_stage_id") == 0 && !mine.ContainsKey(S(x, "stage_id"))))
+			mine[S(s, "stage_id")] = new Row { { "stage_id", N(s, "stage_id") }, { "clear_star_num", 0 }, { "clear_num", 0 }, { "clear_score", 0 } };
+		return mine;
+	}
+
 	static Row stageData(Req r)
 	{
 		Row s = byKey("MStageVEntity", "stage_id", r.n("stage_id"));
@@ -665,6 +674,7 @@ public static class GameServer
 		if (r.rec == null) return fail(9);
 		Row s = byKey("MStageVEntity", "stage_id", r.n("stage_id"));
 		Row mine = D(r.rec, "stages");
+		if (s != null && !mine.ContainsKey(S(s, "stage_id")) && openEventStages(r.rec).ContainsKey(S(s, "stage_id"))) mine[S(s, "stage_id")] = openEventStages(r.rec)[S(s, "stage_id")];
 		if (s == null || !mine.ContainsKey(S(s, "stage_id"))) return fail(1);
 		Row have = D(r.rec, "items"), cnt = D(r.rec, "count");
 		foreach (Row b in (Json.Deserialize(r.s("boost_use_list")) as List<object> ?? new List<object>()).OfType<Row>())

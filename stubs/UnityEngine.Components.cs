@@ -164,7 +164,8 @@ namespace UnityEngine
 		public void CrossFadeInFixedTime(string n, float d) { Play(n); }
 		public void Rebind() { }
 		public void Update(float dt) { }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { m_Hash = m_State, m_Time = (Time.time - m_Start) * speed, m_Length = 1 }; }
+		/// <summary>The state played, for its second; then it has ended (no state).</summary>
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { float t = (Time.time - m_Start) * speed; return new AnimatorStateInfo { m_Hash = t < 1 ? m_State : 0, m_Time = t, m_Length = 1 }; }
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) { return GetCurrentAnimatorStateInfo(layer); }
 		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layer) { return new AnimatorClipInfo[0]; }
 		public bool IsInTransition(int layer) { return false; }

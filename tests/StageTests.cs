@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class StageTests
@@ -162,5 +163,22 @@ public class StageTests
 		Player.command("tap m_BtnUnlockWithGG");
 		Assert.Contains("_title: ぐでたまゴールド購入", Player.show());
 		Assert.Equal("1", new SelectStageDataCtrl().getAreaList().Find(a => a.area_id == 2).area_lock_state);
+	}
+
+	[Fact]
+	public void AnEventStageIsOpenFromTheStartAndItsFullClearIsShownOnTheEventMap()
+	{
+		TestHost.freshInstall();
+		TestHost.register("Hanako");
+		Player.command("tap _btnOK");
+		Player.command("tap onClickBtnToSelectStage");
+		Player.command("tap m_BtnToEventStage");
+		Assert.Contains("_title: イベント詳細", Player.show());
+		Player.command("tap _btnOK");
+		Assert.Contains("m_AreaProgress: 0/3", Player.show());
+		playNewestStage();
+		Assert.Contains("_label: Festival Square", Player.show());
+		Assert.Contains("m_AreaProgress: 3/3", Player.show());
+		Assert.Equal(1, PlayerPrefs.GetInt("CLEARED:101"));
 	}
 }
