@@ -106,8 +106,7 @@ public class StageTests
 	public void ABoostUsedInAStageCutOffByClosingTheAppIsReportedOnTheNextStart()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		Player.command("tap _btnOK");
+		TestHost.home("Hanako");
 		Player.command("tap onClickBtnToSelectStage");
 		Player.command("tap m_TouchMapArea");
 		Player.command("tap m_Button");
@@ -168,8 +167,7 @@ public class StageTests
 	public void AnEventStageIsOpenFromTheStartAndItsFullClearIsShownOnTheEventMap()
 	{
 		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		Player.command("tap _btnOK");
+		TestHost.home("Hanako");
 		Player.command("tap onClickBtnToSelectStage");
 		Player.command("tap m_BtnToEventStage");
 		Assert.Contains("_title: イベント詳細", Player.show());
