@@ -157,13 +157,18 @@ namespace UnityEngine
 		public float GetFloat(string n) { return m_Params.TryGetValue(StringToHash(n), out object v) ? (float)v : 0; }
 		public void Play(string n) { Play(n, -1, 0); }
 		public void Play(string n, int layer) { Play(n, layer, 0); }
-		/// <summary>Animation events: the method a clip's end calls on its object, by state name (the player sets them).</summary>
+		/// <summary>The method the clip of a state calls on its object at its end, by state name (the player sets them).</summary>
 		public static Dictionary<string, string> clipEvents = new Dictionary<string, string>();
 		public void Play(string n, int layer, float t)
 		{
 			n = n.Substring(n.LastIndexOf('.') + 1);
 			m_State = StringToHash(n); m_Start = Time.time - t;
-			if (clipEvents.TryGetValue(n, out string method)) GetComponent<MonoBehaviour>()?.Invoke(method, 1 - t);
+			if (!clipEvents.TryGetValue(n, out string method)) return;
+			// That state's clip plays from now, with its event.
+			var clip = new AnimationClip { name = n };
+			clip.AddEvent(new AnimationEvent { functionName = method, time = clip.length });
+			runtimeAnimatorController = new RuntimeAnimatorController { name = n, animationClips = new[] { clip } };
+			m_EventsFrom = Time.time - t; m_Fired = new HashSet<AnimationEvent>();
 		}
 		public void Play(int hash) { m_State = hash; m_Start = Time.time; }
 		public void Play(int hash, int layer, float t) { m_State = hash; m_Start = Time.time - t; }
