@@ -9,7 +9,7 @@ public class HomeTests
 		TestHost.home("Hanako");
 		Player.command("tap _btnOK");
 		Assert.Contains("_title: Login bonus", Player.show());
-		Player.command("tap _btnOK");
+		Assert.Equal("pressed _btnOK", Player.command("tap _btnOK"));
 		Assert.Equal(100, new UserDataCtrl().getUser().coin);
 		TestHost.restart();
 		Player.command("tap _btnOK");
