@@ -181,4 +181,19 @@ public class StageTests
 		Assert.Contains("m_AreaProgress: 3/3", Player.show());
 		Assert.Equal(1, PlayerPrefs.GetInt("CLEARED:101"));
 	}
+
+	[Fact]
+	public void ContinuingAfterTheHitCostsGoldAndTheStageGoesOnToAClear()
+	{
+		startStage1();
+		Player.command("frames 180");
+		Assert.Contains("m_TxtPrice: 10", Player.show());
+		int gold = new UserDataCtrl().getUser().money_free;
+		Player.command("tap _btnAccept");
+		Assert.Contains("m_TxtLife: 1", Player.show());
+		Player.command("frames 150");
+		Assert.Equal("Sc12StageResult", TestHost.sceneName());
+		// 10 for the continue, 1 back for the first clear.
+		Assert.Equal(gold - 10 + 1, new UserDataCtrl().getUser().money_free);
+	}
 }
