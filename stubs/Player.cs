@@ -287,7 +287,8 @@ public static class Player
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
 					object given;
-					if (s_SceneValues.TryGetValue(t.Name + "." + f.Name, out given))
+					// A value given to this scene's own class comes before one given to the class declaring the field.
+					if (s_SceneValues.TryGetValue(iComponent.GetType().Name + "." + f.Name, out given) || s_SceneValues.TryGetValue(t.Name + "." + f.Name, out given))
 					{
 						JsonUtility.FromJsonOverwrite(BR.MiniJSON.Json.Serialize(new Dictionary<string, object> { { f.Name, given } }), iComponent);
 						continue;

@@ -37,6 +37,8 @@ public class StageTests
 		Player.command("tap _btnOK");
 		Player.command("tap m_BtnToSelectStage");
 		Assert.Contains("m_AreaProgress: 2/9", Player.show());
+		Player.command("tap _backButton");
+		Assert.Equal("Sc14SelectMap", TestHost.sceneName());
 
 		TestHost.restart();
 		Player.command("tap onClickBtnToLoading");
