@@ -164,7 +164,7 @@ public static class Player
 		return string.Join(Environment.NewLine, lines);
 	}
 
-	/// <summary>Presses a visible button or switches a visible toggle of that name, or calls the handler of that name on the topmost popup, the scene or another visible behaviour.</summary>
+	/// <summary>Presses a visible button, switches a visible toggle or touches a visible touch area of that name, or calls the handler of that name on the topmost popup, the scene or another visible behaviour.</summary>
 	public static string tap(string iName, string[] iArgs)
 	{
 		// Of buttons sharing a name (a list's rows), the topmost one that can be pressed and does something.
