@@ -228,7 +228,7 @@ public static class Player
 		return string.Join(Environment.NewLine, lines);
 	}
 
-	/// <summary>Presses a visible button or switches a visible toggle of that name, or calls the handler of that name on the topmost popup, the scene or another visible behaviour.</summary>
+	/// <summary>Presses a visible button, switches a visible toggle or touches a visible touch area of that name, or calls the handler of that name on the topmost popup, the scene or another visible behaviour.</summary>
 	public static string tap(string iName, string[] iArgs)
 	{
 		// Of buttons sharing a name (a list's rows), the topmost one that can be pressed and does something.
@@ -377,7 +377,8 @@ public static class Player
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
 					object given;
-					if (s_SceneValues.TryGetValue(t.Name + "." + f.Name, out given))
+					// A value given to this scene's own class comes before one given to the class declaring the field.
+					if (s_SceneValues.TryGetValue(iComponent.GetType().Name + "." + f.Name, out given) || s_SceneValues.TryGetValue(t.Name + "." + f.Name, out given))
 					{
 						JsonUtility.FromJsonOverwrite(BR.MiniJSON.Json.Serialize(new Dictionary<string, object> { { f.Name, given } }), iComponent);
 						continue;
