@@ -64,6 +64,10 @@ public static class Player
 		{ "Sc20Collections.m_UAREparent", "m_entryObject1" },
 		{ "Sc20Collections.m_UASLparent", "m_entryObject2" },
 		{ "Sc20Collections.m_UAETparent", "m_entryObject3" },
+		{ "Sc07Mission.m_MNARparent", "m_entryObject0" },
+		{ "Sc07Mission.m_MNSEparent", "m_entryObject1" },
+		{ "Sc07Mission.m_MNPYparent", "m_entryObject2" },
+		{ "Sc07Mission.m_MNORparent", "m_entryObject3" },
 		{ "Sc30Cocking.m_REARparent", "m_searchObject0" },
 		{ "Sc30Cocking.m_RETYparent", "m_searchObject1" },
 		{ "Sc30Cocking.m_RENMparent", "m_searchObject2" },
@@ -92,6 +96,10 @@ public static class Player
 	/// <summary>Toggles of fields that the scene puts in one toggle group ("Class.field" -> group name).</summary>
 	static readonly Dictionary<string, string> s_ToggleGroups = new Dictionary<string, string>
 	{
+		{ "Sc07Mission.m_MNARToggle", "tabs" },
+		{ "Sc07Mission.m_MNSEToggle", "tabs" },
+		{ "Sc07Mission.m_MNPYToggle", "tabs" },
+		{ "Sc07Mission.m_MNORToggle", "tabs" },
 		{ "Sc20Collections.m_UAToggle", "tabs" },
 		{ "Sc30Cocking.m_REARToggle", "tabs" },
 		{ "Sc30Cocking.m_RETYToggle", "tabs" },
