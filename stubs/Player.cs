@@ -214,6 +214,12 @@ public static class Player
 		return visible().Reverse().Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null && c.name == iName);
 	}
 
+	/// <summary>A button that a press reaches: interactable, and not switched off.</summary>
+	static bool pressable(Button iButton)
+	{
+		return iButton.interactable && iButton.enabled;
+	}
+
 	/// <summary>The current scene, then each visible text, input field and button.</summary>
 	public static string show()
 	{
@@ -224,7 +230,7 @@ public static class Player
 			foreach (var c in g.GetComponents<Component>())
 			{
 				if (c is InputField f) lines.Add("  input " + g.name + ": " + f.text);
-				else if (c is Button b) lines.Add("  button " + g.name + (b.interactable && b.enabled ? "" : " (disabled)"));
+				else if (c is Button b) lines.Add("  button " + g.name + (pressable(b) ? "" : " (disabled)"));
 				else if (c is Toggle o) lines.Add("  toggle " + g.name + ": " + (o.isOn ? "on" : "off"));
 				else if (c is Slider sl) lines.Add("  slider " + g.name + ": " + sl.value);
 				else if (c is RawImage ri && ri.texture != null) lines.Add("  image " + g.name + ": " + ri.texture.width + "x" + ri.texture.height);
@@ -241,10 +247,10 @@ public static class Player
 	{
 		// Of buttons sharing a name (a list's rows), the topmost one that can be pressed and does something.
 		var button = visible().Reverse().Select(g => g.GetComponent<Button>()).Where(b => b != null && b.name == iName)
-			.OrderBy(b => !(b.interactable && b.enabled) ? 2 : b.onClick.listenerCount + b.onClick.m_Persistent.Count > 0 ? 0 : 1).FirstOrDefault();
+			.OrderBy(b => !pressable(b) ? 2 : b.onClick.listenerCount + b.onClick.m_Persistent.Count > 0 ? 0 : 1).FirstOrDefault();
 		if (button != null && iArgs.Length == 0)
 		{
-			if (!button.interactable || !button.enabled) return "button " + iName + " is disabled";
+			if (!pressable(button)) return "button " + iName + " is disabled";
 			button.onClick.Invoke();
 			return "pressed " + iName;
 		}
@@ -253,7 +259,7 @@ public static class Player
 		var entry = visible().Reverse().Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && b.name == iName && iArgs.Length > 0 && b.transform.parent != null && b.transform.parent.GetComponentsInChildren<Text>().Any(t => t.text == label));
 		if (entry != null)
 		{
-			if (!entry.interactable || !entry.enabled) return "button " + iName + " is disabled";
+			if (!pressable(entry)) return "button " + iName + " is disabled";
 			entry.onClick.Invoke();
 			return "pressed " + iName + " of " + label;
 		}
@@ -262,7 +268,7 @@ public static class Player
 		var buttons = visible().Select(g => g.GetComponent<Button>()).Where(c => c != null && c.name == iName).ToList();
 		if (buttons.Count > 1 && iArgs.Length == 1 && int.TryParse(iArgs[0], out nth) && nth >= 1 && nth <= buttons.Count)
 		{
-			if (!buttons[nth - 1].interactable) return "button " + iName + " " + nth + " is disabled";
+			if (!pressable(buttons[nth - 1])) return "button " + iName + " " + nth + " is disabled";
 			buttons[nth - 1].onClick.Invoke();
 			return "pressed " + iName + " " + nth;
 		}

@@ -424,7 +424,8 @@ namespace UnityEngine
 		{
 			frameCount++;
 			Time.advance(FrameTime);
-			var behaviours = allObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.m_Components.OfType<MonoBehaviour>()).ToList();
+			var active = allObjects().Where(g => g.activeInHierarchy).ToList();
+			var behaviours = active.SelectMany(g => g.m_Components.OfType<MonoBehaviour>()).ToList();
 			foreach (var mb in behaviours)
 				if (!mb.m_Started && mb.m_Awoken && mb.enabled && !mb.m_Destroyed && mb.gameObject.activeInHierarchy) { mb.m_Started = true; callMessage(mb, "Start"); }
 			foreach (var mb in behaviours)
@@ -445,8 +446,8 @@ namespace UnityEngine
 			}
 			foreach (var mb in behaviours)
 				if (mb.m_Started && mb.enabled && !mb.m_Destroyed && mb.gameObject.activeInHierarchy) callMessage(mb, "LateUpdate");
-			foreach (var an in allObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.m_Components.OfType<Animator>()).ToList())
-				if (an.enabled && !an.m_Destroyed) an.fireEvents();
+			foreach (var an in active.SelectMany(g => g.m_Components.OfType<Animator>()).ToList())
+				if (an.enabled && !an.m_Destroyed && an.gameObject.activeInHierarchy) an.fireEvents();
 		}
 
 		/// <summary>Destroys every object not kept by DontDestroyOnLoad (a scene change).</summary>
