@@ -678,7 +678,8 @@ public static class GameServer
 		if (r.rec == null) return fail(9);
 		Row s = byKey("MStageVEntity", "stage_id", r.n("stage_id"));
 		Row mine = D(r.rec, "stages");
-		if (s != null && !mine.ContainsKey(S(s, "stage_id")) && openEventStages(r.rec).ContainsKey(S(s, "stage_id"))) mine[S(s, "stage_id")] = openEventStages(r.rec)[S(s, "stage_id")];
+		object openStage;
+		if (s != null && !mine.ContainsKey(S(s, "stage_id")) && openEventStages(r.rec).TryGetValue(S(s, "stage_id"), out openStage)) mine[S(s, "stage_id")] = openStage;
 		if (s == null || !mine.ContainsKey(S(s, "stage_id"))) return fail(1);
 		Row have = D(r.rec, "items"), cnt = D(r.rec, "count");
 		foreach (Row b in (Json.Deserialize(r.s("boost_use_list")) as List<object> ?? new List<object>()).OfType<Row>())
