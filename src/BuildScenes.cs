@@ -1,6 +1,8 @@
 /*
- * The scenes in build order, the order of ConstScene, so Sc01Splash is index 0 and Sc06Home
- * index 5. Each scene is a prefab loaded from Resources under Scenes/.
+ * The scenes in build order: the order of ConstScene, but for the device-transfer screen, which
+ * stands after Sc07Mission. So Sc01Splash is index 0, Sc06Home index 4 (where back falls back to)
+ * and Sc05MobileSwitch index 6 (which back never returns to, see BackButtonCtrl). Each scene is a
+ * prefab loaded from Resources under Scenes/.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -21,9 +23,11 @@ public class BuildScenes
 
 	private BuildScenes()
 	{
-		m_Scenes = typeof(ConstScene).GetFields(BindingFlags.Public | BindingFlags.Static)
-			.Select((f, i) => new BuildScene { _index = i, _name = (string)f.GetValue(null), _resourcePath = "Scenes/" + f.GetValue(null) })
-			.ToList();
+		List<string> tNames = typeof(ConstScene).GetFields(BindingFlags.Public | BindingFlags.Static)
+			.Select(f => (string)f.GetValue(null)).ToList();
+		tNames.Remove(ConstScene.Sc05MobileSwitch);
+		tNames.Insert(6, ConstScene.Sc05MobileSwitch);
+		m_Scenes = tNames.Select((n, i) => new BuildScene { _index = i, _name = n, _resourcePath = "Scenes/" + n }).ToList();
 	}
 
 	/// <summary>Null when no scene has the name.</summary>

@@ -381,7 +381,7 @@ public class SceneCtrl : BR.SingletonMonoBehaviour<SceneCtrl>
 	/// <summary>
 	/// Returns sceneIdx unchanged. It only sets m_IsReadyTutorial the first time a user whose
 	/// tutorial_type is "0" heads to a scene whose build index is at or above home's. With home at
-	/// index 5, a request for 7 sets it and a request for 3 does not.
+	/// index 4, a request for 7 sets it and a request for 3 does not.
 	/// </summary>
 	private int interruptChangeScene(int sceneIdx)
 	{

@@ -24,4 +24,17 @@ public class MenuTests
 		Player.command("tap _backButton");
 		Assert.Equal("Sc70Menu", TestHost.sceneName());
 	}
+
+	[Fact]
+	public void BackFromTheMenuOpenedOnTheMissionsReturnsToTheMissionsThenHome()
+	{
+		TestHost.freshInstall();
+		TestHost.home("Hanako");
+		Player.command("tap onClickBtnToMission");
+		Player.command("tap m_BtnToMenu");
+		Player.command("tap _backButton");
+		Assert.Equal("Sc07Mission", TestHost.sceneName());
+		Player.command("tap _backButton");
+		Assert.Equal("Sc06Home", TestHost.sceneName());
+	}
 }
