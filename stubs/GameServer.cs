@@ -248,8 +248,8 @@ public static class GameServer
 			["ms/smsi"] = switchIssue,
 			["ms/scms"] = switchCancel,
 			["ms/sms"] = switchRun,
-			// Avatars.
-			["a/gmal"] = r => r.rec == null ? fail(9) : ok("TUserAvatarListVEntity", avatars(r.rec)),
+			// Avatars: the user's own (held), then the whole collection.
+			["a/gmal"] = r => r.rec == null ? fail(9) : ok("TUserAvatarListVEntity", avatars(r.rec).Where(x => N(x, "avatar_num") > 0).ToList()),
 			["a/gmcl"] = r => r.rec == null ? fail(9) : ok("TUserAvatarListVEntity", avatars(r.rec), "MAvatarCategoryTypeVEntity", rows("MAvatarCategoryTypeVEntity"), "MAvatarSkillTypeVEntity", rows("MAvatarSkillTypeVEntity"), "TUserRecipeCdNameVEntity", rows("Recipes").Select(x => new Row { { "recipe_cd", S(x, "recipe_cd") }, { "recipe_name", S(x, "recipe_name") } }).ToList()),
 			["a/garl"] = r => ok("MAvatarRecipeListVEntity", rows("Recipes").Where(x => S(x, "avatar_cd") == r.s("avatar_cd")).Select(x => new Row { { "avatar_cd", S(x, "avatar_cd") }, { "recipe_cd", S(x, "recipe_cd") }, { "recipe_name", S(x, "recipe_name") } }).ToList()),
 			["a/sua"] = r => setAvatar(r, true),
