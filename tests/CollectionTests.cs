@@ -13,7 +13,7 @@ public class CollectionTests
 	{
 		home();
 		Player.command("tap onClickBtnToCollections");
-		Assert.Contains("text m_CRTxt: 1 / 4", Player.show());
+		Assert.Contains("text m_CRTxt: 2 / 4", Player.show());
 		Player.command("tap m_UAToggle2");
 		Assert.Contains("text m_TagText: High jumper", Player.show());
 		Player.command("tap m_Button Egg");
@@ -37,13 +37,13 @@ public class CollectionTests
 		Player.command("tap _btnChef0");
 		Assert.Equal("Sc31CockingResult", TestHost.sceneName());
 		Assert.Contains("text m_REName: Rice egg", Player.show());
-		Assert.Equal(7, new UserDataCtrl().getUser().ingredient_num);
+		Assert.Equal(5, new UserDataCtrl().getUser().ingredient_num);
 		Player.command("tap onClickBtnToCocking");
 		Assert.Contains("text m_TitleTxt: Egg on rice", Player.show());
 		Player.command("tap m_BtnToHome");
 		Player.command("tap onClickBtnToCollections");
 		string collection = Player.show();
-		Assert.Contains("text m_CRTxt: 2 / 4", collection);
+		Assert.Contains("text m_CRTxt: 3 / 4", collection);
 		Assert.Contains("text m_NameText: Rice egg" + System.Environment.NewLine + "  text m_NumText: ×1", collection);
 	}
 
@@ -58,10 +58,10 @@ public class CollectionTests
 		Player.command("tap m_Button Rolled omelette");
 		string detail = Player.show();
 		Assert.DoesNotContain("_btnChef0", detail);
-		Assert.Contains("text _txtgudeG: 2", detail);
+		Assert.Contains("text _txtgudeG: 6", detail);
 		Player.command("tap _btngudeG");
 		Player.command("tap _btnChef0");
 		Assert.Contains("text m_REName: Omelette", Player.show());
-		Assert.Equal(18, new UserDataCtrl().getUser().money_free);
+		Assert.Equal(15, new UserDataCtrl().getUser().money_free);
 	}
 }

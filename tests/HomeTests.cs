@@ -1,7 +1,28 @@
+using System.Linq;
 using Xunit;
 
 public class HomeTests
 {
+	[Fact]
+	public void TheTutorialLeadsANewUserPageByPageToItsEndAndARestartResumesAtTheSavedPage()
+	{
+		TestHost.freshInstall();
+		TestHost.register("Hanako");
+		Player.command("tap _btnOK");
+		Assert.DoesNotContain("_title: Welcome", Player.show());
+		// Left on the kitchen's second page, which is saved as the first of the kitchen's pages (TT206, at home).
+		var pages = TestHost.playTutorial("TT208");
+		TestHost.restart();
+		Player.command("tap onClickBtnToLoading");
+		pages.AddRange(TestHost.playTutorial());
+		string[] expected = { "Sc06Home TT001", "Sc10SelectStage TT003", "Sc11Stage TT171", "Sc10SelectStage TT204", "Sc10SelectStage TT205", "Sc06Home TT206", "Sc30Cocking TT207", "Sc30Cocking TT208",
+			"Sc06Home TT206", "Sc30Cocking TT207", "Sc30Cocking TT208", "Sc31CockingResult TT209", "Sc06Home TT210", "Sc20Collections TT211", "Sc21CollectionDetail TT212", "Sc06Home TT999" };
+		Assert.Equal(expected.Select(p => p.Split(' ')[0] + ": " + StringData.getStringValue(p.Split(' ')[1])), pages);
+		Assert.DoesNotContain("TT", string.Join(" ", pages));
+		Assert.Equal("1", new UserDataCtrl().getUser().tutorial_type);
+		Assert.Contains("_title: Welcome", Player.show());
+	}
+
 	[Fact]
 	public void TheLoginBonusIsGivenOnceADay()
 	{
@@ -10,12 +31,12 @@ public class HomeTests
 		Player.command("tap _btnOK");
 		Assert.Contains("_title: Login bonus", Player.show());
 		Assert.Equal("pressed _btnOK", Player.command("tap _btnOK"));
-		Assert.Equal(100, new UserDataCtrl().getUser().coin);
+		Assert.Equal(120, new UserDataCtrl().getUser().coin);
 		TestHost.restart();
 		Player.command("tap _btnOK");
 		Player.command("tap _btnOK");
 		Assert.DoesNotContain("Login bonus", Player.show());
-		Assert.Equal(100, new UserDataCtrl().getUser().coin);
+		Assert.Equal(120, new UserDataCtrl().getUser().coin);
 	}
 
 	[Fact]
@@ -32,7 +53,7 @@ public class HomeTests
 		Player.command("tap onClickBtnToBulk");
 		Player.command("tap _btnOK");
 		Assert.DoesNotContain("Gold × 10", Player.show());
-		Assert.Equal(30, new UserDataCtrl().getUser().money_free);
+		Assert.Equal(31, new UserDataCtrl().getUser().money_free);
 	}
 
 	[Fact]

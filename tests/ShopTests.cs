@@ -4,7 +4,7 @@ using Xunit;
 
 public class ShopTests
 {
-	/// <summary>From home to the shop of a new user (20 gold, no coins).</summary>
+	/// <summary>From home to the shop of a new user (21 gold and 20 coins after the tutorial).</summary>
 	static void toShop()
 	{
 		TestHost.freshInstall();
@@ -24,7 +24,7 @@ public class ShopTests
 		Player.command("tap m_BtnToMenu");
 		Player.command("tap onClickBtnToUserItems");
 		Assert.Contains("m_TextName: Magnet boost" + Environment.NewLine + "  text m_TextDescription: Pull nearby items." + Environment.NewLine + "  text m_TextNum: ×3", Player.show());
-		Assert.Equal(10, new UserDataCtrl().getUser().money_free);
+		Assert.Equal(11, new UserDataCtrl().getUser().money_free);
 	}
 
 	[Fact]
@@ -35,7 +35,7 @@ public class ShopTests
 		Assert.Contains("所持ぐでたまコインが", Player.show());
 		Assert.DoesNotContain("_btnAccept", Player.show());
 		Player.command("tap _btnOK");
-		// Two gold buys spend the 20 gold; the third is short, and its only button leads to the gold store.
+		// Two gold buys spend 20 of the 21 gold; the third is short, and its only button leads to the gold store.
 		Player.command("tap ShopBoostButtonCtrl(Clone) 2");
 		Player.command("tap _btnAccept");
 		Player.command("tap _btnOK");
@@ -46,7 +46,7 @@ public class ShopTests
 		Assert.Contains("所持ぐでたまゴールドが", Player.show());
 		Player.command("tap _btnOK");
 		Assert.Contains("popup StorePopupCtrl", Player.show());
-		Assert.Equal(0, new UserDataCtrl().getUser().money_free);
+		Assert.Equal(1, new UserDataCtrl().getUser().money_free);
 	}
 
 	/// <summary>A store that takes payment: a test's stand-in for a buyer who pays.</summary>
@@ -74,7 +74,7 @@ public class ShopTests
 		Player.command("tap checkMonthValidation 5");
 		Player.command("tap _btnOK");
 		Player.command("tap m_Button 1");
-		Assert.Contains("_txtPossessionPassingNum: 20", Player.show());
+		Assert.Contains("_txtPossessionPassingNum: 21", Player.show());
 		var unpaid = UnityPurchasing.store;
 		try
 		{
@@ -82,7 +82,7 @@ public class ShopTests
 			Player.command("tap _btnCansel");
 			Player.command("tap onClickOnStore");
 			Player.command("tap m_Button 1");
-			Assert.Contains("_txtPossessionPassingNum: 30", Player.show());
+			Assert.Contains("_txtPossessionPassingNum: 31", Player.show());
 		}
 		finally
 		{
@@ -116,20 +116,5 @@ public class ShopTests
 		Assert.Contains("&t=pageview", hits);
 		Assert.Contains("&dp=HOME%2FSHOP%2F", hits);
 		Assert.Contains("&dp=SCENE%2FSc50Shop%2F", hits);
-	}
-
-	[Fact]
-	public void ANewUsersFirstVisitHomePlaysTheTutorialToItsEnd()
-	{
-		TestHost.freshInstall();
-		TestHost.register("Hanako");
-		Player.command("tap _btnOK");
-		Assert.Contains("_message: TT001", Player.show());
-		Assert.DoesNotContain("_title: Welcome", Player.show());
-		Player.command("tap _btnOK");
-		Assert.Contains("_message: TT999", Player.show());
-		Player.command("tap _btnOK");
-		Assert.Equal("1", new UserDataCtrl().getUser().tutorial_type);
-		Assert.Contains("_title: Welcome", Player.show());
 	}
 }

@@ -3,14 +3,20 @@ using Xunit;
 
 public class StageTests
 {
-	/// <summary>Home, the map, stage 1 and its boost panel: the stage begins and plays itself.</summary>
-	static void startStage1()
+	/// <summary>Home (the tutorial cleared stage 1 and found a chest there), then the map's stages.</summary>
+	static void toStages()
 	{
 		TestHost.freshInstall();
 		TestHost.home("Hanako");
 		Player.command("tap onClickBtnToSelectStage");
 		Player.command("tap m_TouchMapArea");
-		Player.command("tap m_Button");
+	}
+
+	/// <summary>The stages, stage 1 and its boost panel: the stage begins and plays itself.</summary>
+	static void startStage1()
+	{
+		toStages();
+		Player.command("tap m_Button 1");
 		Player.command("tap _btnOK");
 		Assert.Equal("Sc11Stage", TestHost.sceneName());
 	}
@@ -30,11 +36,7 @@ public class StageTests
 	{
 		clearStage1();
 		Assert.Contains("m_TxtIngredientNums0: × 1", Player.show());
-		Player.command("tap _btnOK");
-		Player.command("tap _btnOK");
-		Assert.Contains("m_TxtIncentive: Gold × 1", Player.show());
-		Player.command("tap _btnOK");
-		Player.command("tap m_BtnToSelectStage");
+		leaveResult();
 		Assert.Contains("m_AreaProgress: 2/9", Player.show());
 		Player.command("tap _backButton");
 		Assert.Equal("Sc14SelectMap", TestHost.sceneName());
@@ -56,22 +58,20 @@ public class StageTests
 		Assert.Contains("_title: コンティニュー", Player.show());
 		Player.command("tap _btnReject");
 		Assert.Equal("Sc10SelectStage", TestHost.sceneName());
-		Assert.Contains("m_AreaProgress: 0/9", Player.show());
-		Assert.Equal(0, new UserDataCtrl().getUser().coin);
+		Assert.Contains("m_AreaProgress: 2/9", Player.show());
+		Assert.Equal(20, new UserDataCtrl().getUser().coin);
 	}
 
 	[Fact]
 	public void TheFirstClearMissionGivesItsRewardOnceAndStaysReceived()
 	{
-		clearStage1();
-		Player.command("tap _btnOK");
-		Player.command("tap _btnOK");
-		Player.command("tap _btnOK");
-		Player.command("tap m_BtnToHome");
+		// The tutorial's stage was the first clear.
+		TestHost.freshInstall();
+		TestHost.home("Hanako");
 		Player.command("tap onClickBtnToMission");
 		Player.command("tap m_MNPYToggle");
 		Assert.Contains("m_MNTxt: 1 / 1" + System.Environment.NewLine + "  button m_Button" + System.Environment.NewLine, Player.show());
-		Player.command("tap m_Button");
+		Player.command("tap m_Button First clear");
 		Assert.Contains("m_ItemTxt: Chef ticket × 1", Player.show());
 		Player.command("tap _btnOK");
 
@@ -85,12 +85,11 @@ public class StageTests
 	[Fact]
 	public void AChestFoundInTheStageIsUnlockedWithGoldAndOpenedForItsCoins()
 	{
-		clearStage1();
-		Player.command("tap _btnOK");
-		Player.command("tap _btnOK");
-		Player.command("tap _btnOK");
-		Player.command("tap m_BtnToHome");
+		TestHost.freshInstall();
+		TestHost.home("Hanako");
+		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
 		Player.command("tap onClickBtnToChest");
+		Assert.Contains("_message: Chests you find in stages wait here.", Player.show());
 		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
 		Assert.Contains("_textLockWaitTime: 1時間", Player.show());
 		Player.command("tap _buttonTreasure");
@@ -146,8 +145,7 @@ public class StageTests
 	[Fact]
 	public void TheLastStageOfAMapReleasesTheNextMapWhoseAreaUnlockAsksForMoreGoldThanHeld()
 	{
-		clearStage1();
-		leaveResult();
+		toStages();
 		playNewestStage();
 		playNewestStage();
 		Assert.Equal("Sc14SelectMap", TestHost.sceneName());
@@ -192,7 +190,7 @@ public class StageTests
 		Assert.Contains("m_TxtLife: 1", Player.show());
 		Player.command("frames 150");
 		Assert.Equal("Sc12StageResult", TestHost.sceneName());
-		// 10 for the continue, 1 back for the first clear.
-		Assert.Equal(gold - 10 + 1, new UserDataCtrl().getUser().money_free);
+		// 10 for the continue (the first clear's gold came in the tutorial).
+		Assert.Equal(gold - 10, new UserDataCtrl().getUser().money_free);
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -50,11 +51,36 @@ public static class TestHost
 		restart();
 	}
 
-	/// <summary>On the title of a fresh install: register, load and pass the first-play tutorial to home.</summary>
+	/// <summary>On the title of a fresh install: register, load and play the first-play tutorial through to its end, at home.</summary>
 	public static void home(string iName)
 	{
 		register(iName);
-		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
+		Player.command("tap _btnOK");
+		playTutorial();
+	}
+
+	/// <summary>What the player does after a tutorial page's OK until the next page shows: the stage (a jump over its pot) and its result, a dish, an avatar.</summary>
+	static readonly Dictionary<string, string[]> s_TutorialSteps = new Dictionary<string, string[]>
+	{
+		{ "TT171", new[] { "frames 10", "tap m_BtnJump", "frames 60", "tap _btnOK", "tap _btnOK", "tap _btnOK", "tap m_BtnToSelectStage" } },
+		{ "TT208", new[] { "tap m_Button Rolled omelette", "tap _btnChef0" } },
+		{ "TT211", new[] { "tap m_Button Omelette" } },
+	};
+
+	/// <summary>Plays the first-play tutorial on from the page shown to its end (or up to the page of iUntil); gives each page passed as "scene: text".</summary>
+	public static List<string> playTutorial(string iUntil = null)
+	{
+		var pages = new List<string>();
+		string[] steps;
+		while (SceneCtrl.GetInstance()._tutorial.isActive())
+		{
+			string code = SceneCtrl.GetInstance()._currentTutorialCd, shown = Player.show();
+			pages.Add(sceneName() + ": " + shown.Substring(shown.LastIndexOf("_message: ") + 10).Split('\n')[0].Trim());
+			if (code == iUntil) break;
+			Player.command("tap _btnOK");
+			if (s_TutorialSteps.TryGetValue(code, out steps)) foreach (string step in steps) Player.command(step);
+		}
+		return pages;
 	}
 
 	public static string sceneName()
