@@ -24,4 +24,18 @@ public class MenuTests
 		Player.command("tap _backButton");
 		Assert.Equal("Sc70Menu", TestHost.sceneName());
 	}
+
+	[Fact]
+	public void AMenuPageOpensItsAddressInTheWebViewOrTheBrowser()
+	{
+		TestHost.freshInstall();
+		TestHost.home("Hanako");
+		Player.command("tap m_BtnToMenu");
+		Player.command("tap onClickBtnToWebView 3");
+		Assert.Contains("_title: ライセンス", Player.show());
+		Assert.Contains("http://dev.example/web/license", System.Array.ConvertAll(UnityEngine.Object.FindObjectsOfType<WebViewObject>(), w => w.url));
+		Player.command("tap _btnOK");
+		Player.command("tap onClickBtnToWebSite 4");
+		Assert.Equal("http://dev.example/web/site", UnityEngine.Application.openedURL);
+	}
 }
