@@ -19,6 +19,19 @@ public class HomeTests
 	}
 
 	[Fact]
+	public void TheWelcomeNoticeShowsItsTextAndTheMaintenanceNoticeOpensItsPage()
+	{
+		TestHost.freshInstall();
+		TestHost.home("Hanako");
+		Assert.Contains("_webviewIF: Thank you for playing.", Player.show());
+		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
+		Player.command("tap onClickBtnToIFPTViewPopup IF");
+		Player.command("tap m_Button Maintenance");
+		Assert.Contains("_title: Maintenance", Player.show());
+		Assert.Contains("http://dev.example/web/info/2", System.Array.ConvertAll(UnityEngine.Object.FindObjectsOfType<WebViewObject>(), w => w.url));
+	}
+
+	[Fact]
 	public void AGiftLeavesThePresentBoxWhenReceived()
 	{
 		TestHost.freshInstall();
