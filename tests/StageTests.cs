@@ -61,6 +61,16 @@ public class StageTests
 	}
 
 	[Fact]
+	public void ACoinMissionShowsItsRewardAsCoins()
+	{
+		TestHost.freshInstall();
+		TestHost.home("Hanako");
+		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
+		Player.command("tap onClickBtnToMission");
+		Assert.Contains("m_CoinCount: 100", Player.show());
+	}
+
+	[Fact]
 	public void TheFirstClearMissionGivesItsRewardOnceAndStaysReceived()
 	{
 		clearStage1();
