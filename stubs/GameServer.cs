@@ -27,7 +27,9 @@ public static class GameServer
 	public static int? forceReturnCd;
 	public static string baseUrl { get; private set; }
 	public static string stateFile { get; private set; }
-	static DateTime now() { return DateTime.Now; }
+	/// <summary>Added to the server's clock (tests move its day with it).</summary>
+	public static TimeSpan clockShift;
+	static DateTime now() { return DateTime.Now + clockShift; }
 
 	static HttpListener s_Listener;
 	static Thread s_Thread;
@@ -1003,8 +1005,10 @@ public static class GameServer
 	}
 
 	/// <summary>
-	/// On the first call of a day, each login bonus moves on one day and that day's reward is given
-	/// (receipt_flg "1" marks the days received). Return code 1 when nothing new was given today.
+	/// On the first call of a day, each login bonus moves on one day and that day's reward is given;
+	/// the beginner bonus ends after its last day, the others start again. receipt_flg: "1" the day
+	/// given today, "2" the days received before it, "0" the rest. Return code 1 when nothing new was
+	/// given today.
 	/// </summary>
 	static Row loginBonus(Req r)
 	{
@@ -1018,7 +1022,8 @@ public static class GameServer
 			string id = S(m, "login_bonus_id");
 			var rewards = rows("LoginBonusRewards").Where(x => S(x, "login_bonus_id") == id).OrderBy(x => N(x, "login_bonus_idx")).ToList();
 			Row st = D(lb, id);
-			if (S(st, "last") != today && rewards.Count > 0)
+			bool ended = S(m, "login_bonus_type") == "BeginnerLoginBonus" && N(st, "count") >= rewards.Count;
+			if (S(st, "last") != today && rewards.Count > 0 && !ended)
 			{
 				int idx = N(st, "count") % rewards.Count;
 				st["count"] = N(st, "count") + 1;
@@ -1027,8 +1032,8 @@ public static class GameServer
 				grant(r.rec, S(g, "incentive_type"), S(g, "incentive_cd"), N(g, "incentive_num"));
 				given = true;
 			}
-			int done = N(st, "count") == 0 ? 0 : (N(st, "count") - 1) % Math.Max(1, rewards.Count) + 1;
-			for (int i = 0; i < rewards.Count; i++) { Row x = new Row(rewards[i]); x["receipt_flg"] = i < done ? "1" : "0"; days.Add(x); }
+			int last = N(st, "count") == 0 ? -1 : (N(st, "count") - 1) % Math.Max(1, rewards.Count);
+			for (int i = 0; i < rewards.Count; i++) { Row x = new Row(rewards[i]); x["receipt_flg"] = i == last && S(st, "last") == today ? "1" : i <= last ? "2" : "0"; days.Add(x); }
 		}
 		Row reply = ok("TUserVEntity", userOut(r.rec), "MLoginBonusVEntity", master, "TUserLoginBonusVEntity", days);
 		if (!given) reply["return_cd"] = 1;

@@ -19,6 +19,34 @@ public class HomeTests
 	}
 
 	[Fact]
+	public void EachDayTheLoginBonusNamesThatDaysRewardOnceAndTheBeginnerBonusEndsAfterItsLastDay()
+	{
+		TestHost.freshInstall();
+		TestHost.home("Hanako");
+		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
+		try
+		{
+			GameServer.clockShift = System.TimeSpan.FromDays(1);
+			TestHost.restart();
+			Player.command("tap onClickBtnToLoading");
+			Assert.Contains("_txtLoginBonusDaysNum: Day 2" + System.Environment.NewLine + "  text _txtBonusName: ×1" + System.Environment.NewLine + "  button _backButton", Player.show());
+			Player.command("tap _btnOK");
+			Assert.Contains("_txtBeginnerBonusName: Egg × 3", Player.show());
+			Player.command("tap _btnOK");
+			Assert.DoesNotContain("popup", Player.show());
+
+			GameServer.clockShift = System.TimeSpan.FromDays(2);
+			TestHost.restart();
+			Player.command("tap onClickBtnToLoading");
+			Assert.Contains("_txtLoginBonusDaysNum: Day 3" + System.Environment.NewLine + "  text _txtBonusName: ×5" + System.Environment.NewLine + "  button _backButton", Player.show());
+			Player.command("tap _btnOK");
+			Assert.DoesNotContain("popup", Player.show());
+			Assert.Equal(25, new UserDataCtrl().getUser().money_free);
+		}
+		finally { GameServer.clockShift = System.TimeSpan.Zero; }
+	}
+
+	[Fact]
 	public void TheWelcomeNoticeShowsItsTextAndTheMaintenanceNoticeOpensItsPage()
 	{
 		TestHost.freshInstall();
