@@ -62,7 +62,7 @@ public class HomeTests
 			Assert.Contains("_txtLoginBonusDaysNum: Day 3" + System.Environment.NewLine + "  text _txtBonusName: ×5" + System.Environment.NewLine + "  button _backButton", Player.show());
 			Player.command("tap _btnOK");
 			Assert.DoesNotContain("popup", Player.show());
-			Assert.Equal(25, new UserDataCtrl().getUser().money_free);
+			Assert.Equal(26, new UserDataCtrl().getUser().money_free);
 		}
 		finally { GameServer.clockShift = System.TimeSpan.Zero; }
 	}
