@@ -104,6 +104,7 @@ public static class Player
 		{ "Sc30Cocking.m_REARToggle", "tabs" },
 		{ "Sc30Cocking.m_RETYToggle", "tabs" },
 		{ "Sc30Cocking.m_RENMToggle", "tabs" },
+		{ "Sc75Friends._tabButtonObjects", "tabs" },
 	};
 	/// <summary>Fields that hold the object an enclosing component holds, by "Class.field": "Owner.field".</summary>
 	static readonly Dictionary<string, string> s_SharedFields = new Dictionary<string, string>
@@ -395,7 +396,8 @@ public static class Player
 					if (s_SceneValues.TryGetValue(iComponent.GetType().Name + "." + f.Name, out given) || s_SceneValues.TryGetValue(t.Name + "." + f.Name, out given))
 					{
 						JsonUtility.FromJsonOverwrite(BR.MiniJSON.Json.Serialize(new Dictionary<string, object> { { f.Name, given } }), iComponent);
-						continue;
+						// A list of nulls gives an array of objects its length: its slots are filled below.
+						if (!(given is List<object> slots && slots.All(o => o == null))) continue;
 					}
 					string shared;
 					if (s_SharedFields.TryGetValue(t.Name + "." + f.Name, out shared))
@@ -456,8 +458,9 @@ public static class Player
 		return f.GetValue(owner);
 	}
 
-	/// <summary>A listener the scene sets on an event of a field's object: it calls the owner's method, given that object
-	/// if the method takes one, else the event's value.</summary>
+	/// <summary>A listener the scene sets on an event of a field's object: it calls the owner's method ("Class.method": the
+	/// enclosing component's of that class, such as the scene's), given the value written after it ("method 2"), else that
+	/// object if the method takes one, else the event's value.</summary>
 	static void listen(object iTarget, string iEvent, Component iOwner, string iMethod)
 	{
 		// A click on an object that has no click event (a GameObject, a picture) is its button's.
@@ -466,9 +469,12 @@ public static class Player
 			var g = iTarget as GameObject ?? ((Component)iTarget).gameObject;
 			iTarget = g.GetComponent<Button>() ?? g.AddComponent<Button>();
 		}
-		var m = Engine.findMethod(iOwner.GetType(), iMethod);
+		string[] words = iMethod.Split(' '), path = words[0].Split('.');
+		if (path.Length == 2) iOwner = iOwner.GetComponentsInParent<Component>().First(c => c.GetType().Name == path[0]);
+		var m = Engine.findMethod(iOwner.GetType(), path[path.Length - 1]);
 		bool passSource = m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(iTarget);
-		((UnityEngine.Events.UnityEventBase)iTarget.GetType().GetProperty(iEvent).GetValue(iTarget)).AddPersistentListener(iOwner, iMethod, passSource ? (UnityEngine.Object)iTarget : null);
+		object argument = words.Length > 1 ? Convert.ChangeType(words[1], m.GetParameters()[0].ParameterType) : passSource ? iTarget : null;
+		((UnityEngine.Events.UnityEventBase)iTarget.GetType().GetProperty(iEvent).GetValue(iTarget)).AddPersistentListener(iOwner, m.Name, argument);
 	}
 
 	static object blank(Type iType, string iName, GameObject iParent)

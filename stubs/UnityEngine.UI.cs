@@ -15,10 +15,10 @@ namespace UnityEngine.Events
 
 	public abstract class UnityEventBase
 	{
-		/// <summary>Listeners set in a scene or prefab: target, method and the object it is given (none: the event's value).
+		/// <summary>Listeners set in a scene or prefab: target, method and the object or value it is given (none: the event's value).
 		/// A copy of the object calls the target's copy.</summary>
-		internal List<Tuple<UnityEngine.Object, string, UnityEngine.Object>> m_Persistent = new List<Tuple<UnityEngine.Object, string, UnityEngine.Object>>();
-		public void AddPersistentListener(UnityEngine.Object target, string method, UnityEngine.Object argument = null) { m_Persistent.Add(Tuple.Create(target, method, argument)); }
+		internal List<Tuple<UnityEngine.Object, string, object>> m_Persistent = new List<Tuple<UnityEngine.Object, string, object>>();
+		public void AddPersistentListener(UnityEngine.Object target, string method, object argument = null) { m_Persistent.Add(Tuple.Create(target, method, argument)); }
 		protected void invokePersistent(object arg)
 		{
 			foreach (var p in m_Persistent.ToArray())
@@ -30,8 +30,8 @@ namespace UnityEngine.Events
 		internal UnityEventBase copyFor(Dictionary<object, object> map)
 		{
 			var e = (UnityEventBase)Activator.CreateInstance(GetType());
-			Func<UnityEngine.Object, UnityEngine.Object> to = o => o != null && map.TryGetValue(o, out object n) ? (UnityEngine.Object)n : o;
-			foreach (var p in m_Persistent) e.m_Persistent.Add(Tuple.Create(to(p.Item1), p.Item2, to(p.Item3)));
+			Func<object, object> to = o => o != null && map.TryGetValue(o, out object n) ? n : o;
+			foreach (var p in m_Persistent) e.m_Persistent.Add(Tuple.Create((UnityEngine.Object)to(p.Item1), p.Item2, to(p.Item3)));
 			return e;
 		}
 	}

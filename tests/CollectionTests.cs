@@ -45,6 +45,12 @@ public class CollectionTests
 		string collection = Player.show();
 		Assert.Contains("text m_CRTxt: 2 / 4", collection);
 		Assert.Contains("text m_NameText: Rice egg" + System.Environment.NewLine + "  text m_NumText: ×1", collection);
+		Assert.DoesNotContain("m_UAToggle4", collection);
+		Player.command("tap m_Button Rice egg");
+		Player.command("tap _btnAvatar");
+		Assert.Equal("AVT0001", new UserDataCtrl().getUser().avatar_cd);
+		Player.command("tap _txtBookmark");
+		Assert.Contains("_txtBookmark: お気に入り解除", Player.show());
 	}
 
 	[Fact]

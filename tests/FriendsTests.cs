@@ -24,7 +24,7 @@ public class FriendsTests
 	/// <summary>On the friends screen: finds the user by ID and sends a request; the result popup stays open.</summary>
 	static void request(string iId)
 	{
-		Player.command("tap changeTab 3");
+		Player.command("tap _tabButtonObjects3");
 		Player.command("type _textInputField " + iId);
 		Player.command("tap _searchButton");
 		Player.command("tap _buttonApplication");
@@ -36,7 +36,7 @@ public class FriendsTests
 		TestHost.reopen(iInstall);
 		Player.command("tap onClickBtnToLoading");
 		toFriends();
-		Player.command("tap changeTab " + iTab);
+		Player.command("tap _tabButtonObjects" + iTab);
 	}
 
 	[Fact]
@@ -55,7 +55,7 @@ public class FriendsTests
 		Player.command("tap _btnAccept");
 		Assert.Contains("フレンドを承認しました。", Player.show());
 		Player.command("tap _btnOK");
-		Player.command("tap changeTab 0");
+		Player.command("tap _tabButtonObjects0");
 		Assert.Contains("m_TextName: Bob", Player.show());
 
 		reopenFriends(bob, 0);

@@ -26,6 +26,7 @@ public class HomeTests
 		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
 		Player.command("tap onClickBtnToIFPTViewPopup PT");
 		Assert.Contains("Chef ticket × 1", Player.show());
+		Assert.DoesNotContain("_pageToggles2", Player.show());
 		Player.command("tap m_Button");
 		Player.command("tap _btnOK");
 		Assert.DoesNotContain("Chef ticket", Player.show());

@@ -11,6 +11,7 @@ public class StageTests
 		Player.command("tap onClickBtnToSelectStage");
 		Player.command("tap m_TouchMapArea");
 		Player.command("tap m_Button");
+		Assert.DoesNotContain("m_BtnBuys3", Player.show());
 		Player.command("tap _btnOK");
 		Assert.Equal("Sc11Stage", TestHost.sceneName());
 	}
