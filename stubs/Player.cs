@@ -73,6 +73,9 @@ public static class Player
 		{ "Sc30Cocking.m_RENMparent", "m_searchObject2" },
 		{ "IFPTViewPopupCtrl._informationContent", "_pageObjects0" },
 		{ "IFPTViewPopupCtrl._presentContent", "_pageObjects1" },
+		// The title's debug widgets, shown only in development.
+		{ "Sc03Title.m_TxtUserId", "m_DebugsObject" }, { "Sc03Title.m_EnvironmentName", "m_DebugsObject" }, { "Sc03Title.m_InputUserId", "m_DebugsObject" },
+		{ "Sc03Title.m_ExecChangeUser", "m_DebugsObject" }, { "Sc03Title.m_InvalidMessage", "m_DebugsObject" }, { "Sc03Title._buttonPushTest", "m_DebugsObject" },
 		// A friend bar's buttons, in the group of the tab that shows them.
 		{ "FriendBarCtrl._buttonCancellation", "_buttonObjectList0" }, { "FriendBarCtrl._buttonDifferentiate", "_buttonObjectList0" },
 		{ "FriendBarCtrl._buttonWithdrawal", "_buttonObjectList1" }, { "FriendBarCtrl._buttonRejection", "_buttonObjectList2" },
@@ -92,7 +95,7 @@ public static class Player
 		{ "REISDetailCtrl._txtChef0", "_StartObject" }, { "REISDetailCtrl._txtChef1", "_StartObject" },
 	};
 	/// <summary>Objects of fields that the scene holds hidden until the code shows them ("Class.field").</summary>
-	static readonly HashSet<string> s_Hidden = new HashSet<string> { "REButtonCtrl.m_REISColor", "REISDetailCtrl._StartObject", "Sc22Camera.m_PhotoPreview", "FriendBarCtrl._buttonObjectList" };
+	static readonly HashSet<string> s_Hidden = new HashSet<string> { "REButtonCtrl.m_REISColor", "REISDetailCtrl._StartObject", "Sc22Camera.m_PhotoPreview", "FriendBarCtrl._buttonObjectList", "Sc03Title.m_DebugsObject" };
 	/// <summary>Toggles of fields that the scene puts in one toggle group ("Class.field" -> group name).</summary>
 	static readonly Dictionary<string, string> s_ToggleGroups = new Dictionary<string, string>
 	{

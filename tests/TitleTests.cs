@@ -6,6 +6,7 @@ public class TitleTests
 	public void NewUserNamesItselfReachesHomeAndIsLoggedInAgainAfterARestart()
 	{
 		TestHost.freshInstall();
+		Assert.DoesNotContain("m_InputUserId", Player.show());
 		TestHost.register("Hanako");
 		Assert.Contains("ユーザ登録が完了いたしました。", Player.show());
 		Player.command("tap _btnOK");
