@@ -63,6 +63,15 @@ public class AvatarVoiceCtrl : MonoBehaviour
 		SingletonMonoBehaviour<SoundManager>.GetInstance().playSE(request.GetAsset<AudioClip>());
 	}
 
+	/// <summary>Allows the next line once the balloon is back at idle (home has no AvatarTapCtrl to do it).</summary>
+	void Update()
+	{
+		if (_voiceTextAnimator.GetCurrentAnimatorStateInfo(0).IsName("Base Layer.VoiceText_Idle"))
+		{
+			resetAvatarVoiceSkip();
+		}
+	}
+
 	/// <summary>Allows the next line; called while the balloon animation is idle.</summary>
 	public void resetAvatarVoiceSkip()
 	{

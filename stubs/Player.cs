@@ -137,14 +137,23 @@ public static class Player
 			if (line == "quit" || line == "exit") break;
 			if (line.Length > 0) Console.WriteLine(command(line));
 		}
+		quit();
 		GameServer.stop();
+	}
+
+	/// <summary>Quits as Unity does: each behaviour hears OnApplicationQuit, then every object is disabled and destroyed.</summary>
+	public static void quit()
+	{
+		foreach (var mb in Engine.roots.SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(true)).ToList()) Engine.callMessage(mb, "OnApplicationQuit");
+		Engine.reset();
 	}
 
 	/// <summary>Loads the first scene: the app's singletons, then the scene controller, which opens Sc01Splash.</summary>
 	public static void boot()
 	{
 		s_SceneValues = (Dictionary<string, object>)BR.MiniJSON.Json.Deserialize(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Scenes.json")));
-		Animator.clipEvents = s_SceneValues.Where(v => v.Key.StartsWith("Animator.")).ToDictionary(v => v.Key.Substring(9), v => (string)v.Value);
+		Animator.clipEvents = s_SceneValues.Where(v => v.Key.StartsWith("Animator.") && !v.Key.EndsWith(".next")).ToDictionary(v => v.Key.Substring(9), v => (string)v.Value);
+		Animator.nextStates = s_SceneValues.Where(v => v.Key.StartsWith("Animator.") && v.Key.EndsWith(".next")).ToDictionary(v => v.Key.Substring(9, v.Key.Length - 14), v => (string)v.Value);
 		Engine.filler = fill;
 		Resources.provider = load;
 		UnityEngine.SceneManagement.SceneManager.SetActiveSceneName(ConstScene.Sc01Splash);

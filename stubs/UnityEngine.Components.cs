@@ -133,7 +133,7 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<int, object> m_Params = new Dictionary<int, object>();
-		int m_State;
+		int m_State, m_Next;
 		float m_Start;
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public Avatar avatar { get; set; }
@@ -159,10 +159,13 @@ namespace UnityEngine
 		public void Play(string n, int layer) { Play(n, layer, 0); }
 		/// <summary>The method the clip of a state calls on its object at its end, by state name (the player sets them).</summary>
 		public static Dictionary<string, string> clipEvents = new Dictionary<string, string>();
+		/// <summary>The state a state goes on to at its end, by state name (the player sets them); without one the animator stops there.</summary>
+		public static Dictionary<string, string> nextStates = new Dictionary<string, string>();
 		public void Play(string n, int layer, float t)
 		{
 			n = n.Substring(n.LastIndexOf('.') + 1);
 			m_State = StringToHash(n); m_Start = Time.time - t;
+			m_Next = nextStates.TryGetValue(n, out string next) ? StringToHash(next) : 0;
 			if (!clipEvents.TryGetValue(n, out string method)) return;
 			// That state's clip plays from now, with its event.
 			var clip = new AnimationClip { name = n };
@@ -170,14 +173,14 @@ namespace UnityEngine
 			runtimeAnimatorController = new RuntimeAnimatorController { name = n, animationClips = new[] { clip } };
 			m_EventsFrom = Time.time - t; m_Fired = new HashSet<AnimationEvent>();
 		}
-		public void Play(int hash) { m_State = hash; m_Start = Time.time; }
-		public void Play(int hash, int layer, float t) { m_State = hash; m_Start = Time.time - t; }
+		public void Play(int hash) { m_State = hash; m_Start = Time.time; m_Next = 0; }
+		public void Play(int hash, int layer, float t) { m_State = hash; m_Start = Time.time - t; m_Next = 0; }
 		public void CrossFade(string n, float d) { Play(n); }
 		public void CrossFadeInFixedTime(string n, float d) { Play(n); }
 		public void Rebind() { }
 		public void Update(float dt) { }
-		/// <summary>The state played, for its second; then it has ended (no state).</summary>
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { float t = (Time.time - m_Start) * speed; return new AnimatorStateInfo { m_Hash = t < 1 ? m_State : 0, m_Time = t, m_Length = 1 }; }
+		/// <summary>The state played, for its second; then the state it goes on to, or none when it has ended.</summary>
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { float t = (Time.time - m_Start) * speed; return new AnimatorStateInfo { m_Hash = t < 1 ? m_State : m_Next, m_Time = t, m_Length = 1 }; }
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) { return GetCurrentAnimatorStateInfo(layer); }
 		public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layer) { return new AnimatorClipInfo[0]; }
 		public bool IsInTransition(int layer) { return false; }

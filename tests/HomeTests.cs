@@ -37,12 +37,19 @@ public class HomeTests
 	}
 
 	[Fact]
-	public void TappingTheAvatarSaysOneOfItsLines()
+	public void EachTapOnTheAvatarOnceTheBalloonHasClosedSaysOneOfItsLines()
 	{
 		TestHost.freshInstall();
 		TestHost.home("Hanako");
 		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
-		Player.command("tap OnClickButton");
-		Assert.Contains("_voiceText: ", Player.show());
+		// Once the balloon has closed, each tap says a line again: both of the egg's are heard.
+		UnityEngine.Random.InitState(1);
+		var said = new System.Collections.Generic.HashSet<string>();
+		for (int i = 0; i < 6; i++)
+		{
+			Player.command("tap OnClickButton");
+			said.Add(System.Text.RegularExpressions.Regex.Match(Player.show(), "_voiceText: (.*)").Groups[1].Value.Trim());
+		}
+		Assert.Equal(2, said.Count);
 	}
 }

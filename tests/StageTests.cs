@@ -155,6 +155,12 @@ public class StageTests
 		Player.command("tap m_BtnToRight");
 		Assert.Contains("m_MapName: Seaside", Player.show());
 		Player.command("tap m_TouchMapArea");
+		// The map picked is the one the map opens on after a restart.
+		TestHost.restart();
+		Player.command("tap onClickBtnToLoading");
+		Player.command("tap onClickBtnToSelectStage");
+		Assert.Contains("m_MapName: Seaside", Player.show());
+		Player.command("tap m_TouchMapArea");
 		Assert.Contains("button m_AreaLock (disabled)", Player.show());
 		playNewestStage();
 		playNewestStage();

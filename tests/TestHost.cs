@@ -26,7 +26,7 @@ public static class TestHost
 			s_Server = GameServer.start();
 		}
 		Environment.SetEnvironmentVariable("GAME_SERVER", s_Server);
-		Engine.reset();
+		Player.quit();
 		PlayerPrefs.Reload();
 		// A new process starts with no entity lists in memory.
 		foreach (Type t in typeof(Player).Assembly.GetTypes())
