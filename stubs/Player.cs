@@ -73,6 +73,9 @@ public static class Player
 		{ "Sc30Cocking.m_RENMparent", "m_searchObject2" },
 		{ "IFPTViewPopupCtrl._informationContent", "_pageObjects0" },
 		{ "IFPTViewPopupCtrl._presentContent", "_pageObjects1" },
+		// The title's debug widgets, shown only in development.
+		{ "Sc03Title.m_TxtUserId", "m_DebugsObject" }, { "Sc03Title.m_EnvironmentName", "m_DebugsObject" }, { "Sc03Title.m_InputUserId", "m_DebugsObject" },
+		{ "Sc03Title.m_ExecChangeUser", "m_DebugsObject" }, { "Sc03Title.m_InvalidMessage", "m_DebugsObject" }, { "Sc03Title._buttonPushTest", "m_DebugsObject" },
 		// A friend bar's buttons, in the group of the tab that shows them.
 		{ "FriendBarCtrl._buttonCancellation", "_buttonObjectList0" }, { "FriendBarCtrl._buttonDifferentiate", "_buttonObjectList0" },
 		{ "FriendBarCtrl._buttonWithdrawal", "_buttonObjectList1" }, { "FriendBarCtrl._buttonRejection", "_buttonObjectList2" },
@@ -92,7 +95,7 @@ public static class Player
 		{ "REISDetailCtrl._txtChef0", "_StartObject" }, { "REISDetailCtrl._txtChef1", "_StartObject" },
 	};
 	/// <summary>Objects of fields that the scene holds hidden until the code shows them ("Class.field").</summary>
-	static readonly HashSet<string> s_Hidden = new HashSet<string> { "REButtonCtrl.m_REISColor", "REISDetailCtrl._StartObject", "Sc22Camera.m_PhotoPreview", "FriendBarCtrl._buttonObjectList" };
+	static readonly HashSet<string> s_Hidden = new HashSet<string> { "REButtonCtrl.m_REISColor", "REISDetailCtrl._StartObject", "Sc22Camera.m_PhotoPreview", "FriendBarCtrl._buttonObjectList", "Sc03Title.m_DebugsObject" };
 	/// <summary>Toggles of fields that the scene puts in one toggle group ("Class.field" -> group name).</summary>
 	static readonly Dictionary<string, string> s_ToggleGroups = new Dictionary<string, string>
 	{
@@ -104,6 +107,7 @@ public static class Player
 		{ "Sc30Cocking.m_REARToggle", "tabs" },
 		{ "Sc30Cocking.m_RETYToggle", "tabs" },
 		{ "Sc30Cocking.m_RENMToggle", "tabs" },
+		{ "Sc75Friends._tabButtonObjects", "tabs" },
 	};
 	/// <summary>Fields that hold the object an enclosing component holds, by "Class.field": "Owner.field".</summary>
 	static readonly Dictionary<string, string> s_SharedFields = new Dictionary<string, string>
@@ -133,14 +137,23 @@ public static class Player
 			if (line == "quit" || line == "exit") break;
 			if (line.Length > 0) Console.WriteLine(command(line));
 		}
+		quit();
 		GameServer.stop();
+	}
+
+	/// <summary>Quits as Unity does: each behaviour hears OnApplicationQuit, then every object is disabled and destroyed.</summary>
+	public static void quit()
+	{
+		foreach (var mb in Engine.roots.SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(true)).ToList()) Engine.callMessage(mb, "OnApplicationQuit");
+		Engine.reset();
 	}
 
 	/// <summary>Loads the first scene: the app's singletons, then the scene controller, which opens Sc01Splash.</summary>
 	public static void boot()
 	{
 		s_SceneValues = (Dictionary<string, object>)BR.MiniJSON.Json.Deserialize(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Scenes.json")));
-		Animator.clipEvents = s_SceneValues.Where(v => v.Key.StartsWith("Animator.")).ToDictionary(v => v.Key.Substring(9), v => (string)v.Value);
+		Animator.clipEvents = s_SceneValues.Where(v => v.Key.StartsWith("Animator.") && !v.Key.EndsWith(".next")).ToDictionary(v => v.Key.Substring(9), v => (string)v.Value);
+		Animator.nextStates = s_SceneValues.Where(v => v.Key.StartsWith("Animator.") && v.Key.EndsWith(".next")).ToDictionary(v => v.Key.Substring(9, v.Key.Length - 14), v => (string)v.Value);
 		Engine.filler = fill;
 		Resources.provider = load;
 		UnityEngine.SceneManagement.SceneManager.SetActiveSceneName(ConstScene.Sc01Splash);
@@ -395,7 +408,8 @@ public static class Player
 					if (s_SceneValues.TryGetValue(iComponent.GetType().Name + "." + f.Name, out given) || s_SceneValues.TryGetValue(t.Name + "." + f.Name, out given))
 					{
 						JsonUtility.FromJsonOverwrite(BR.MiniJSON.Json.Serialize(new Dictionary<string, object> { { f.Name, given } }), iComponent);
-						continue;
+						// A list of nulls gives an array of objects its length: its slots are filled below.
+						if (!(given is List<object> slots && slots.All(o => o == null))) continue;
 					}
 					string shared;
 					if (s_SharedFields.TryGetValue(t.Name + "." + f.Name, out shared))
@@ -456,8 +470,9 @@ public static class Player
 		return f.GetValue(owner);
 	}
 
-	/// <summary>A listener the scene sets on an event of a field's object: it calls the owner's method, given that object
-	/// if the method takes one, else the event's value.</summary>
+	/// <summary>A listener the scene sets on an event of a field's object: it calls the owner's method ("Class.method": the
+	/// enclosing component's of that class, such as the scene's), given the value written after it ("method 2"), else that
+	/// object if the method takes one, else the event's value.</summary>
 	static void listen(object iTarget, string iEvent, Component iOwner, string iMethod)
 	{
 		// A click on an object that has no click event (a GameObject, a picture) is its button's.
@@ -466,9 +481,12 @@ public static class Player
 			var g = iTarget as GameObject ?? ((Component)iTarget).gameObject;
 			iTarget = g.GetComponent<Button>() ?? g.AddComponent<Button>();
 		}
-		var m = Engine.findMethod(iOwner.GetType(), iMethod);
+		string[] words = iMethod.Split(' '), path = words[0].Split('.');
+		if (path.Length == 2) iOwner = iOwner.GetComponentsInParent<Component>().First(c => c.GetType().Name == path[0]);
+		var m = Engine.findMethod(iOwner.GetType(), path[path.Length - 1]);
 		bool passSource = m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(iTarget);
-		((UnityEngine.Events.UnityEventBase)iTarget.GetType().GetProperty(iEvent).GetValue(iTarget)).AddPersistentListener(iOwner, iMethod, passSource ? (UnityEngine.Object)iTarget : null);
+		object argument = words.Length > 1 ? Convert.ChangeType(words[1], m.GetParameters()[0].ParameterType) : passSource ? iTarget : null;
+		((UnityEngine.Events.UnityEventBase)iTarget.GetType().GetProperty(iEvent).GetValue(iTarget)).AddPersistentListener(iOwner, m.Name, argument);
 	}
 
 	static object blank(Type iType, string iName, GameObject iParent)

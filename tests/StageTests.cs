@@ -17,6 +17,7 @@ public class StageTests
 	{
 		toStages();
 		Player.command("tap m_Button 1");
+		Assert.DoesNotContain("m_BtnBuys3", Player.show());
 		Player.command("tap _btnOK");
 		Assert.Equal("Sc11Stage", TestHost.sceneName());
 	}
@@ -160,6 +161,12 @@ public class StageTests
 		playNewestStage();
 		Assert.Equal("Sc14SelectMap", TestHost.sceneName());
 		Player.command("tap m_BtnToRight");
+		Assert.Contains("m_MapName: Seaside", Player.show());
+		Player.command("tap m_TouchMapArea");
+		// The map picked is the one the map opens on after a restart.
+		TestHost.restart();
+		Player.command("tap onClickBtnToLoading");
+		Player.command("tap onClickBtnToSelectStage");
 		Assert.Contains("m_MapName: Seaside", Player.show());
 		Player.command("tap m_TouchMapArea");
 		Assert.Contains("button m_AreaLock (disabled)", Player.show());
