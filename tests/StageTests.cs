@@ -117,10 +117,7 @@ public class StageTests
 	[Fact]
 	public void ABoostUsedInAStageCutOffByClosingTheAppIsReportedOnTheNextStart()
 	{
-		TestHost.freshInstall();
-		TestHost.home("Hanako");
-		Player.command("tap onClickBtnToSelectStage");
-		Player.command("tap m_TouchMapArea");
+		toStages();
 		Player.command("tap m_Button");
 		Assert.Contains("m_TxtBoostNums0: 1", Player.show());
 		Player.command("tap m_BoostToggles0");

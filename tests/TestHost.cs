@@ -13,7 +13,7 @@ public static class TestHost
 	public static void freshInstall()
 	{
 		// The running app ends first, so what it saves on the way out stays with its own install.
-		Engine.reset();
+		Player.quit();
 		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
 		restart();
 	}
@@ -46,7 +46,7 @@ public static class TestHost
 	/// <summary>The app opened again on an earlier install (a folder install gave), on the same server.</summary>
 	public static void reopen(string iInstall)
 	{
-		Engine.reset();
+		Player.quit();
 		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", iInstall);
 		restart();
 	}
