@@ -241,7 +241,7 @@ public class Sc10SelectStage : SceneBase {
 		}
 		m_UnlockAreaAnimation.gameObject.SetActive(false);
 
-		m_CurrentAreaIdx = Mathf.Min(m_CurrentAreaIdx + 1, m_StageLookup.Length - 1);
+		m_CurrentAreaIdx++;
 		yield return showAreaStageAsync(m_CurrentAreaIdx, true);
 
 		// UIを再表示

@@ -330,7 +330,7 @@ public static class GameServer
 		D(rec, "avatars")[S(firstAvatar, "avatar_cd")] = new Row { { "avatar_num", 1 }, { "read_flg", "1" }, { "favorite_flg", "0" } };
 		Row first = stages(false).OrderBy(x => N(x, "stage_id")).First();
 		D(rec, "stages")[S(first, "stage_id")] = new Row { { "stage_id", N(first, "stage_id") }, { "clear_star_num", 0 }, { "clear_num", 0 }, { "clear_score", 0 } };
-		D(rec, "areas")[S(first, "area_id")] = "0";
+		D(rec, "areas")[S(first, "area_id")] = "1";
 		foreach (var e in D(cfg, "new_user_ingredients")) D(rec, "ingredients")[e.Key] = Convert.ToInt32(e.Value);
 		foreach (var e in D(cfg, "new_user_items")) D(rec, "items")[e.Key] = Convert.ToInt32(e.Value);
 		foreach (Row p in L(cfg, "welcome_presents").OfType<Row>()) givePresent(rec, p, "system");
@@ -672,7 +672,7 @@ public static class GameServer
 	/// <summary>
 	/// Stage result: stage_result_cd "0" is a clear, "1" a failure. Used boosts are taken either
 	/// way; a clear scores stars, coins and a bonus, keeps the best score, opens the stages that
-	/// follow (ReleaseType "2" when one of them is in an area not reached before), stores the
+	/// follow (ReleaseType "2" when one of them opens an area through a lock of type "0"), stores the
 	/// gunny bags' ingredients up to the storage room and keeps a found treasure box.
 	/// </summary>
 	static Row stageResult(Req r)
@@ -708,14 +708,17 @@ public static class GameServer
 			grant(r.rec, "F", "", cfgN("first_clear_money"));
 			incentives.Add(new Row { { "incentive_cd", "GOLD" }, { "incentive_name", S(cfg, "gold_name") }, { "incentive_num", cfgN("first_clear_money") }, { "incentive_description", "" } });
 		}
-		// Stages that follow this one open; a new area opens locked (released with gold or stamps).
+		// Stages that follow this one open. An area is "1" once reached and "0" once its lock is passed:
+		// by reaching the next area where its lock type is "0", else with gold or stamps.
 		string release = "0";
 		foreach (Row next in rows("MStageVEntity").Where(x => N(x, "prev_stage_id") == N(s, "stage_id")))
 		{
 			if (mine.ContainsKey(S(next, "stage_id"))) continue;
 			mine[S(next, "stage_id")] = new Row { { "stage_id", N(next, "stage_id") }, { "clear_star_num", 0 }, { "clear_num", 0 }, { "clear_score", 0 } };
 			Row open = D(r.rec, "areas");
-			if (!open.ContainsKey(S(next, "area_id"))) { open[S(next, "area_id")] = S(next, "area_lock_type") == "0" ? "0" : "1"; release = "2"; }
+			if (open.ContainsKey(S(next, "area_id"))) continue;
+			open[S(next, "area_id")] = "1";
+			if (S(s, "area_lock_type") == "0") { open[S(s, "area_id")] = "0"; release = "2"; }
 		}
 		// Gunny bags: a bag whose code is an ingredient gives it; any other gives the stage's drops in turn.
 		var drops = (s.TryGetValue("drop_ingredients", out object dl) ? dl as List<object> : null) ?? new List<object>();

@@ -10,8 +10,12 @@ public class HomeTests
 		TestHost.register("Hanako");
 		Player.command("tap _btnOK");
 		Assert.DoesNotContain("_title: Welcome", Player.show());
+		// Stage 1's clear opens Town's second area, which the stages turn to.
+		var pages = TestHost.playTutorial("TT204");
+		Assert.Contains("_label: Market Street", Player.show());
+		pages.RemoveAt(pages.Count - 1);
 		// Left on the kitchen's second page, which is saved as the first of the kitchen's pages (TT206, at home).
-		var pages = TestHost.playTutorial("TT208");
+		pages.AddRange(TestHost.playTutorial("TT208"));
 		TestHost.restart();
 		Player.command("tap onClickBtnToLoading");
 		pages.AddRange(TestHost.playTutorial());

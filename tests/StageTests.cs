@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -12,10 +14,11 @@ public class StageTests
 		Player.command("tap m_TouchMapArea");
 	}
 
-	/// <summary>The stages, stage 1 and its boost panel: the stage begins and plays itself.</summary>
+	/// <summary>The stages, back to Kitchen Street's stage 1 and its boost panel: the stage begins and plays itself.</summary>
 	static void startStage1()
 	{
 		toStages();
+		Player.command("tap m_ToPrev");
 		Player.command("tap m_Button 1");
 		Assert.DoesNotContain("m_BtnBuys3", Player.show());
 		Player.command("tap _btnOK");
@@ -38,7 +41,7 @@ public class StageTests
 		clearStage1();
 		Assert.Contains("m_TxtIngredientNums0: × 1", Player.show());
 		leaveResult();
-		Assert.Contains("m_AreaProgress: 2/9", Player.show());
+		Assert.Contains("m_AreaProgress: 2/3", Player.show());
 		Player.command("tap _backButton");
 		Assert.Equal("Sc14SelectMap", TestHost.sceneName());
 
@@ -46,7 +49,8 @@ public class StageTests
 		Player.command("tap onClickBtnToLoading");
 		Player.command("tap onClickBtnToSelectStage");
 		Player.command("tap m_TouchMapArea");
-		Assert.Contains("m_AreaProgress: 2/9", Player.show());
+		Player.command("tap m_ToPrev");
+		Assert.Contains("m_AreaProgress: 2/3", Player.show());
 	}
 
 	[Fact]
@@ -59,7 +63,7 @@ public class StageTests
 		Assert.Contains("_title: コンティニュー", Player.show());
 		Player.command("tap _btnReject");
 		Assert.Equal("Sc10SelectStage", TestHost.sceneName());
-		Assert.Contains("m_AreaProgress: 2/9", Player.show());
+		Assert.Contains("m_AreaProgress: 2/3", Player.show());
 		Assert.Equal(20, new UserDataCtrl().getUser().coin);
 	}
 
@@ -175,6 +179,49 @@ public class StageTests
 		Player.command("tap m_BtnUnlockWithGG");
 		Assert.Contains("_title: ぐでたまゴールド購入", Player.show());
 		Assert.Equal("1", new SelectStageDataCtrl().getAreaList().Find(a => a.area_id == 2).area_lock_state);
+	}
+
+	/// <summary>Sends full-score clears of the stages iFirst to iLast, one after another, as the result screen does.</summary>
+	static IEnumerator clearStages(int iFirst, int iLast)
+	{
+		for (int id = iFirst; id <= iLast; id++)
+			yield return new ResultDataCtrl().sendResultDataAsync("0", id, 100, 0, new Dictionary<string, int>(), "", new Dictionary<string, int>());
+	}
+
+	/// <summary>On the map turned to Seaside: Lighthouse's newest stage, stage 15, begins.</summary>
+	static void startStage15()
+	{
+		Player.command("tap m_TouchMapArea");
+		Assert.Contains("_label: Lighthouse", Player.show());
+		Player.command("tap m_Button");
+		Player.command("tap _btnOK");
+		Assert.Equal("Sc11Stage", TestHost.sceneName());
+	}
+
+	[Fact]
+	public void StageFifteensTipShowsBeforeItsFirstClearOnceAndNotAgainAfterARestart()
+	{
+		TestHost.freshInstall();
+		TestHost.home("Hanako");
+		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
+		SceneCtrl.GetInstance().StartCoroutine(clearStages(2, 14));
+		Player.command("frames 30");
+		Player.command("tap onClickBtnToSelectStage");
+		Player.command("tap m_BtnToRight");
+		startStage15();
+		string shown = Player.show();
+		Assert.Contains("_title: 転がる岩について", shown);
+		Assert.Contains("_message: " + StringData.getStringValue("ST015"), shown);
+		Player.command("tap _btnOK");
+		Assert.DoesNotContain("転がる岩について", Player.show());
+
+		TestHost.restart();
+		Player.command("tap onClickBtnToLoading");
+		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
+		// The map opens on the one picked.
+		Player.command("tap onClickBtnToSelectStage");
+		startStage15();
+		Assert.DoesNotContain("転がる岩について", Player.show());
 	}
 
 	[Fact]
