@@ -55,6 +55,7 @@ public static class Player
 		{ "SceneCtrl._sceneRoot", typeof(Canvas) },
 		{ "CameraTargetAvatar.m_NonObject", typeof(Animator) },
 		{ "Sc10SelectStage.m_CurrentPoint", typeof(Image) },
+		{ "Sc10SelectStage.m_AreaLockCheckMarkObject", typeof(NewIconCtrl) },
 		{ "Sc12StageResult.m_ResStarParticle", typeof(ParticleSystem) },
 	};
 	/// <summary>Objects of a field that the scene puts inside the object of another field of the same component ("Class.field" -> that object's name).</summary>

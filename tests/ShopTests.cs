@@ -50,7 +50,7 @@ public class ShopTests
 	}
 
 	/// <summary>A store that takes payment: a test's stand-in for a buyer who pays.</summary>
-	class PaidStore : IStoreController
+	internal class PaidStore : IStoreController
 	{
 		readonly IStoreController m_Store;
 		readonly IStoreListener m_Listener;

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 public class StageTests
@@ -155,7 +156,7 @@ public class StageTests
 	}
 
 	[Fact]
-	public void TheLastStageOfAMapReleasesTheNextMapWhoseAreaUnlockAsksForMoreGoldThanHeld()
+	public void TheLastStageOfAMapReleasesTheNextMapWhoseAreaUnlockAsksForMoreGoldThanHeldAndOpensTheNextAreaOnceBought()
 	{
 		toStages();
 		playNewestStage();
@@ -176,9 +177,32 @@ public class StageTests
 		Player.command("tap m_AreaLock");
 		Assert.Contains("m_GGValue: 50", Player.show());
 		Assert.Contains("button m_BtnUnlockWithFP (disabled)", Player.show());
+		var unpaid = UnityPurchasing.store;
+		try
+		{
+			UnityPurchasing.store = (b, l) => new ShopTests.PaidStore(unpaid(b, l), l);
+			Player.command("tap m_BtnUnlockWithGG");
+			Assert.Contains("_title: ぐでたまゴールド購入", Player.show());
+			Assert.Equal("1", new SelectStageDataCtrl().getAreaList().Find(a => a.area_id == 2).area_lock_state);
+			// With 55 gold bought there, the unlock shows Lighthouse, and Harbor is back one area.
+			Player.command("tap m_Button 50 Gold");
+			Player.command("tap checkYearValidation 1990");
+			Player.command("tap checkMonthValidation 5");
+			Player.command("tap _btnOK");
+			Player.command("tap m_Button 50 Gold");
+		}
+		finally { UnityPurchasing.store = unpaid; }
+		Player.command("tap _btnCansel");
 		Player.command("tap m_BtnUnlockWithGG");
-		Assert.Contains("_title: ぐでたまゴールド購入", Player.show());
-		Assert.Equal("1", new SelectStageDataCtrl().getAreaList().Find(a => a.area_id == 2).area_lock_state);
+		Player.command("frames 30");
+		string shown = Player.show();
+		Assert.Contains("_label: Lighthouse", shown);
+		Assert.Contains("button m_ToPrev", shown);
+		Assert.Contains("m_AreaProgress: 0/30", shown);
+		Player.command("tap m_ToPrev");
+		Player.command("frames 30");
+		Assert.Contains("_label: Harbor", Player.show());
+		Assert.Contains("button m_ToNext", Player.show());
 	}
 
 	/// <summary>Sends full-score clears of the stages iFirst to iLast, one after another, as the result screen does.</summary>
