@@ -50,7 +50,7 @@ public class ShopTests
 	}
 
 	/// <summary>A store that takes payment: a test's stand-in for a buyer who pays.</summary>
-	internal class PaidStore : IStoreController
+	class PaidStore : IStoreController
 	{
 		readonly IStoreController m_Store;
 		readonly IStoreListener m_Listener;
@@ -64,6 +64,21 @@ public class ShopTests
 		public void ConfirmPendingPurchase(Product iProduct) { }
 	}
 
+	/// <summary>Runs iSteps with stores that take payment, then gives the app back its unpaid store.</summary>
+	internal static void paying(Action iSteps)
+	{
+		var unpaid = UnityPurchasing.store;
+		try
+		{
+			UnityPurchasing.store = (b, l) => new PaidStore(unpaid(b, l), l);
+			iSteps();
+		}
+		finally
+		{
+			UnityPurchasing.store = unpaid;
+		}
+	}
+
 	[Fact]
 	public void GoldFromTheStoreComesOnlyWhenPaid()
 	{
@@ -75,19 +90,13 @@ public class ShopTests
 		Player.command("tap _btnOK");
 		Player.command("tap m_Button 1");
 		Assert.Contains("_txtPossessionPassingNum: 21", Player.show());
-		var unpaid = UnityPurchasing.store;
-		try
+		paying(() =>
 		{
-			UnityPurchasing.store = (b, l) => new PaidStore(unpaid(b, l), l);
 			Player.command("tap _btnCansel");
 			Player.command("tap onClickOnStore");
 			Player.command("tap m_Button 1");
 			Assert.Contains("_txtPossessionPassingNum: 31", Player.show());
-		}
-		finally
-		{
-			UnityPurchasing.store = unpaid;
-		}
+		});
 	}
 
 	[Fact]

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 
 public class StageTests
@@ -177,10 +176,8 @@ public class StageTests
 		Player.command("tap m_AreaLock");
 		Assert.Contains("m_GGValue: 50", Player.show());
 		Assert.Contains("button m_BtnUnlockWithFP (disabled)", Player.show());
-		var unpaid = UnityPurchasing.store;
-		try
+		ShopTests.paying(() =>
 		{
-			UnityPurchasing.store = (b, l) => new ShopTests.PaidStore(unpaid(b, l), l);
 			Player.command("tap m_BtnUnlockWithGG");
 			Assert.Contains("_title: ぐでたまゴールド購入", Player.show());
 			Assert.Equal("1", new SelectStageDataCtrl().getAreaList().Find(a => a.area_id == 2).area_lock_state);
@@ -190,8 +187,7 @@ public class StageTests
 			Player.command("tap checkMonthValidation 5");
 			Player.command("tap _btnOK");
 			Player.command("tap m_Button 50 Gold");
-		}
-		finally { UnityPurchasing.store = unpaid; }
+		});
 		Player.command("tap _btnCansel");
 		Player.command("tap m_BtnUnlockWithGG");
 		Player.command("frames 30");
