@@ -37,7 +37,11 @@ public class AdsIncentiveDataCtrl : DataCtrl {
 		IEnumerator aIterator = POSTAsync (aURL, aOpenWith);
 		yield return aIterator;
 		var json = Json.Deserialize (aIterator.Current.ToString ());
-		var deserialized = (Dictionary<string, object>)json;
+		var deserialized = json as Dictionary<string, object>;
+		if (deserialized == null) {
+			Debug.LogError ("Reply is not JSON.");
+			yield break;
+		}
 		yield return deserialized;
 		// Any nonzero code ends the coroutine with no user update and no callback.
 		int returnCode = System.Convert.ToInt32 (deserialized ["return_cd"]);
