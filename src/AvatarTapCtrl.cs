@@ -85,9 +85,11 @@ public class AvatarTapCtrl : MonoBehaviour {
 		_playSoundEffectEvent.play();
 
 		// Animation
-		Animator animator = m_animObject.GetComponentInChildren<Animator>();
-		animator.Rebind();
-		animator.Play("Tremble");
+		if (m_animObject != null) {
+			Animator animator = m_animObject.GetComponentInChildren<Animator>();
+			animator.Rebind();
+			animator.Play("Tremble");
+		}
 
 		m_Count++;
 
