@@ -47,6 +47,8 @@ public class CameraAvatar : MonoBehaviour {
 			m_AvatarAnimator.Play("Default");
 			yield return new WaitForSeconds(4f);
 			m_AvatarAnimator.Play("Tremble");
+			yield return null;
+			yield return new WaitForSeconds( m_AvatarAnimator.GetCurrentAnimatorStateInfo(0).length );
 		}
 	}
 
