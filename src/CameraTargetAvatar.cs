@@ -93,6 +93,14 @@ public class CameraTargetAvatar : MonoBehaviour
         // Undoes the settings that LoadPrefab turns on.
         Input.multiTouchEnabled = false;
         Input.gyro.enabled = false;
+
+        // Releases the render texture that DrawObjectView created for the camera.
+        if (m_Camera != null && m_Camera.targetTexture != null)
+        {
+            RenderTexture rexture = m_Camera.targetTexture;
+            m_Camera.targetTexture = null;
+            Destroy(rexture);
+        }
     }
 
     public bool GetIsSelect()
