@@ -100,6 +100,8 @@ public class CommonDGPopupCtrl : PopupBase
 				string l_text1 = iText.Substring (0, 6);
 				string l_text2 = iText.Substring (6);
 				_txtOK.text = string.Format ("{0}\n{1}", l_text1, l_text2);
+			} else {
+				_txtOK.text = iText;
 			}
 		} else {
 			_txtOK.text = iText;
@@ -115,6 +117,8 @@ public class CommonDGPopupCtrl : PopupBase
 				string l_text1 = iText.Substring (0, 6);
 				string l_text2 = iText.Substring (6);
 				_txtAccept.text = string.Format ("{0}\n{1}", l_text1, l_text2);
+			} else {
+				_txtAccept.text = iText;
 			}
 		} else {
 			_txtAccept.text = iText;
@@ -128,6 +132,8 @@ public class CommonDGPopupCtrl : PopupBase
 				string l_text1 = iText.Substring (0, 6);
 				string l_text2 = iText.Substring (6);
 				_txtReject.text = string.Format ("{0}\n{1}", l_text1, l_text2);
+			} else {
+				_txtReject.text = iText;
 			}
 		} else {
 			_txtReject.text = iText;
