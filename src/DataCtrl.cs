@@ -237,7 +237,11 @@ public class DataCtrl {
 
 		List<T> entities = new List<T> ();
 		// A list of two objects under the s_SaveKey entry gives two entities, and a single object
-		// gives a one-element list; the reply must contain that entry, or the lookup throws.
+		// gives a one-element list; a reply without that entry yields null and stops.
+		if (!json.ContainsKey (BaseVEntity<T>.s_SaveKey)) {
+			yield return null;
+			yield break;
+		}
 		if (json [BaseVEntity<T>.s_SaveKey] is List<object>) {
 			entities = deserializeToEntities<T> ((List <object>)json [BaseVEntity<T>.s_SaveKey]);
 		} else {
