@@ -39,6 +39,7 @@ public partial class EntityBase<T> : ScriptableObject where T : UnityEngine.Obje
     public static void clear() {
         SaveData saveData = SaveData.GetInstance();
         saveData.unregister(s_SaveKey);
+        s_DataList = null;
     }
 
     #region implements ISaveLoad
