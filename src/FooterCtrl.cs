@@ -425,7 +425,6 @@ public class FooterCtrl : MonoBehaviour
     public void openMoviePopup(UnityEngine.Events.UnityAction iCancelAction = null, UnityEngine.Events.UnityAction iOKAction = null)
     {
         this.OnMoviePopup(iCancelAction, iOKAction);
-        this.m_MoviePopup.open();
     }
     #endregion
 }
