@@ -124,6 +124,7 @@ public class FriendsDataCtrl : DataCtrl
 
 						if (isReturnedError (aData)) {
 									Debug.LogError ("User data not returned.");
+									yield break;
 						}
 
 						var aJson = (Dictionary<string, object>)Json.Deserialize (aData);
