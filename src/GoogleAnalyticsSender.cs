@@ -37,5 +37,6 @@ public class GoogleAnalyticsSender
         {
             Debug.Log("GoogleAnalyticsError :" + request.error);
         }
+        request.Dispose();
     }
 }
