@@ -314,6 +314,11 @@ public class HeaderCtrl : TimeCtrl
     /// </summary>
     public void openStorePopup()
     {
+        if (!m_WasInitialized)
+        {
+            return;
+        }
+
         //StarooPopup再初期化
         this.OnStorePopup();
 
