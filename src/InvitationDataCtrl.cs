@@ -53,6 +53,7 @@ public class InvitationDataCtrl : DataCtrl
 
 						if (isReturnedError (aData)) {
 									Debug.LogError ("User data not returned.");
+									yield break;
 						}
 
 						var aJson = (Dictionary<string, object>)Json.Deserialize (aData);
