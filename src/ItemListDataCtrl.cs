@@ -92,6 +92,7 @@ public class ItemListDataCtrl : DataCtrl
 
 						if (isReturnedError (aData)) {
 									Debug.LogError ("User data not returned.");
+									yield break;
 						}
 
 						var aJson = (Dictionary<string, object>)Json.Deserialize (aData);
