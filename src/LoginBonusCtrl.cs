@@ -123,11 +123,11 @@ public class LoginBonusCtrl : MonoBehaviour
 		GameObject aImgGetIcon = null;
 		MLoginBonusVEntity aLRequest = iLoginBonusDataCtrl.Where(x => x.login_bonus_id == iLoginBonusType ).FirstOrDefault();
 
-		// Rows are sorted by login_bonus_sort and kept only when login_bonus_id is 1, whatever
-		// iLoginBonusType is; item_name takes incentive_label, which setData shows as the day
+		// Rows are sorted by login_bonus_sort and kept only when login_bonus_id is
+		// iLoginBonusType; item_name takes incentive_label, which setData shows as the day
 		// text.
 		var QResult = from person in iUserLoginBonusDataCtrl.OrderBy( person => person.login_bonus_sort)
-					  where person.login_bonus_id == 1
+					  where person.login_bonus_id == iLoginBonusType
 					  select new {
 						  item_type = person.incentive_type,
 						  item_name = person.incentive_label,
@@ -241,8 +241,7 @@ public class LoginBonusCtrl : MonoBehaviour
 		GameObject aImgGetIcon = null;
 		MLoginBonusVEntity aLRequest = iLoginBonusDataCtrl.Where(x => x.login_bonus_id == iLoginBonusType ).FirstOrDefault();
 
-		// Same as the normal panel, except that rows are kept by the requested bonus id instead of
-		// 1.
+		// Same as the normal panel, except that the event slots are filled.
 		var QResult = from person in iUserLoginBonusDataCtrl.OrderBy( person => person.login_bonus_sort)
 					  where person.login_bonus_id == aLRequest.login_bonus_id
 					  select new {
