@@ -282,7 +282,7 @@ public class PresentDataCtrl : DataCtrl
     {
         TUserPresentBoxVEntity.load();
         // Counts every stored gift, claimed or not.
-        return TUserPresentBoxVEntity.s_DataList.Count;
+        return TUserPresentBoxVEntity.s_DataList == null ? 0 : TUserPresentBoxVEntity.s_DataList.Count;
     }
 
 
