@@ -192,7 +192,7 @@ public class REISDetailCtrl : MonoBehaviour
         // the loop.
         List<MIngredientsAreaVEntity> REISData = _userRecipeDataCtrl.CookList();
 
-        string REISImg = "IGD001";
+        string REISImg = REISData[0].ingredient_cd;
         // The first button is made for row 0 before the loop; yielding the new object pauses the
         // coroutine until the next frame.
         GameObject newButton = (GameObject)Instantiate(iObject);
