@@ -78,6 +78,7 @@ public class RecipeDetailCtrl : MonoBehaviour
         {
             setImage(m_REAvatarImg);
             StartCoroutine(setAvatarSprite(iCD));
+            m_RESkillComment.gameObject.SetActive(true);
         }
         m_REName.text = iName;
         m_RECharaComment.text = iDescription;
