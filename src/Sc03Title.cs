@@ -512,11 +512,15 @@ public class Sc03Title : SceneBase
                     {
                         Debug.LogError("Download was timeout.");
                     }
+                    else if (!string.IsNullOrEmpty(www.error))
+                    {
+                        Debug.LogError("Download failed: " + www.error);
+                    }
                     else
                     {
                         // The hash string is stored under the bundle's name only after the
-                        // download completes; that stored value is what the comparison above
-                        // checks.
+                        // download completes without error; that stored value is what the
+                        // comparison above checks.
                         PlayerPrefs.SetString(request.Key, request.Value.ToString());
                     }
                 }
@@ -728,7 +732,6 @@ public class Sc03Title : SceneBase
                 // version, the inquiry ID (or 0) and the device model into the query string.
                 // Uri.AbsoluteUri percent-escapes characters such as spaces before the page is
                 // opened.
-                m_UserId = 0;
 
                 if (new UserDataCtrl().getUser() == null)
                 {
