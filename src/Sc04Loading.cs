@@ -146,11 +146,11 @@ public class Sc04Loading : SceneBase
 			//すでにダウンロード済みディレクトリ存在
 			if (!PlayerPrefs.HasKey (item) || !PlayerPrefs.GetString (item).Equals (newHash.ToString())) {
 				//言語アセットバンドルの場合自分の言語のみDL。日本語でもダメ
-				if (item.Split ('/') [0].Equals ("Languages")) {
+				if (item.Split ('/') [0].Equals ("Languages", StringComparison.OrdinalIgnoreCase)) {
 					// A bundle under Languages/ is kept only when its second path segment equals
-					// the system language name, e.g. Languages/English/... is fetched only when
-					// systemLanguage is English.
-					if (!item.Split ('/') [1].Equals (AppCtrl.systemLanguage.ToString ())) {
+					// the system language name, case aside, e.g. languages/english/... is fetched
+					// only when systemLanguage is English.
+					if (!item.Split ('/') [1].Equals (AppCtrl.systemLanguage.ToString (), StringComparison.OrdinalIgnoreCase)) {
 						continue;
 					}
 				}
@@ -201,6 +201,8 @@ public class Sc04Loading : SceneBase
 				// run.
 				if ( !www.isDone ) {
 					Debug.LogError("Download was timeout.");
+				} else if ( !string.IsNullOrEmpty( www.error ) ) {
+					Debug.LogError(www.error);
 				} else {
 					//ダウンロード完了したら、PlayerPrefsにバージョン情報を保存する。
 					PlayerPrefs.SetString(request.Key, request.Value.ToString());
