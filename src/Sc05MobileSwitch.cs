@@ -197,8 +197,7 @@ public class Sc05MobileSwitch : SceneBase
 	/// </summary>
 	private void switchingNotyetPattern ()
 	{
-		// Called in the cancel chain, so the pre-issue buttons appear as soon as cancel is
-		// confirmed, before the API replies.
+		// Shows the pre-issue buttons and description.
 		_boxButtonObjects [0].gameObject.SetActive (true);
 		_boxButtonObjects [1].gameObject.SetActive (false);
 
@@ -237,11 +236,10 @@ public class Sc05MobileSwitch : SceneBase
 			//ID削除API
 			case 1:	//ID削除API
 				if (iReturnCD == 0) {
-					// The same box state the cancel confirm chain already set through
-					// switchingNotyetPattern.
-					_boxButtonObjects [0].gameObject.SetActive (true);
-					_boxButtonObjects [1].gameObject.SetActive (false);
+					// The cancel succeeded, so the pre-issue state is shown now.
+					switchingNotyetPattern ();
 				} else if (iReturnCD == 1) {	//IDてすでに削除値が入っている。
+					switchingNotyetPattern ();
 					createIdInputErrorPopup (5);     //キャンセル失敗しました
 				} else {	//そのほかのエラー：API関連？
 					createIdInputErrorPopup (9);
@@ -362,10 +360,9 @@ public class Sc05MobileSwitch : SceneBase
 
 				m_ResultSubTitlePopup.setButtonType (CommonDGPopupCtrl.ButtonType.Double);
 
-				// Type 1 starts the cancel API, switches the buttons back at once and closes the
-				// popup, in that order.
+				// Type 1 starts the cancel API and closes the popup; the buttons switch back when
+				// the API answers that the ID is gone (0 or 1).
 				m_popUpActionDelegate = deleteIdIssuance;
-				m_popUpActionDelegate += switchingNotyetPattern;
 				m_popUpActionDelegate += m_ResultSubTitlePopup.close;
 
 				logName = "MOBILE_SWITCH_SUSPEND_DIALOG";
@@ -526,8 +523,9 @@ public class Sc05MobileSwitch : SceneBase
 	private void createIdInputErrorPopup (int iErrorType)
 	{
 		string strSubtitleJWL = "引き継ぎエラー";
+		string strMessage = "引き継ぎIDに誤りがあります。\nIDをご確認の上、再度入力してください。\n\n※注意事項※\n1.引き継ぎIDの有効期限は、発行から1週間です。\n2.有償、無償にかかわらず、\nぐでたまゴールドを所持している場合、\n異なるOSへの引き継ぎを行うことが出来ません。";
 		
-		// Only the title varies by error type; the message is the same for every error.
+		// The title and message vary by error type; types 1 and 2 ask for the entered ID to be checked.
 		switch (iErrorType) {
 			case 1:
 			case 2:
@@ -535,6 +533,7 @@ public class Sc05MobileSwitch : SceneBase
 				break;
 				
 			default:
+				strMessage = "処理に失敗しました。\n時間をおいて再度お試しください。";
 				break;
 		}
 		
@@ -551,7 +550,7 @@ public class Sc05MobileSwitch : SceneBase
 		m_ResultInputErrorPopup.setMessage(new Vector2(0, 30), new Vector2(-100, -360));
 		m_ResultInputErrorPopup.setCansel(false);
 		m_ResultInputErrorPopup.setTitle(strSubtitleJWL);
-		m_ResultInputErrorPopup.setMessage("引き継ぎIDに誤りがあります。\nIDをご確認の上、再度入力してください。\n\n※注意事項※\n1.引き継ぎIDの有効期限は、発行から1週間です。\n2.有償、無償にかかわらず、\nぐでたまゴールドを所持している場合、\n異なるOSへの引き継ぎを行うことが出来ません。");
+		m_ResultInputErrorPopup.setMessage(strMessage);
 		m_ResultInputErrorPopup.setPrefabType(CommonDGPopupCtrl.PrefabType.Little);
 
 		m_ResultInputErrorPopup.setButtonType (CommonDGPopupCtrl.ButtonType.Single);
