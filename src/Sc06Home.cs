@@ -430,7 +430,7 @@ public class Sc06Home : SceneBase
         DateTime openStartTime = DateTime.Parse(iOpenStartAt);
         DateTime time = DateTime.Now;
         TimeSpan timerSpan = time - openStartTime;
-        nowTimer = timerSpan.Hours * 60 + timerSpan.Minutes;
+        nowTimer = timerSpan.Days * 24 * 60 + timerSpan.Hours * 60 + timerSpan.Minutes;
         int lockTime = iLockTime - nowTimer;
         lockTime = (lockTime * 60) - Convert.ToInt32(timerSpan.Seconds);
         if (lockTime <= 0)
