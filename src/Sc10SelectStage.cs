@@ -138,7 +138,7 @@ public class Sc10SelectStage : SceneBase {
 				});
 			}
 
-			if(m_EICount == 0) onClickBtnToEventDetail(m_EIList[0].area_infomation_url);
+			if(m_EICount == 0 && m_EIList != null && m_EIList.Count > 0) onClickBtnToEventDetail(m_EIList[0].area_infomation_url);
 		}
 
 		// エリア解放演出を行わない場合は、現在のエリアをそのまま表示する
@@ -1057,8 +1057,7 @@ public class Sc10SelectStage : SceneBase {
 			var cor = userDataCtrl.updateUserAvatarAsync (iAvatarCd);
 			yield return cor;
 			if(cor.Current.ToString () == "-1") Debug.LogError(string.Format("Couldn't change avatar to '{0:G}'.",iAvatarCd));
-
-			yield return reloadAvatarImageAsync(iAvatarCd);
+			else yield return reloadAvatarImageAsync(iAvatarCd);
 
 			SceneCtrl.GetInstance().stopLoading();
 		}
