@@ -267,7 +267,7 @@ public class Sc12StageResult : SceneBase {
 			createDummyResult();
 		}
 
-		var tStage = StageInfo._stageResultData._stage;
+		var tStage = (StageInfo._stageResultData != null) ? StageInfo._stageResultData._stage : null;
 		if (tStage != null) {
 			m_StageName.text = tStage.stage_name;
 		}
