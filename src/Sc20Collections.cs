@@ -87,6 +87,7 @@ public class Sc20Collections : SceneBase
     /// </summary>
     private CommonDGPopupCtrl m_ColDetailPopup = null;
     private ColDetailCtrl m_ColDetailCtrl = null;
+    private Coroutine m_RecipeBtnCoroutine = null;
     #endregion
 
     #region UserAvaterCtrl
@@ -371,6 +372,11 @@ public class Sc20Collections : SceneBase
     {
         // The previous popup is destroyed before a new one is built, so only one detail popup
         // exists at a time.
+        if (m_RecipeBtnCoroutine != null)
+        {
+            StopCoroutine(m_RecipeBtnCoroutine);
+            m_RecipeBtnCoroutine = null;
+        }
         if (m_ColDetailPopup != null)
         {
             Destroy(m_ColDetailPopup.gameObject);
@@ -416,7 +422,7 @@ public class Sc20Collections : SceneBase
         {
             // Runs in parallel with the opening, so the recipe buttons appear once their list has
             // loaded, after the popup is already visible.
-            StartCoroutine(setRecipeBtn(iNo, m_ColDetailCtrl));
+            m_RecipeBtnCoroutine = StartCoroutine(setRecipeBtn(iNo, m_ColDetailCtrl));
             m_ColDetailCtrl.setRecipiType(ColDetailCtrl.RecipiType.Possession);
             m_ColDetailCtrl.SetPossession(iNo, iImage);
         }
@@ -458,7 +464,7 @@ public class Sc20Collections : SceneBase
         yield return m_RecipeBtnList;
 
         // レシピからボタンの枚数分prefab作成
-        StartCoroutine(iColDetailCtrl.createButton(m_RecipeBtnList, m_ResBtnRecipe));
+        m_RecipeBtnCoroutine = StartCoroutine(iColDetailCtrl.createButton(m_RecipeBtnList, m_ResBtnRecipe));
         yield return null;
     }
 
