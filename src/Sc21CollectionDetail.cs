@@ -584,6 +584,7 @@ public class Sc21CollectionDetail : SceneBase {
     if (this.m_avatarTapCtrl.getAvatarCount() > 0)
     {
       AppCtrl.GetInstance().StartCoroutine(this.setAvatarTapData());
+      this.m_avatarTapCtrl.clearAvatarCount();
     }
   }
 
