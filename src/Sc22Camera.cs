@@ -504,7 +504,7 @@ public class Sc22Camera : SceneBase
         var tex = (Texture2D)m_PhotoPreview.texture;
         m_SharePhotoViewPopup = Instantiate(m_ResPopup).GetComponent<SharePhotoViewPopup>();
         m_SharePhotoViewPopup.name = "SharePhotoViewPopup";
-        m_SharePhotoViewPopup.SetPhotoData(Retry, tex.EncodeToPNG(), m_UAData.avatar_name);
+        m_SharePhotoViewPopup.SetPhotoData(Retry, tex.EncodeToPNG(), m_UAData != null ? m_UAData.avatar_name : string.Empty);
         m_popupCtrl.setParent(m_SharePhotoViewPopup.transform);
         m_SharePhotoViewPopup.open();
     }
@@ -514,6 +514,10 @@ public class Sc22Camera : SceneBase
     {
         m_SwitchButton.interactable = false;
         var devices = WebCamTexture.devices;
+        if (devices.Length == 0)
+        {
+            yield break;
+        }
         string deviceName = string.Empty;
         if (m_CameraType == CameraType.Out)
         {
@@ -529,6 +533,7 @@ public class Sc22Camera : SceneBase
             m_WebCamTexture.Stop();
             m_CameraView.color = Color.black;
             yield return new WaitForEndOfFrame();
+            Destroy(m_WebCamTexture);
         }
         invertBackGround();
         m_WebCamTexture = new WebCamTexture(deviceName, (int)m_CameraSize.x, (int)m_CameraSize.y);
@@ -574,6 +579,10 @@ public class Sc22Camera : SceneBase
         }
         flipTex.Apply();
 
+        if (m_PhotoPreview.texture != null)
+        {
+            Destroy(m_PhotoPreview.texture);
+        }
         m_PhotoPreview.texture = flipTex;
         m_PhotoPreview.gameObject.SetActive(true);
         
