@@ -290,7 +290,7 @@ public class Sc30Cocking : SceneBase
         this._cockingType = iCockingType;
         RecipeData.Instance.cockingType = this._cockingType.ToString();
 
-        RecipeData.Instance.lackType = string.Format("{0}", (int)this._lackType);
+        RecipeData.Instance.lackType = string.Format("{0}", (int)iLackType);
 
         RecipeData.Instance.recipeCD = iRecipeCD;
     }
