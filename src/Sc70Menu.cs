@@ -268,11 +268,10 @@ public class Sc70Menu : SceneBase
 		m_ContactUpPopup.setOKButtonText("お問い合わせ", false);
 		m_ContactUpPopup.setOnOKEvent(delegate ()
 			{
-				m_UserId = 0;
 				// Without a user, the form link gets zeros for u and i. For example,
 				// <url>?u=0&o=<os>&v=<version>&i=0&d=<model>. With a user, those two slots carry
-				// user_name and inquiry_id. Values are joined as-is, and Uri.AbsoluteUri produces
-				// the escaped form.
+				// user_name and inquiry_id. The user name is escaped before it is joined, and
+				// Uri.AbsoluteUri produces the escaped form.
 				if( new UserDataCtrl().getUser() == null )
 				{
 					Uri aUri = new Uri(iUrl + "?u=0" + "&o=" + SystemInfo.operatingSystem + "&v=" + Application.version + "&i=0" + "&d=" + SystemInfo.deviceModel);
@@ -280,7 +279,7 @@ public class Sc70Menu : SceneBase
 				}
 				else
 				{
-					Uri aUri = new Uri(iUrl + "?u=" + new UserDataCtrl().getUser().user_name + "&o=" + SystemInfo.operatingSystem + "&v=" + Application.version + "&i=" + new UserDataCtrl().getUser().inquiry_id + "&d=" + SystemInfo.deviceModel);
+					Uri aUri = new Uri(iUrl + "?u=" + Uri.EscapeDataString(new UserDataCtrl().getUser().user_name ?? string.Empty) + "&o=" + SystemInfo.operatingSystem + "&v=" + Application.version + "&i=" + new UserDataCtrl().getUser().inquiry_id + "&d=" + SystemInfo.deviceModel);
 					Application.OpenURL( aUri.AbsoluteUri );
 				}
 			});
@@ -394,6 +393,10 @@ public class Sc70Menu : SceneBase
 		if (m_WebViewPopup != null)
 		{
 			GameObject.Destroy(m_WebViewPopup.gameObject);
+		}
+		if (m_ContactUpPopup != null)
+		{
+			GameObject.Destroy(m_ContactUpPopup.gameObject);
 		}
 	}
 }
