@@ -185,6 +185,7 @@ public class Sc71UserInfo : SceneBase
             WWW www = new WWW(path);
             yield return www;
             txtReader = new StringReader(www.text);
+            www.Dispose();
             // Lines are joined without separators, so lines "a" and "b" become "ab" after the
             // version.
             while ((txtBuffer = txtReader.ReadLine()) != null)
@@ -631,10 +632,10 @@ public class Sc71UserInfo : SceneBase
             string checkValue = m_UserInfoChangeDetailCtrl.getInputText().TrimEnd();
 
             //内容が変わっていない場合は変更なしのポップアップを表示し、処理を終了する
-            if (checkValue == m_SaveName || checkValue == m_SaveComment)
+            if (checkValue == (m_InfoChangeType == 1 ? m_SaveName : m_SaveComment))
             {
-                // The trimmed input is compared with both the cached name and the cached comment,
-                // so a match with either one opens the no-change popup instead of saving.
+                // The trimmed input is compared with the cached name for type 1 or the cached
+                // comment otherwise, so a match opens the no-change popup instead of saving.
                 createInfoNoChangeResultPopup();
             }
             else
