@@ -648,6 +648,7 @@ public class Sc75Friends : SceneBase
 
 		//	SEARCH
 		if (iTabType != (int)GetApiType.SEARCH) {
+			enabledButton (false);
 			StartCoroutine (readData (iTabType , string.Empty));
 		//	SEARCH
 		} else {
