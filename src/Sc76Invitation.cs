@@ -136,6 +136,8 @@ public class Sc76Invitation : SceneBase
 	//	Mail
 	public void onMail()
 	{
+		m_SocialType = (int)SocialType.Mail;
+
 		MInvitationVEntity lMailTemplate = m_InvitationDataList.Where(arg => arg.invitation_type == SocialType.Mail.ToString()).FirstOrDefault();
 		string lTitle = lMailTemplate.invitation_title;
 		string lMail = lMailTemplate.invitation_message;
