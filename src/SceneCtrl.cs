@@ -698,7 +698,7 @@ public class SceneCtrl : BR.SingletonMonoBehaviour<SceneCtrl>
             }
 
             // クリア結果を送信
-            if (data._stageId > 0)
+            if (data != null && data._stageId > 0)
             {
                 // Sends the stage id with fixed values and the boost counts, and yields until the
                 // send finishes, before the record is deleted.
