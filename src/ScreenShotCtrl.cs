@@ -57,6 +57,7 @@ public class ScreenShotCtrl : MonoBehaviour
     private string m_SavePath;
     private bool m_IsCapture;
     private Thread m_SaveThread;
+    private Texture2D m_PreviewTexture;
 
     private void Start()
     {
@@ -80,6 +81,7 @@ public class ScreenShotCtrl : MonoBehaviour
             if (texture.LoadImage(tmpBytes))
             {
                 _preview.texture = texture;
+                m_PreviewTexture = texture;
             }
             else
             {
@@ -143,6 +145,11 @@ public class ScreenShotCtrl : MonoBehaviour
             }
             m_SaveThread = null;
 
+            if (m_PreviewTexture != null)
+            {
+                Destroy(m_PreviewTexture);
+            }
+            m_PreviewTexture = tex;
             _preview.texture = tex;
 
             foreach (var button in buttons)
