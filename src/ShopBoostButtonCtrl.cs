@@ -115,6 +115,10 @@ public class ShopBoostButtonCtrl : MonoBehaviour
             );
         yield return request;
         Texture2D iTexture = request.GetAsset<Texture2D>();
+        if (iTexture == null)
+        {
+            yield break;
+        }
 
         // Wraps the whole texture in a sprite with a centered pivot, then fits the image to its
         // current size.
