@@ -93,6 +93,10 @@ public class ShopBuyPopupCtrl : PopupBase
 		AssetBundleLoadAssetOperation request = AssetBundleManager.LoadAssetAsync<Texture>(Path.Combine(ResourcePath.commonTexture._boostsRoot,iSpriteName));
 		yield return request;
 		Texture2D tTexture = request.GetAsset<Texture2D>();
+		if (tTexture == null)
+		{
+			yield break;
+		}
 
 		// Wraps the whole texture in a sprite with a centred pivot.
 		_itemImage.sprite = Sprite.Create(tTexture,new Rect(0,0,tTexture.width, tTexture.height),Vector2.one * 0.5f);
