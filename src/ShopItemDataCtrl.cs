@@ -74,6 +74,7 @@ public class ShopItemDataCtrl : DataCtrl
         if (isReturnedError(aData))
         {
             Debug.LogError("User data not returned.");
+            yield break;
         }
 
         var json = (Dictionary<string, object>)Json.Deserialize(aData);
@@ -95,8 +96,11 @@ public class ShopItemDataCtrl : DataCtrl
         }
         MShopBoostItemVEntity.s_DataList = boostEntities;
         MShopBoostItemVEntity.save();
-        MShopRoomItemVEntity.s_DataList = roomEntities;
-        MShopRoomItemVEntity.save();
+        if (iIsShop)
+        {
+            MShopRoomItemVEntity.s_DataList = roomEntities;
+            MShopRoomItemVEntity.save();
+        }
     }
 
     public List<MShopBoostItemVEntity> getBoostItemList()
