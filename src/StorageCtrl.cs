@@ -15,11 +15,13 @@ public class StorageCtrl : MonoBehaviour {
             // StatFs is a Java class reached through JNI, so this getter works only in an Android
             // player. Free bytes are available blocks times block size, truncated to whole
             // megabytes: e.g. 2,000,000 × 4096 = 8,192,000,000 bytes gives 7812 MB.
-            AndroidJavaObject stat = new AndroidJavaObject("android.os.StatFs", Application.temporaryCachePath);
-            long availableBlocks = stat.Call<long>("getAvailableBlocksLong");
-            long blockSize = stat.Call<long>("getBlockSizeLong");
-            long availableBytes = availableBlocks * blockSize;
-            return (int)(availableBytes / MEGA_BYTES);
+            using (AndroidJavaObject stat = new AndroidJavaObject("android.os.StatFs", Application.temporaryCachePath))
+            {
+                long availableBlocks = stat.Call<long>("getAvailableBlocksLong");
+                long blockSize = stat.Call<long>("getBlockSizeLong");
+                long availableBytes = availableBlocks * blockSize;
+                return (int)(availableBytes / MEGA_BYTES);
+            }
         }
     }
 
