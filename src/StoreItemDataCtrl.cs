@@ -77,6 +77,7 @@ public class StoreItemDataCtrl : DataCtrl
         {
             // Log Output
             Debug.LogError("User data not returned.");
+            yield break;
         }
 
         Dictionary<string, object> aJson = (Dictionary<string, object>)MiniJSON.Json.Deserialize(aData);
