@@ -44,7 +44,11 @@ public class TimeCtrl : MonoBehaviour {
         {
             if (sInstance == null)
             {
-                sInstance = new TimeCtrl();
+                sInstance = FindObjectOfType<TimeCtrl>();
+                if (sInstance == null)
+                {
+                    sInstance = new GameObject("TimeCtrl").AddComponent<TimeCtrl>();
+                }
             }
             
             return sInstance;
@@ -183,7 +187,7 @@ public class TimeCtrl : MonoBehaviour {
                 }
                 if (aOldTime != (int)m_PushTCSecond)
                 {
-                    aOldTime = System.Convert.ToInt32(m_PushTCSecond);
+                    aOldTime = (int)m_PushTCSecond;
                     aTime--;
                     m_PushTCRemainingTime = aTime;
                 }
@@ -239,7 +243,7 @@ public class TimeCtrl : MonoBehaviour {
                 }
                 if (aOldTime != (int)m_PushAPSecond)
                 {
-                    aOldTime = System.Convert.ToInt32(m_PushAPSecond);
+                    aOldTime = (int)m_PushAPSecond;
                     aTime--;
                     m_PushAPRemainingTime = aTime;
                 }
@@ -275,7 +279,7 @@ public class TimeCtrl : MonoBehaviour {
                 }
                 if (aOldTime != (int)m_ApSecond)
                 {
-                    aOldTime = System.Convert.ToInt32(m_ApSecond);
+                    aOldTime = (int)m_ApSecond;
                     aTime--;
                     // Both minute branches format alike: 125 seconds shows "2:05" and 610 shows
                     // "10:10".
