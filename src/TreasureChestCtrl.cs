@@ -92,8 +92,8 @@ public class TreasureChestCtrl : TimeCtrl
 	/// </summary>
 	Button m_SaveButton;
 	/// <summary>
-	/// Handle of the first countdown coroutine started by setTimer. It is stopped before a rebuild
-	/// and before paying to skip.
+	/// Handle of the latest countdown coroutine, started by setTimer or by a tick. It is stopped
+	/// before a rebuild and before paying to skip.
 	/// </summary>
 	Coroutine m_CountTimeCoroutine;
 
@@ -724,7 +724,7 @@ public class TreasureChestCtrl : TimeCtrl
 			m_TimeSavingDetailCtrl._textNecessaryGold.text = Mathf.CeilToInt((m_TotalTime / m_UnlockTime + 1) * m_UnlockUseMoney).ToString();
 
 		// Each tick schedules the next one with the full 60.
-		StartCoroutine(timeCount(ONEHOUR, changeTimeGoldPoint));
+		m_CountTimeCoroutine = StartCoroutine(timeCount(ONEHOUR, changeTimeGoldPoint));
 	}
 
 	/// <summary>
@@ -800,11 +800,18 @@ public class TreasureChestCtrl : TimeCtrl
 
 	void finishSaveTreasureChestAPICallBack(int iApiType, int iReturnCd)
 	{
-		// A non-zero return code is only logged; the refetch and the follow-up popups still run.
+		// A non-zero return code is logged; after an open the row is refetched with no rewards
+		// popup, while after a paid skip the refetch and the follow-up still run.
 		if(iReturnCd != 0)
 		{
 			Debug.LogError("API:Error:ReturnCd not 0");
-
+			if (iApiType == 2)
+			{
+				if (TreasureAnimationBox != null)
+					Destroy(TreasureAnimationBox);
+				StartCoroutine(loadTreasureChestData());
+				return;
+			}
 		}
 		StartCoroutine(loadTreasureChestData());
 		LoaclPushCtrl.Instance.checkTreasure(new UserDataCtrl().getUser());
