@@ -94,6 +94,7 @@ public class TreasureChestDataCtrl : DataCtrl
         {
             // Log Output
             Debug.LogError("User data not returned.");
+            yield break;
         }
 
         Dictionary<string, object> aJson = (Dictionary<string, object>)MiniJSON.Json.Deserialize(aData);
