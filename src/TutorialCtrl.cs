@@ -218,6 +218,7 @@ public class TutorialCtrl : MonoBehaviour {
     /// <param name="iTutorial">再生するチュートリアルのデータ</param>
     private IEnumerator playTutorialAsync(MTutorialVEntity iTutorial) {
         bool allowOK = false;
+        bool useOKButton = iTutorial.paging_type.Equals("1");
 
         m_TutorialPopup.gameObject.SetActive(false);
 
@@ -274,6 +275,7 @@ public class TutorialCtrl : MonoBehaviour {
                 }
             } else {
                 m_ArrowRect.gameObject.SetActive(false);
+                useOKButton = true;
             }
         } 
         // 矢印ない
@@ -292,7 +294,7 @@ public class TutorialCtrl : MonoBehaviour {
         }
 
         // メインも詳細も同じボタンにする
-        if (iTutorial.paging_type.Equals("1")) {
+        if (useOKButton) {
             m_TutorialPopup.setButtonType(CommonDGPopupCtrl.ButtonType.Single);
             m_TutorialPopup.setOnOKEvent(() => {
                 allowOK = true;
@@ -412,12 +414,14 @@ public class TutorialCtrl : MonoBehaviour {
             // もし存在したら IPointerDown を複製オブジェクトに付与
             var tempEntry = targetTrigger.triggers.Where(arg => { return arg.eventID == EventTriggerType.PointerDown; }).FirstOrDefault();
             if(tempEntry != null) {
+                cloneTrigger.triggers.RemoveAll(arg => arg.eventID == EventTriggerType.PointerDown);
                 cloneTrigger.triggers.Add(tempEntry);
             }
 
             // もし存在したら IPointerUp を複製オブジェクトに付与
             tempEntry = targetTrigger.triggers.Where(arg => { return arg.eventID == EventTriggerType.PointerUp; }).FirstOrDefault();
             if(tempEntry != null) {
+                cloneTrigger.triggers.RemoveAll(arg => arg.eventID == EventTriggerType.PointerUp);
                 cloneTrigger.triggers.Add(tempEntry);
             }
         }
@@ -425,7 +429,8 @@ public class TutorialCtrl : MonoBehaviour {
         // ボタンクリック時の動作を付与する
         var targetButton = targetElement.GetComponent<Button>();
         if(targetButton != null) {
-            cloneButton.onClick = targetButton.onClick;
+            cloneButton.onClick = new Button.ButtonClickedEvent();
+            cloneButton.onClick.AddListener(targetButton.onClick.Invoke);
         }
 
         // クリック時のポップアップの動作を述べる
