@@ -45,7 +45,8 @@ public class TutorialDataCtrl : DataCtrl
         Dictionary<string, object> data = (Dictionary<string, object>)MiniJSON.Json.Deserialize(iterator.Current.ToString());
 
         // EntityListに格納
-        TUserVEntity user = deserializeToEntity<TUserVEntity>(data[TUserVEntity.s_SaveKey]);
+        object userData;
+        TUserVEntity user = data.TryGetValue(TUserVEntity.s_SaveKey, out userData) ? deserializeToEntity<TUserVEntity>(userData) : null;
 
         // TUserEntity
         if (user == null)
