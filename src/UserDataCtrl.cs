@@ -88,6 +88,11 @@ public class UserDataCtrl : DataCtrl
         {
             IEnumerator aTimeIterator = getServerTimeAsync(getUser().user_id, 0, "Japanese", setApRemainingTime);
             yield return aTimeIterator;
+            if (aTimeIterator.Current is int)
+            {
+                if (iOnReturnedError != null) iOnReturnedError();
+                yield break;
+            }
 
             aOpenWith.Add("recovery_ap_remaining_time", aTimeIterator.Current.ToString());
         }
@@ -177,7 +182,7 @@ public class UserDataCtrl : DataCtrl
             LoaclPushCtrl.Instance.setCountPushAP(aUser);
         }
         //エラーの場合セーブデータを元に戻す
-        else
+        else if (!string.IsNullOrEmpty(aSaveTime))
         {
             SingletonMonoBehaviour<SaveData>.GetInstance().set(TimeCtrl.Instance._prefix, TimeCtrl.Instance._keyAPTIME, m_SaveBeforeTime);
         }
@@ -246,6 +251,11 @@ public class UserDataCtrl : DataCtrl
 			new Dictionary<string, object>() { { "user_id", iUserId } }
 		);
 		yield return aIterator;
+		if (isReturnedError(aIterator.Current.ToString()))
+		{
+			yield return null;
+			yield break;
+		}
 
 		Dictionary<string, object> aReturnedData = (Dictionary<string, object>)Json.Deserialize(aIterator.Current.ToString());
 		TUserVEntity aUser = deserializeToEntity<TUserVEntity>(aReturnedData[TUserVEntity.s_SaveKey]);
