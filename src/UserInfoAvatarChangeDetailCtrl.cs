@@ -117,7 +117,10 @@ public class UserInfoAvatarChangeDetailCtrl : MonoBehaviour
 		if (m_SaveCheckName != iAvatarCd) 
 		{
 			iCheckObject.SetActive (true);
-			m_SaveCheckObject.SetActive (false);
+			if (m_SaveCheckObject != null)
+			{
+				m_SaveCheckObject.SetActive (false);
+			}
 			m_SaveCheckObject = null;
 			m_SaveCheckObject = iCheckObject;
 			m_SaveCheckName = iAvatarCd;
