@@ -234,6 +234,7 @@ public class UserMissionDataCtrl : DataCtrl
         else
         {
             Debug.LogWarning("Not MissionData");
+            iCallBack(false);
         }
     }
 
