@@ -393,7 +393,7 @@ public class UserRecipeCtrl : MonoBehaviour
             m_URButtonList.Add(newButton);
         }
 
-        m_ResURButton.SetActive(false);
+        newButton.SetActive(false);
 
 
         return newButton;
