@@ -223,7 +223,7 @@ public class UserRecipeDataCtrl : DataCtrl
     /// </summary>
     public List<TUserRecipeVEntity> getRecipeAreaList()
     {
-        var list = getRecipeList().OrderBy(arg => arg.area_id).OrderBy(arg => arg.recipe_cd).ToList();
+        var list = getRecipeList().OrderBy(arg => arg.area_id).ThenBy(arg => arg.recipe_cd).ToList();
         return list;
     }
 
