@@ -36,7 +36,12 @@ public class WebViewCtrl : MonoBehaviour
 	public void openWebView(Transform iParentObject,string iUrl,Button iButtonOk)
 	{
 		m_webViewObject = (new GameObject ("WebViewObject")).AddComponent<WebViewObject> ();
-		m_webViewObject.Init (null, false, "Mozilla/5.0 (iPhone; CPU iPhone OS 7_1_2 like Mac OS X) AppleWebKit/537.51.2 (KHTML, like Gecko) Version/7.0 Mobile/11D257 Safari/9537.53", null, null, false);
+		// Once a page has loaded, the script sends clicked to Unity on every click.
+		m_webViewObject.Init (null, false, "Mozilla/5.0 (iPhone; CPU iPhone OS 7_1_2 like Mac OS X) AppleWebKit/537.51.2 (KHTML, like Gecko) Version/7.0 Mobile/11D257 Safari/9537.53", null, (msg) => {
+			m_webViewObject.EvaluateJS ("window.addEventListener('click', function() {"
+			+ "   Unity.call('clicked');"
+			+ "}, false);");
+		}, false);
 		m_webViewObject.tag = "WebView";
 		m_webViewObject.transform.SetParent (iParentObject);
 		Camera camera = FindCamera();
@@ -72,13 +77,6 @@ public class WebViewCtrl : MonoBehaviour
 		m_webViewObject.SetMargins (left, top, right, bottom);
 		m_webViewObject.SetVisibility (true);
 		m_webViewObject.transform.position = position;
-		// The script waits for the page's load event and then sends clicked to Unity on every
-		// click.
-		m_webViewObject.EvaluateJS ("window.addEventListener('load', function() {"
-		+ "   window.addEventListener('click', function() {"
-		+ "       Unity.call('clicked');"
-		+ "   }, false);"
-		+ "}, false);");
 		iButtonOk.enabled = true;
 	}
 
