@@ -85,6 +85,7 @@ public class WebViewDataCtrl : DataCtrl {
 		//ユーザーデータ取得失敗時の処理.
 		if (isReturnedError (aData)) {
 			Debug.LogError("User data not returned.");
+			yield break;
 		}
 
 		Dictionary<string, object> aJson = (Dictionary<string, object>)BR.MiniJSON.Json.Deserialize (aData);
