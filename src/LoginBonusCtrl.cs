@@ -345,6 +345,10 @@ public class LoginBonusCtrl : MonoBehaviour
 		yield return request;
 		// The sprite covers the whole texture, with its pivot at the centre (0.5, 0.5).
 		Texture2D iTexture = request.GetAsset<Texture2D>();
+		if (iTexture == null)
+		{
+			yield break;
+		}
 
 		//テクスチャをスプライトに設定する。
 		iSprite.sprite = Sprite.Create( iTexture ,new Rect(0, 0, iTexture.width, iTexture.height ),Vector2.one * 0.5f );

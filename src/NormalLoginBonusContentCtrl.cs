@@ -117,6 +117,9 @@ public class NormalLoginBonusContentCtrl : MonoBehaviour
 		// The sprite spans the whole texture with a centred pivot, and the Image is then fitted to
 		// its current size.
 		Texture2D aTexture = req.GetAsset<Texture2D>();
+		if ( aTexture == null ) {
+			yield break;
+		}
 
 		//テクスチャをスプライト化する.
 		_imgLoginBonusIcon.sprite = Sprite.Create( aTexture ,new Rect( 0 ,0 , aTexture.width ,aTexture.height ) ,Vector2.one *0.5f );

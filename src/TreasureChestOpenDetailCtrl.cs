@@ -83,6 +83,9 @@ public class TreasureChestOpenDetailCtrl : MonoBehaviour {
         yield return request;
 
         var iTexture = request.GetAsset<Texture2D>();
+        if ( iTexture == null ) {
+            yield break;
+        }
         _imageTreasureChestIcon[iCounter].sprite = Sprite.Create( iTexture, new Rect( 0, 0, iTexture.width, iTexture.height ), Vector2.one * 0.5f );
 
         // 表示しているSetting IconのSpriteのサイズに画像を合わせる
