@@ -29,7 +29,11 @@ public class MailerCtrl : MonoBehaviour
         {
             if (sInstance == null)
             {
-                sInstance = new MailerCtrl();
+                sInstance = FindObjectOfType<MailerCtrl>();
+                if (sInstance == null)
+                {
+                    sInstance = new GameObject("MailerCtrl").AddComponent<MailerCtrl>();
+                }
             }
 
             return sInstance;
