@@ -444,11 +444,11 @@ public class Sc03Title : SceneBase
             if (!PlayerPrefs.HasKey(aAssetBundle) || !PlayerPrefs.GetString(aAssetBundle).Equals(hash.ToString()))
             {
                 // Bundles under "Languages/" are kept only when their second path segment equals
-                // AppCtrl.systemLanguage. For example, "Languages/X/ui" is skipped unless the
-                // system language's name is X.
-                if(aAssetBundle.Split('/')[0].Equals("Languages"))
+                // AppCtrl.systemLanguage, case aside. For example, "languages/x/ui" is skipped
+                // unless the system language's name is X.
+                if(aAssetBundle.Split('/')[0].Equals("Languages", System.StringComparison.OrdinalIgnoreCase))
                 {
-                    if(!aAssetBundle.Split('/')[1].Equals(AppCtrl.systemLanguage.ToString()))
+                    if(!aAssetBundle.Split('/')[1].Equals(AppCtrl.systemLanguage.ToString(), System.StringComparison.OrdinalIgnoreCase))
                     {
                         continue;
                     }
