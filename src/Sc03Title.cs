@@ -728,8 +728,8 @@ public class Sc03Title : SceneBase
             () =>
             {
                 AppCtrl.sendAnalyticsLog("SUPPORT_DIALOG", "DONE", string.Empty);
-                // The OK handler puts the user name (or 0 with no saved user), the OS, the app
-                // version, the inquiry ID (or 0) and the device model into the query string.
+                // The OK handler puts the user name (escaped; or 0 with no saved user), the OS, the
+                // app version, the inquiry ID (or 0) and the device model into the query string.
                 // Uri.AbsoluteUri percent-escapes characters such as spaces before the page is
                 // opened.
 
@@ -740,7 +740,7 @@ public class Sc03Title : SceneBase
                 }
                 else
                 {
-                    var openingUrl = new System.Uri(iUrl + "?u=" + new UserDataCtrl().getUser().user_name + "&o=" + SystemInfo.operatingSystem + "&v=" + Application.version + "&i=" + new UserDataCtrl().getUser().inquiry_id + "&d="+ SystemInfo.deviceModel);
+                    var openingUrl = new System.Uri(iUrl + "?u=" + System.Uri.EscapeDataString(new UserDataCtrl().getUser().user_name ?? string.Empty) + "&o=" + SystemInfo.operatingSystem + "&v=" + Application.version + "&i=" + new UserDataCtrl().getUser().inquiry_id + "&d="+ SystemInfo.deviceModel);
                     Application.OpenURL(openingUrl.AbsoluteUri);
                 }
             }
