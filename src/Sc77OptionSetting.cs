@@ -192,6 +192,9 @@ public class Sc77OptionSetting : SceneBase {
                 if (!www.isDone) {
                     Debug.LogError("Download was timeout.");
                 }
+                else if (!string.IsNullOrEmpty(www.error)) {
+                    Debug.LogError(www.error);
+                }
                 else {
                     PlayerPrefs.SetString(request.Key, request.Value.ToString());
                 }
