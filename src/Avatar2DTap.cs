@@ -22,9 +22,15 @@ public class Avatar2DTap : MonoBehaviour
 		StartCoroutine(_avatarVoiceCtrl.setAvatarVoiceTxt());
 	}
 
-	/// <summary>Number of taps since the screen opened.</summary>
+	/// <summary>Number of taps not yet sent.</summary>
 	public int getAvatarCount()
 	{
 		return m_Count;
+	}
+
+	/// <summary>Clears the count once it has been sent.</summary>
+	public void clearAvatarCount()
+	{
+		m_Count = 0;
 	}
 }

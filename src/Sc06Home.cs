@@ -1207,6 +1207,7 @@ public class Sc06Home : SceneBase
         if (_avatar2DTap.getAvatarCount() > 0)
         {
             AppCtrl.Instance.StartCoroutine(setAvatarTapData());
+            _avatar2DTap.clearAvatarCount();
         }
 
         // When returning from the background
