@@ -150,7 +150,7 @@ public class InformationCtrl : MonoBehaviour
         newObj.transform.SetParent(m_Parent.transform, false);
         m_IFButtonPool.Add(newObj);
 
-        m_ResIFButton.SetActive(false);
+        newObj.SetActive(false);
         return newObj;
     }
 

@@ -318,7 +318,7 @@ public class UserAvatarCtrl : MonoBehaviour {
 		// プールしているオブジェクトのリストに足しておく
 		iUAButton.Add(instance);
 		//念の為、非表示orDestroy
-		m_ResUAButton.SetActive( false );
+		instance.SetActive( false );
 		return instance;
 	}
 	

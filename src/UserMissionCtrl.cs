@@ -319,7 +319,7 @@ public class UserMissionCtrl : MonoBehaviour {
 		instance.transform.SetParent (iParentObject, false);
 		iMNButton.Add (instance);
 
-		m_ResMNButton.SetActive (false);
+		instance.SetActive (false);
 
 		return instance;
 	}
