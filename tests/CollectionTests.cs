@@ -65,6 +65,11 @@ public class CollectionTests
 		string detail = Player.show();
 		Assert.DoesNotContain("_btnChef0", detail);
 		Assert.Contains("text _txtgudeG: 6", detail);
+		// Where to get the egg: one button for it, with the stages that drop it.
+		Player.command("tap _btnAreaRIMT");
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<REISButtonCtrl>());
+		Player.command("tap _btnOK");
+		Player.command("tap m_Button Rolled omelette");
 		Player.command("tap _btngudeG");
 		Player.command("tap _btnChef0");
 		Assert.Contains("text m_REName: Omelette", Player.show());

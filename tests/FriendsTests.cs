@@ -87,6 +87,25 @@ public class FriendsTests
 	}
 
 	[Fact]
+	public void AFriendListTheServerFailsToSendLeavesTheListLoadedBefore()
+	{
+		TestHost.freshInstall();
+		TestHost.home("Hanako");
+		toFriends();
+		Player.command("tap _tabButtonObjects1");
+		GameServer.forceReturnCd = 9;
+		try
+		{
+			Player.command("tap _tabButtonObjects0");
+		}
+		finally
+		{
+			GameServer.forceReturnCd = null;
+		}
+		Assert.Contains("m_TextName: Hanako", Player.show());
+	}
+
+	[Fact]
 	public void AFriendsHomeIsVisitedFromTheFriendsScreen()
 	{
 		TestHost.freshInstall();
@@ -108,5 +127,7 @@ public class FriendsTests
 		Assert.StartsWith("Invite a friend\n", SWorker.SocialWorker.lastShared);
 		Player.command("tap onSNS");
 		Assert.Contains("Line通信結果：Result : Success", Player.show());
+		Player.command("tap onMail");
+		Assert.Contains("Mail通信結果：Result : Success", Player.show());
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -117,5 +118,11 @@ public class HomeTests
 			said.Add(System.Text.RegularExpressions.Regex.Match(Player.show(), "_voiceText: (.*)").Groups[1].Value.Trim());
 		}
 		Assert.Equal(2, said.Count);
+		// The app sent to the background sends the six taps once; coming back sends none again.
+		Player.command("tap OnApplicationPause True");
+		Player.command("tap OnApplicationPause False");
+		var state = (Dictionary<string, object>)BR.MiniJSON.Json.Deserialize(System.IO.File.ReadAllText(GameServer.stateFile));
+		var user = (Dictionary<string, object>)((Dictionary<string, object>)state["users"])[new UserDataCtrl().getUser().user_id.ToString()];
+		Assert.Equal(6L, ((Dictionary<string, object>)user["count"])["tap"]);
 	}
 }

@@ -39,6 +39,17 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void TheSupportFormGetsTheUserNameWhole()
+	{
+		TestHost.freshInstall();
+		TestHost.home("Tom&Jerry");
+		Player.command("tap m_BtnToMenu");
+		Player.command("tap onClickBtnToWebView 1");
+		Player.command("tap _btnOK");
+		Assert.Contains("?u=Tom%26Jerry&o=", UnityEngine.Application.openedURL);
+	}
+
+	[Fact]
 	public void AMenuPageOpensItsAddressInTheWebViewOrTheBrowser()
 	{
 		TestHost.freshInstall();

@@ -119,6 +119,31 @@ public class StageTests
 	}
 
 	[Fact]
+	public void AChestOpenedBeforeTheServerCountsItReadyShowsNoRewards()
+	{
+		TestHost.freshInstall();
+		TestHost.home("Hanako");
+		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
+		// The server's clock is behind the device's, which counts the chest's hour as passed.
+		GameServer.clockShift = System.TimeSpan.FromHours(-2);
+		try
+		{
+			Player.command("tap onClickBtnToChest");
+			for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
+			Player.command("tap _buttonTreasure");
+			int coin = new UserDataCtrl().getUser().coin;
+			Player.command("tap _buttonTreasure");
+			Player.command("frames 120");
+			Assert.DoesNotContain("_title: 獲得", Player.show());
+			Assert.Equal(coin, new UserDataCtrl().getUser().coin);
+		}
+		finally
+		{
+			GameServer.clockShift = System.TimeSpan.Zero;
+		}
+	}
+
+	[Fact]
 	public void ABoostUsedInAStageCutOffByClosingTheAppIsReportedOnTheNextStart()
 	{
 		toStages();

@@ -22,6 +22,26 @@ public class TitleTests
 	}
 
 	[Fact]
+	public void ARegistrationTheServerRefusesShowsTheErrorPopupOnTheTitle()
+	{
+		TestHost.freshInstall();
+		Player.command("tap _btnAccept");
+		Player.command("tap onClickBtnToLoading");
+		Player.command("type _textInput Hanako");
+		GameServer.forceReturnCd = 1;
+		try
+		{
+			Player.command("tap _btnOK");
+		}
+		finally
+		{
+			GameServer.forceReturnCd = null;
+		}
+		Assert.Contains("入力内容に使用禁止文字が含まれています。", Player.show());
+		Assert.Null(new UserDataCtrl().getUser());
+	}
+
+	[Fact]
 	public void AnEmptyNameLeavesOKDisabled()
 	{
 		TestHost.freshInstall();
