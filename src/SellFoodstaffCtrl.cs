@@ -26,15 +26,15 @@ public class SellFoodstaffCtrl : MonoBehaviour
 	private int m_IngredientsToCoin;
 
 	/// <summary>Shows the ingredient and starts the count at 1 (0 when none is held).</summary>
-	public void initializeSetting(Button iButtonOK, DeepCopy.BaseCopy.Items iList, int iIngredientsToCoin)
+	public void initializeSetting(Button iButtonOK, DeepCopy.BaseCopy.Items iItem, int iIngredientsToCoin)
 	{
 		m_ButtonOK = iButtonOK;
-		m_HaveNum = iList.item_num;
+		m_HaveNum = iItem.item_num;
 		m_IngredientsToCoin = iIngredientsToCoin;
 
-		_textDescription.text = iList.item_description;
+		_textDescription.text = iItem.item_description;
 		_textHaveNum.text = "所持数：" + m_HaveNum;
-		StartCoroutine(setSprite(iList.item_cd));
+		StartCoroutine(setSprite(iItem.item_cd));
 
 		_buttonPlus.onClick.RemoveAllListeners();
 		_buttonPlus.onClick.AddListener(() => setSellNum(m_SellNum + 1));

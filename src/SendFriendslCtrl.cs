@@ -19,34 +19,34 @@ public class SendFriendslCtrl : MonoBehaviour
 	[SerializeField] private Text _textStarNum;
 	[SerializeField] private Image _imageAvatar;
 
-	/// <summary>Sets the question for iApiType; iTitle is the popup title, empty for another type.</summary>
-	public void setDetails(int iApiType, out string iTitle)
+	/// <summary>Sets the question for iApiType; oTitle is the popup title, empty for another type.</summary>
+	public void setDetails(int iApiType, out string oTitle)
 	{
 		string aDescription;
 		switch (iApiType)
 		{
 			case 0:
-				iTitle = "申請取り下げ";
+				oTitle = "申請取り下げ";
 				aDescription = "フレンド申請を取り下げますか？";
 				break;
 			case 1:
-				iTitle = "フレンド申請";
+				oTitle = "フレンド申請";
 				aDescription = "フレンド申請を行いますか？";
 				break;
 			case 2:
-				iTitle = "フレンド承認";
+				oTitle = "フレンド承認";
 				aDescription = "フレンドを承認しますか？";
 				break;
 			case 3:
-				iTitle = "フレンド拒否";
+				oTitle = "フレンド拒否";
 				aDescription = "フレンド申請を拒否しますか？";
 				break;
 			case 4:
-				iTitle = "フレンド解除";
+				oTitle = "フレンド解除";
 				aDescription = "フレンドを解除しますか？";
 				break;
 			default:
-				iTitle = string.Empty;
+				oTitle = string.Empty;
 				aDescription = string.Empty;
 				break;
 		}
@@ -54,13 +54,13 @@ public class SendFriendslCtrl : MonoBehaviour
 	}
 
 	/// <summary>Shows the player the action is about.</summary>
-	public void initializeSetting(BaseCopy.Friends iList)
+	public void initializeSetting(BaseCopy.Friends iFriend)
 	{
-		_textName.text = iList.friend_user_name;
-		_textComment.text = iList.comment;
-		_textStageNo.text = iList.stage_no;
-		_textStarNum.text = iList.star_total_num.ToString();
-		StartCoroutine(setSprite(iList.avatar_cd));
+		_textName.text = iFriend.friend_user_name;
+		_textComment.text = iFriend.comment;
+		_textStageNo.text = iFriend.stage_no;
+		_textStarNum.text = iFriend.star_total_num.ToString();
+		StartCoroutine(setSprite(iFriend.avatar_cd));
 	}
 
 	private IEnumerator setSprite(string iAvatarCd)
