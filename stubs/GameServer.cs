@@ -196,16 +196,16 @@ public static class GameServer
 	/// <summary>One request: its arguments and the sender's stored record (null when unknown).</summary>
 	class Req
 	{
-		public readonly Row a;
+		public readonly Row args;
 		public readonly Row rec;
 		public Req(Row iArgs)
 		{
-			a = iArgs;
-			int.TryParse(S(a, "user_id"), out int id);
+			args = iArgs;
+			int.TryParse(S(args, "user_id"), out int id);
 			rec = userRec(id);
 		}
-		public string s(string k) { return S(a, k); }
-		public int n(string k) { int.TryParse(S(a, k), out int v); return v; }
+		public string s(string k) { return S(args, k); }
+		public int n(string k) { int.TryParse(S(args, k), out int v); return v; }
 		public Row u { get { return D(rec, "u"); } }
 	}
 
@@ -695,11 +695,11 @@ public static class GameServer
 		int stars = score >= N(s, "stage_score3") ? 3 : score >= N(s, "stage_score2") ? 2 : score >= N(s, "stage_score1") ? 1 : 0;
 		int bonus = Math.Max(0, r.n("limit_num")) * cfgN("bonus_score_per_limit");
 		int coin = cfgN("stage_clear_coin") + (score + bonus) / Math.Max(1, cfgN("score_per_coin"));
-		Row us = D(mine, S(s, "stage_id"));
-		bool first = N(us, "clear_num") == 0;
-		add(us, "clear_num", 1);
-		us["clear_score"] = Math.Max(N(us, "clear_score"), score + bonus);
-		us["clear_star_num"] = Math.Max(N(us, "clear_star_num"), stars);
+		Row userStage = D(mine, S(s, "stage_id"));
+		bool first = N(userStage, "clear_num") == 0;
+		add(userStage, "clear_num", 1);
+		userStage["clear_score"] = Math.Max(N(userStage, "clear_score"), score + bonus);
+		userStage["clear_star_num"] = Math.Max(N(userStage, "clear_star_num"), stars);
 		add(D(r.rec, "u"), "coin", coin);
 		add(cnt, "clear", 1);
 		cnt["best_score"] = Math.Max(N(cnt, "best_score"), score + bonus);
