@@ -137,7 +137,7 @@ namespace BR.MiniJSON
 				case double db: b.Append(db.ToString("R", CultureInfo.InvariantCulture)); break;
 				case Enum en: b.Append(Convert.ToInt64(en)); break;
 				default:
-					if (o is IConvertible c && o.GetType().IsPrimitive || o is decimal) b.Append(Convert.ToString(o, CultureInfo.InvariantCulture));
+					if (o is IConvertible && o.GetType().IsPrimitive || o is decimal) b.Append(Convert.ToString(o, CultureInfo.InvariantCulture));
 					else quote(o.ToString(), b);
 					break;
 			}

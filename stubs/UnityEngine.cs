@@ -412,7 +412,7 @@ namespace UnityEngine
 					continue;
 				}
 				object y = top.Current;
-				if (y is IEnumerator nested && !(y is CustomYieldInstruction && false)) { co.m_Stack.Push(nested); continue; }
+				if (y is IEnumerator nested) { co.m_Stack.Push(nested); continue; }
 				co.m_Current = y;
 				if (y is WaitForSeconds ws) co.m_WaitUntil = Time.time + ws.m_Seconds;
 				return;
