@@ -1,7 +1,7 @@
 // Stand-in for the maker's BR framework (not to be had): SingletonMonoBehaviour, the inspector's
 // ButtonAttribute, EnumCtrl, PlayerPrefsManagement (SaveData really persists through PlayerPrefs),
-// SoundManagement, StateMachine, Inputs, Easing, LibServer and RichString. Written from the
-// callers in src/, only the members they use.
+// SoundManagement, Inputs, Easing and RichString (BR.StateMachine's and BR.LibServer's empty
+// classes are in Plugins.cs). Written from the callers in src/, only the members they use.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -41,8 +41,7 @@ namespace BR
 		public ButtonAttribute(string function, string name) { this.function = function; this.name = name; }
 	}
 
-	/// <summary>A behaviour that stands for one value of an enumeration, chosen in the inspector.</summary>
-
+	/// <summary>Wraps a string in a rich-text colour tag.</summary>
 	public static class RichString
 	{
 		public static string ColorString(this string s, Color c)
