@@ -42,9 +42,9 @@ public class FriendsTests
 	[Fact]
 	public void ARequestSentByOneUserAndAcceptedByTheOtherListsEachInTheOthersFriends()
 	{
-		string aliceId, bobId;
+		string aliceId;
 		string alice = newUser("Alice", out aliceId);
-		string bob = newUser("Bob", out bobId);
+		string bob = newUser("Bob", out _);
 		toFriends();
 		request(aliceId);
 		Assert.Contains("フレンド申請を行いました。", Player.show());
@@ -65,9 +65,9 @@ public class FriendsTests
 	[Fact]
 	public void ASecondRequestIsAnsweredAsAlreadySentAndARefusedOneLeavesTheSenderWithNone()
 	{
-		string aliceId, bobId;
+		string aliceId;
 		string alice = newUser("Alice", out aliceId);
-		string bob = newUser("Bob", out bobId);
+		string bob = newUser("Bob", out _);
 		toFriends();
 		request(aliceId);
 		Player.command("tap _btnOK");

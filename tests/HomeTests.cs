@@ -111,7 +111,7 @@ public class HomeTests
 		for (int i = 0; i < 3; i++) Player.command("tap _btnOK");
 		// Once the balloon has closed, each tap says a line again: both of the egg's are heard.
 		UnityEngine.Random.InitState(1);
-		var said = new System.Collections.Generic.HashSet<string>();
+		var said = new HashSet<string>();
 		for (int i = 0; i < 6; i++)
 		{
 			Player.command("tap OnClickButton");
