@@ -93,15 +93,7 @@ public class FriendsTests
 		TestHost.home("Hanako");
 		toFriends();
 		Player.command("tap _tabButtonObjects1");
-		GameServer.forceReturnCd = 9;
-		try
-		{
-			Player.command("tap _tabButtonObjects0");
-		}
-		finally
-		{
-			GameServer.forceReturnCd = null;
-		}
+		TestHost.serverAnswering(9, () => Player.command("tap _tabButtonObjects0"));
 		Assert.Contains("m_TextName: Hanako", Player.show());
 	}
 

@@ -83,6 +83,20 @@ public static class TestHost
 		return pages;
 	}
 
+	/// <summary>Runs the steps with every reply of the server carrying the return code, then lets it answer as usual again.</summary>
+	public static void serverAnswering(int iReturnCd, Action iSteps)
+	{
+		GameServer.forceReturnCd = iReturnCd;
+		try
+		{
+			iSteps();
+		}
+		finally
+		{
+			GameServer.forceReturnCd = null;
+		}
+	}
+
 	public static string sceneName()
 	{
 		return AppSceneManager.GetInstance().getCurrentSceneBase().GetType().Name;

@@ -28,15 +28,7 @@ public class TitleTests
 		Player.command("tap _btnAccept");
 		Player.command("tap onClickBtnToLoading");
 		Player.command("type _textInput Hanako");
-		GameServer.forceReturnCd = 1;
-		try
-		{
-			Player.command("tap _btnOK");
-		}
-		finally
-		{
-			GameServer.forceReturnCd = null;
-		}
+		TestHost.serverAnswering(1, () => Player.command("tap _btnOK"));
 		Assert.Contains("入力内容に使用禁止文字が含まれています。", Player.show());
 		Assert.Null(new UserDataCtrl().getUser());
 	}
@@ -53,15 +45,10 @@ public class TitleTests
 	[Fact]
 	public void AServerRefusingTheAppShowsTheUnavailablePopup()
 	{
-		GameServer.forceReturnCd = 900;
-		try
+		TestHost.serverAnswering(900, () =>
 		{
 			TestHost.freshInstall();
 			Assert.Contains(ConstMessage.MSG_APP_UPDATE, Player.show());
-		}
-		finally
-		{
-			GameServer.forceReturnCd = null;
-		}
+		});
 	}
 }
