@@ -566,16 +566,19 @@ public class Sc22Camera : SceneBase
         yield return new WaitForEndOfFrame();
 
         Texture2D flipTex;
+        Vector2 size;
 
         if(m_WebCamTexture.videoRotationAngle == 0)
         {
-            flipTex = new Texture2D((int)Mathf.Min(Screen.width, m_CameraView.rectTransform.sizeDelta.x / m_Canvas.scaleFactor), (int)Mathf.Min(Screen.height, m_CameraView.rectTransform.sizeDelta.y / m_Canvas.scaleFactor), TextureFormat.ARGB32, false);
-            flipTex.ReadPixels(new Rect(m_CameraView.rectTransform.anchoredPosition, m_CameraView.rectTransform.sizeDelta), 0, 0);
+            size = new Vector2(Mathf.Min(Screen.width, m_CameraView.rectTransform.sizeDelta.x * m_Canvas.scaleFactor), Mathf.Min(Screen.height, m_CameraView.rectTransform.sizeDelta.y * m_Canvas.scaleFactor));
+            flipTex = new Texture2D((int)size.x, (int)size.y, TextureFormat.ARGB32, false);
+            flipTex.ReadPixels(new Rect(new Vector2(Screen.width - size.x, Screen.height - size.y) / 2 + m_CameraView.rectTransform.anchoredPosition * m_Canvas.scaleFactor, size), 0, 0);
         }
         else
         {
-            flipTex = new Texture2D((int)Mathf.Min(Screen.width, m_CameraView.rectTransform.sizeDelta.y / m_Canvas.scaleFactor), (int)Mathf.Min(Screen.height, m_CameraView.rectTransform.sizeDelta.x / m_Canvas.scaleFactor), TextureFormat.ARGB32, false);
-            flipTex.ReadPixels(new Rect(m_CameraView.rectTransform.anchoredPosition, new Vector2(m_CameraSize.y, m_CameraSize.x)), 0, 0);
+            size = new Vector2(Mathf.Min(Screen.width, m_CameraView.rectTransform.sizeDelta.y * m_Canvas.scaleFactor), Mathf.Min(Screen.height, m_CameraView.rectTransform.sizeDelta.x * m_Canvas.scaleFactor));
+            flipTex = new Texture2D((int)size.x, (int)size.y, TextureFormat.ARGB32, false);
+            flipTex.ReadPixels(new Rect(new Vector2(Screen.width - size.x, Screen.height - size.y) / 2 + m_CameraView.rectTransform.anchoredPosition * m_Canvas.scaleFactor, size), 0, 0);
         }
         flipTex.Apply();
 

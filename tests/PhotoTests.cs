@@ -35,7 +35,20 @@ public class PhotoTests
 		Player.command("tap onClickBtnToCamera");
 		Player.command("tap _btnOK");
 		Player.command("tap m_ObjectView");
-		Player.command("tap m_ShutterButton");
+		// A screen twice the design size: the 177.7x100 view covers 355x200 pixels, and the shot holds them.
+		AppSceneManager.GetInstance().getCurrentSceneBase().transform.parent.GetComponent<Canvas>().scaleFactor = 2;
+		Screen.width = 1500;
+		Screen.height = 2668;
+		try
+		{
+			Player.command("tap m_ShutterButton");
+			Assert.Contains("image m_PhotoPreview: 355x200", Player.show());
+		}
+		finally
+		{
+			Screen.width = 750;
+			Screen.height = 1334;
+		}
 		Player.command("tap m_PhotoPreview");
 		Assert.Contains("popup SharePhotoViewPopup", Player.show());
 
